@@ -1,0 +1,194 @@
+using System;
+using System.Windows.Forms;
+using System.Resources;
+using System.Runtime.InteropServices;
+using u_Vars;
+using Borland.Delphi;
+using OverByte.Ics;
+
+
+namespace u_NetScoresClient
+{
+    [TUnitName("u_NetScoresClient")]
+    public partial class TNetScoresClient : IDisposable
+    {
+        protected internal bool Disposed_;
+        internal u_NetTypes.TNetScore[] _Scores;
+        internal TWSocket _SendSocket;
+        internal TWSocket _ReceiveSocket;
+        internal string _SendBuffer;
+        internal string _ReceiveBuffer;
+        internal char[] _Splitters;
+
+
+
+        public TNetScoresClient(string IP)
+            :base()
+        {
+
+            short Index;
+            _Scores = new u_NetTypes.TNetScore[5];
+            for (Index = 1; Index <= 5; Index++) {
+                _Scores[Index - 1].Pseudo = "";
+                _Scores[Index - 1].Time = Int32.MaxValue;
+            }
+            _SendSocket = new TWSocket(null);
+            _SendSocket.Addr = IP;
+            _SendSocket.Port = "42693";
+            _SendSocket.Proto = "udp";
+            _SendSocket.Connect();
+            _ReceiveSocket = new TWSocket(null);
+            _ReceiveSocket.Addr = "0.0.0.0";
+            _ReceiveSocket.Port = "42693";
+            _ReceiveSocket.Proto = "udp";
+            _ReceiveSocket.Listen();
+
+            _Splitters = new char[1];
+
+            _Splitters[0] = '#';
+
+            // Receive Scores from server
+            _ReceiveSocket.ReceiveStr();
+
+        }
+
+        public u_NetTypes.TNetScore[] ReceiveScores()
+        {
+            short Index;
+            short Player;
+            u_NetTypes.TNetScore[] Scores = new u_NetTypes.TNetScore[5];
+            short I;
+            short J;
+            int Time;
+            int MaxTime;
+            int BufferLength;
+            Player = 1;
+            for (Index = 1; Index <= 5; Index++) {
+                Scores[Index - 1].Pseudo = "";
+                Scores[Index - 1].Time = Int32.MaxValue;
+            }
+            _ReceiveBuffer = _ReceiveSocket.ReceiveStr();
+            Index = 1;
+            BufferLength = _ReceiveBuffer == null ? 0 : _ReceiveBuffer.Length;
+            while (Player <= Scores.Length && Index + 2 < BufferLength)
+            {
+                // Read time
+                Time = System.Convert.ToInt32(_ReceiveBuffer[Index - 1]);
+                Time = (Time << 8) + _ReceiveBuffer[Index + 1 - 1];
+                Time = (Time << 8) + _ReceiveBuffer[Index + 2 - 1];
+                Time = (Time << 8) + _ReceiveBuffer[Index + 3 - 1];
+                Scores[Player - 1].Time = Time / 10;
+                Index += 5;
+
+                // Read pseudo
+                while (Index <= BufferLength && _ReceiveBuffer[Index - 1] != '#') {
+                    Scores[Player - 1].Pseudo = Scores[Player - 1].Pseudo + _ReceiveBuffer[Index - 1];
+                    Index++;
+                }
+
+                // Update score if needed
+                I = 1;
+                MaxTime = _Scores[1 - 1].Time;
+                for (J = 1; J <= 5; J++) {
+                    if (_Scores[J - 1].Time > MaxTime) {
+                        I = J;
+                        MaxTime = _Scores[J - 1].Time;
+                    }
+                }
+                if (Time < _Scores[I - 1].Time) {
+                    _Scores[I - 1].Time = Time;
+                    _Scores[I - 1].Pseudo = Scores[Player - 1].Pseudo;
+                }
+
+                // Skip the separator
+                Index++;
+
+                // Increment player number
+                Player++;
+            }
+            return Scores;
+
+        }
+
+        public virtual void Dispose()
+        {
+            if (!Disposed_) {
+                _SendSocket.Close();
+                _SendSocket.Free();
+                _SendSocket = null;
+                _ReceiveSocket.Close();
+                _ReceiveSocket.Free();
+                _ReceiveSocket = null;
+                Disposed_ = true;
+            }
+        }
+
+        #region TObject Methods
+        public void Free()
+        {
+            TObjectHelper.Free(this);
+        }
+
+        [return: TAliasType(typeof(TClass))]
+        public TClass ClassType()
+        {
+            return TObjectHelper.ClassType(this);
+        }
+
+        [TMethod(4u)]
+        public static string ClassName(MetaTNetScoresClient Self)
+        {
+            return TObjectHelper.ClassName((TClass)Self);
+        }
+
+        [TMethod(4u)]
+        public static bool ClassNameIs(MetaTNetScoresClient Self, [In()]string Name)
+        {
+            return TObjectHelper.ClassNameIs((TClass)Self, Name);
+        }
+
+        [TMethod(4u)]
+        [return: TAliasType(typeof(TClass))]
+        public static TClass ClassParent(MetaTNetScoresClient Self)
+        {
+            return TObjectHelper.ClassParent((TClass)Self);
+        }
+
+        [TMethod(4u)]
+        public static Type ClassInfo(MetaTNetScoresClient Self)
+        {
+            return TObjectHelper.ClassInfo((TClass)Self);
+        }
+
+        [TMethod(4u)]
+        public static bool InheritsFrom(MetaTNetScoresClient Self, TClass AClass)
+        {
+            return TObjectHelper.InheritsFrom((TClass)Self, AClass);
+        }
+
+        [TMethod(4u)]
+        public static System.Reflection.MemberInfo MethodAddress(MetaTNetScoresClient Self, [In()]string AName)
+        {
+            return TObjectHelper.MethodAddress((TClass)Self, AName);
+        }
+
+        [TMethod(4u)]
+        public static string MethodName(MetaTNetScoresClient Self, System.Reflection.MemberInfo ACode)
+        {
+            return TObjectHelper.MethodName((TClass)Self, ACode);
+        }
+
+        public object FieldAddress([In()]string AName)
+        {
+            return TObjectHelper.FieldAddress(this, AName);
+        }
+
+        public void Dispatch(ref object Message)
+        {
+            TObjectHelper.Dispatch(this, ref Message);
+        }
+
+        #endregion
+
+    }
+}

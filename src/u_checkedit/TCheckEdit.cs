@@ -1,0 +1,57 @@
+using System;
+using u_UI;
+using u_checkinput;
+using Microsoft.DirectX;
+using Microsoft.DirectX.Direct3D;
+using System.Windows.Forms;
+
+namespace u_checkedit
+{
+    public class TCheckEdit : u_Button.TButton
+    {
+        public enum InitTag : byte { Default }
+        internal TCheckInput _Edit;
+        internal Vector2 _Position;
+        internal Device _Fdevice;
+        internal Form _window;
+        internal TUI _Label;
+        internal String _LabelText;
+
+        /// <summary>
+        /// Key toggling runs only while the control is focused, so an unfocused check edit still
+        /// draws its value but ignores Space and Return.
+        /// </summary>
+        public override void Draw()
+        {
+            this.DrawButton();
+            if (this.Focused)
+            {
+                this._Edit.RefreshState();
+            }
+            this._Edit.DrawText();
+            this._Label.Draw(this._LabelText + " :");
+        }
+
+        public bool GetState()
+        {
+            bool Result = this._Edit.GetState();
+            return Result;
+        }
+
+        /// <summary>
+        /// Releases the inner check input and label before the base button, and only on the first
+        /// call.
+        /// </summary>
+        public override void Dispose()
+        {
+            if (!this.Disposed_)
+            {
+                this._Edit.Free();
+                this._Label.Free();
+                this._LabelText = null;
+                base.Dispose();
+                this.Disposed_ = true;
+            } // if
+        }
+    }
+}

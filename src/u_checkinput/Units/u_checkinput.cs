@@ -1,0 +1,44 @@
+using Borland.Delphi;
+using Borland.Vcl;
+using u_Input.Units;
+using u_Timer.Units;
+using u_UI.Units;
+
+namespace u_checkinput.Units
+{
+  public sealed class u_checkinput
+  {
+    private sealed class UnitTypes
+    {
+      internal TCheckInput TCheckInput;
+
+      public UnitTypes()
+      {
+      }
+    }
+
+    /// <summary>
+    /// Runs SysUtils, u_Input, u_Timer and u_UI before Initialize.
+    /// </summary>
+    static u_checkinput()
+    {
+      System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(
+        typeof(Borland.Delphi.Units.System).TypeHandle);
+      System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(
+        typeof(Borland.Vcl.Units.SysUtils).TypeHandle);
+      System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(
+        typeof(u_Input.Units.u_Input).TypeHandle);
+      System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(
+        typeof(u_Timer.Units.u_Timer).TypeHandle);
+      System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(
+        typeof(u_UI.Units.u_UI).TypeHandle);
+      u_checkinput.Initialize();
+      return;
+    }
+
+    public static void Initialize()
+    {
+      return;
+    }
+  }
+}

@@ -8,7 +8,7 @@ using Microsoft.DirectX.Direct3D;
 namespace u_Cam
 {
 	[TUnitName("u_Cam")]
-	public class TGCam
+	public partial class TGCam
 	{
 		public byte Camera_type;
 		public Matrix matriceView;
@@ -24,6 +24,9 @@ namespace u_Cam
 		}
 		#region Constructors
 		
+		public TGCam()
+		{
+		}
 		[TIdentifier("Init")]
 		public TGCam([In, DefaultParameterValue(InitTag.Default)] InitTag a)
 		{
@@ -187,12 +190,12 @@ namespace u_Cam
 namespace u_Car
 {
 	[TUnitName("u_Car")]
-	public class TCar : IDisposable
+	public partial class TCar : IDisposable
 	{
 		public float Rayon;
 		public Vector3 Coordonnees;
 		public Vector3 Vitesse;
-		public c Render;
+		public TCarProc Render;
 		internal Quaternion _Angle;
 		internal Matrix _Matrix;
 		internal u_mesh.TMesh _Modele;
@@ -209,6 +212,9 @@ namespace u_Car
 		}
 		#region Constructors
 		
+		public TCar()
+		{
+		}
 		[TIdentifier("Init")]
 		public TCar(Device Fdevice, string name, [In, DefaultParameterValue(InitTag.Default)] InitTag a)
 		{

@@ -7,7 +7,7 @@ namespace u_Chrono
 	// *************
 	// * TChrono
 	// *************
-	public class TChrono : System.IDisposable
+	public partial class TChrono : System.IDisposable
 	{
 		internal u_UI.TUI _Affichage;
 		internal int _Time;

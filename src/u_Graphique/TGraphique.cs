@@ -15,7 +15,7 @@ namespace u_Graphique
     /// menus and drives solo, story and network races.
     /// </summary>
     [TUnitName("u_Graphique")]
-    public class TGraphique: Form
+    public partial class TGraphique: Form
     {
         public enum TInitKind : byte
         {
@@ -28,8 +28,8 @@ namespace u_Graphique
         public int intervalle;
         public u_Highscores.THighScore HighScore;
         public u_Highscores.THighScoreMulti MultiHighScore;
-        public TRenderSolo RenderSolo;
-        public TRenderMulti RenderMulti;
+        public TGraphiqueProc RenderSolo;
+        public TOpponentsProc RenderMulti;
         internal PresentParameters _FPresentParams;
         internal Microsoft.DirectX.Direct3D.Device _FDevice;
         internal VertexBuffer _FVertexBuffer;
@@ -171,8 +171,8 @@ namespace u_Graphique
             // it.
             this._SetVertexBuffer();
             this._SetGround();
-            this.Car = new u_Car.TCar(this._FDevice, u_gameoptions.Units.u_gameoptions.GameOptions.Vehicule, u_Car.TCar.TVehicleType.sk8Player);
-            this._VGFrustum = new u_Frustum.TGFrustum(u_Frustum.TGFrustum.TProjectionType.perspective);
+            this.Car = new u_Car.TCar(this._FDevice, u_gameoptions.Units.u_gameoptions.GameOptions.Vehicule, u_Car.TCar.InitTag.Default);
+            this._VGFrustum = new u_Frustum.TGFrustum(u_Frustum.TGFrustum.InitMarker.Default);
             this.VChrono = new u_Chrono.TChrono(this._FDevice, this, 30);
             // The render targets must exist before the first Render call. Render begins every
             // scene on _rts.
@@ -180,14 +180,14 @@ namespace u_Graphique
             // Picks the motion-blur or radial render path from the Blur option. It must run before
             // the game loop calls RenderSolo or RenderMulti.
             this._LoadNetProc();
-            this._Map = new u_Map.TGMap(this._FDevice, "Media/Map/lcalg", "sunny", u_Map.TGMap.TMapType.mtDefault);
-            this.VGCam = new u_Cam.TGCam(u_Cam.TGCam.TCamMode.free);
+            this._Map = new u_Map.TGMap(this._FDevice, "Media/Map/lcalg", "sunny", u_Map.TGMap.bs.gi);
+            this.VGCam = new u_Cam.TGCam(u_Cam.TGCam.InitTag.Default);
             // Starts the menu stack at the main menu. It also runs after a device reset, so a
             // reset always returns the player to the main menu.
             this._SetMenuBegin();
-            this._skydome = new u_mesh.TMesh(this._FDevice, "sunny", "skydome", new Vector3(0f, 0f, 0f), 0f, new Vector3(0f, -10f, 0f), u_mesh.TMesh.TMeshType.planeAlpha);
-            this._framerate = new u_UI.TUI(this._FDevice, this, 10, "David", DrawTextFormat.Left, Color.Yellow, u_UI.TUI.TAlign.alignLeft);
-            this._ChargementClient = new u_UI.TUI(this.FDevice, this, 26, "Cloister Black", DrawTextFormat.Center | DrawTextFormat.VerticalCenter, Color.FromArgb(194, 154, 93), u_UI.TUI.TAlign.alignLeft);
+            this._skydome = new u_mesh.TMesh(this._FDevice, "sunny", "skydome", new Vector3(0f, 0f, 0f), 0f, new Vector3(0f, -10f, 0f), u_mesh.TMesh.bm.gc);
+            this._framerate = new u_UI.TUI(this._FDevice, this, 10, "David", DrawTextFormat.Left, Color.Yellow, u_UI.TUI.bn.Default);
+            this._ChargementClient = new u_UI.TUI(this.FDevice, this, 26, "Cloister Black", DrawTextFormat.Center | DrawTextFormat.VerticalCenter, Color.FromArgb(194, 154, 93), u_UI.TUI.bn.Default);
             // Post-processing effect used by the blur passes. Its handles are looked up by name,
             // so they must match the parameter names in post.fx.
             this._Feffect = Microsoft.DirectX.Direct3D.Effect.FromFile(this._FDevice, "Media/shaders/post.fx", null, ShaderFlags.None, null);
@@ -226,7 +226,7 @@ namespace u_Graphique
                 u_Car.TCar[] array = new u_Car.TCar[newLength < 0 ? 0 : newLength];
                 if (newLength > 0 && oldOpponents != null)
                 {
-                    int copyCount = Math.Min(oldOpponents.Length, newLength);
+                    int copyCount = System.Math.Min(oldOpponents.Length, newLength);
                     if (copyCount > 0)
                     {
                         Array.Copy(oldOpponents, array, copyCount);
@@ -258,7 +258,7 @@ namespace u_Graphique
                     break;
             }
             // Replaces any car already in this slot.
-            this._Opponents[position] = new u_Car.TCar(this._FDevice, text, u_Car.TCar.TVehicleType.sk8Player);
+            this._Opponents[position] = new u_Car.TCar(this._FDevice, text, u_Car.TCar.InitTag.Default);
         }
 
         /// <summary>
@@ -379,7 +379,7 @@ namespace u_Graphique
         public void ReinitCam()
         {
             this.VGCam.Free();
-            this.VGCam = new u_Cam.TGCam(u_Cam.TGCam.TCamMode.free);
+            this.VGCam = new u_Cam.TGCam(u_Cam.TGCam.InitTag.Default);
             u_Cam.Units.u_Cam.overviewactive = false;
         }
 
@@ -389,7 +389,7 @@ namespace u_Graphique
         public void ReinitHighscores()
         {
             this.HighScore.Free();
-            this.HighScore = new u_Highscores.THighScore(u_gameoptions.Units.u_gameoptions.GameOptions.Map, u_gameoptions.Units.u_gameoptions.GameOptions.PlayerName, this._FDevice, this, u_Highscores.THighScore.TKind.dbf);
+            this.HighScore = new u_Highscores.THighScore(u_gameoptions.Units.u_gameoptions.GameOptions.Map, u_gameoptions.Units.u_gameoptions.GameOptions.PlayerName, this._FDevice, this, u_Highscores.THighScore.bp.Default);
         }
 
         /// <summary>
@@ -402,9 +402,9 @@ namespace u_Graphique
             u_gameoptions.Units.u_gameoptions.GameOptions.Environement = Env;
             u_gameoptions.Units.u_gameoptions.GameOptions.Map = map;
             this._skydome.Free();
-            this._skydome = new u_mesh.TMesh(this._FDevice, u_gameoptions.Units.u_gameoptions.GameOptions.Environement, "skydome", new Vector3(0f, 0f, 0f), 0f, new Vector3(0f, -10f, 0f), u_mesh.TMesh.TMeshType.planeAlpha);
+            this._skydome = new u_mesh.TMesh(this._FDevice, u_gameoptions.Units.u_gameoptions.GameOptions.Environement, "skydome", new Vector3(0f, 0f, 0f), 0f, new Vector3(0f, -10f, 0f), u_mesh.TMesh.bm.gc);
             this._Map.Free();
-            this._Map = new u_Map.TGMap(this._FDevice, "Media/Map/" + map, u_gameoptions.Units.u_gameoptions.GameOptions.Environement, u_Map.TGMap.TMapType.mtDefault);
+            this._Map = new u_Map.TGMap(this._FDevice, "Media/Map/" + map, u_gameoptions.Units.u_gameoptions.GameOptions.Environement, u_Map.TGMap.bs.gi);
             // Tells the input loop that a race is starting on the freshly loaded map.
             u_Input.Units.u_Input.launchgame = true;
         }
@@ -811,13 +811,13 @@ namespace u_Graphique
         {
             if (u_gameoptions.Units.u_gameoptions.GameOptions.Blur.ToUpper() == "MOTIONBLUR" || u_gameoptions.Units.u_gameoptions.GameOptions.Blur.ToUpper() == "KIKOOLOL")
             {
-                this.RenderMulti = new TRenderMulti(this._RenderMotionMulti);
-                this.RenderSolo = new TRenderSolo(this._RenderMotion);
+                this.RenderMulti = new TOpponentsProc(this._RenderMotionMulti);
+                this.RenderSolo = new TGraphiqueProc(this._RenderMotion);
             }
             else
             {
-                this.RenderMulti = new TRenderMulti(this._RenderRadialMulti);
-                this.RenderSolo = new TRenderSolo(this._RenderRadial);
+                this.RenderMulti = new TOpponentsProc(this._RenderRadialMulti);
+                this.RenderSolo = new TGraphiqueProc(this._RenderRadial);
             }
         }
 
@@ -828,14 +828,14 @@ namespace u_Graphique
         internal void _SetMenuBegin()
         {
             this._MenuStack.Free();
-            this._MenuStack = new u_MenuStack.TMenuStack(u_MenuStack.TMenuStack.TStackMode.smDefault);
-            this._MenuStack.Push(new u_MenuIG.TMenuIG(this._FDevice, this, u_MenuIG.TMenuIG.TDrawMode.dmNormal));
+            this._MenuStack = new u_MenuStack.TMenuStack(u_MenuStack.TMenuStack.TInitMarker.Default);
+            this._MenuStack.Push(new u_MenuIG.TMenuIG(this._FDevice, this, u_MenuIG.TMenuIG.InitMarker.Default));
             // Button positions come from the window size. The back button sits 110 pixels from the
             // left and 55 pixels above the bottom.
-            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "quitter", new Vector2(110f, (float)checked(base.Height - 55)), u_Button.TButton.TButtonStyle.back), false, new u_MenuIG.TProc(this._DoQuitterAction));
-            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "solo", new Vector2((float)(base.Width / 2), 225f), u_Button.TButton.TButtonStyle.back), true, new u_MenuIG.TProc(this._DoSoloAction));
-            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "multi", new Vector2((float)(base.Width / 2), 300f), u_Button.TButton.TButtonStyle.back), false, new u_MenuIG.TProc(this._DoMultiAction));
-            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "options", new Vector2((float)(base.Width / 2), 375f), u_Button.TButton.TButtonStyle.back), false, new u_MenuIG.TProc(this._DoOptionAction));
+            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "quitter", new Vector2(110f, (float)checked(base.Height - 55)), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DoQuitterAction));
+            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "solo", new Vector2((float)(base.Width / 2), 225f), u_Button.TButton.InitMarker.Default), true, new u_MenuIG.TProc(this._DoSoloAction));
+            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "multi", new Vector2((float)(base.Width / 2), 300f), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DoMultiAction));
+            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "options", new Vector2((float)(base.Width / 2), 375f), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DoOptionAction));
         }
 
         /// <summary>
@@ -845,9 +845,9 @@ namespace u_Graphique
         internal void _SetMenuReprendre()
         {
             this._MenuStack.Purge();
-            this._MenuStack.Push(new u_MenuIG.TMenuIG(this._FDevice, this, u_MenuIG.TMenuIG.TDrawMode.dmNormal));
-            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "reprendre", new Vector2((float)(base.Width / 2), 225f), u_Button.TButton.TButtonStyle.back), true, new u_MenuIG.TProc(this._DoReprendreAction));
-            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "menu", new Vector2((float)(base.Width / 2), 300f), u_Button.TButton.TButtonStyle.back), false, new u_MenuIG.TProc(this._DoMenuAction));
+            this._MenuStack.Push(new u_MenuIG.TMenuIG(this._FDevice, this, u_MenuIG.TMenuIG.InitMarker.Default));
+            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "reprendre", new Vector2((float)(base.Width / 2), 225f), u_Button.TButton.InitMarker.Default), true, new u_MenuIG.TProc(this._DoReprendreAction));
+            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "menu", new Vector2((float)(base.Width / 2), 300f), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DoMenuAction));
         }
 
         /// <summary>
@@ -871,7 +871,7 @@ namespace u_Graphique
             this.VChrono.Free();
             this.VChrono = new u_Chrono.TChrono(this._FDevice, this, 30);
             this.HighScore.Free();
-            this.HighScore = new u_Highscores.THighScore(u_gameoptions.Units.u_gameoptions.GameOptions.Map, u_gameoptions.Units.u_gameoptions.GameOptions.PlayerName, this._FDevice, this, u_Highscores.THighScore.TKind.dbf);
+            this.HighScore = new u_Highscores.THighScore(u_gameoptions.Units.u_gameoptions.GameOptions.Map, u_gameoptions.Units.u_gameoptions.GameOptions.PlayerName, this._FDevice, this, u_Highscores.THighScore.bp.Default);
             this.ReinitCam();
         }
 
@@ -898,8 +898,8 @@ namespace u_Graphique
         /// </summary>
         internal void _DoOptionGraphiqueAction()
         {
-            this._MenuStack.Push(new u_MenuIG.TMenuIG(this._FDevice, this, u_MenuIG.TMenuIG.TDrawMode.dmNormal));
-            this._MenuStack.Top().AddButton(new u_TextEdit.TTextEdit(this._FDevice, this, 225, base.Width, "Résolution", u_gameoptions.Units.u_gameoptions.GameOptions.Largeur.ToString() + "x" + u_gameoptions.Units.u_gameoptions.GameOptions.Hauteur.ToString(), u_TextEdit.TTextEdit.TEditStyle.esDefault), false, new u_MenuIG.TProc(this._DefaultProc));
+            this._MenuStack.Push(new u_MenuIG.TMenuIG(this._FDevice, this, u_MenuIG.TMenuIG.InitMarker.Default));
+            this._MenuStack.Top().AddButton(new u_TextEdit.TTextEdit(this._FDevice, this, 225, base.Width, "Résolution", u_gameoptions.Units.u_gameoptions.GameOptions.Largeur.ToString() + "x" + u_gameoptions.Units.u_gameoptions.GameOptions.Hauteur.ToString(), u_TextEdit.TTextEdit.InitMarker.Default), false, new u_MenuIG.TProc(this._DefaultProc));
             u_MenuIG.TMenuIG menu = this._MenuStack.Top();
             Microsoft.DirectX.Direct3D.Device device = this._FDevice;
             int num = 300;
@@ -909,17 +909,17 @@ namespace u_Graphique
             blurItems[1] = "RadialBlur";
             blurItems[2] = "Kikoolol";
             blurItems[3] = "None";
-            menu.AddButton(new u_listbox.TListBox(device, this, num, width, "Blur", blurItems, u_gameoptions.Units.u_gameoptions.GameOptions.Blur, u_listbox.TListBox.TListStyle.lsDefault), false, new u_MenuIG.TProc(this._DefaultProc));
-            this._MenuStack.Top().AddButton(new u_checkedit.TCheckEdit(this._FDevice, this, 375, base.Width, "Fullscreen", u_gameoptions.Units.u_gameoptions.GameOptions.Fullscreen, u_checkedit.TCheckEdit.TCheckStyle.csDefault), false, new u_MenuIG.TProc(this._DefaultProc));
-            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "retour", new Vector2(110f, (float)checked(base.Height - 55)), u_Button.TButton.TButtonStyle.back), true, new u_MenuIG.TProc(this._DoRetour));
-            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "appliquer", checked(new Vector2((float)(base.Width - 120), (float)(base.Height - 55))), u_Button.TButton.TButtonStyle.back), false, new u_MenuIG.TProc(this._DoAppliquerGraphique));
+            menu.AddButton(new u_listbox.TListBox(device, this, num, width, "Blur", blurItems, u_gameoptions.Units.u_gameoptions.GameOptions.Blur, u_listbox.TListBox.InitMarker.Default), false, new u_MenuIG.TProc(this._DefaultProc));
+            this._MenuStack.Top().AddButton(new u_checkedit.TCheckEdit(this._FDevice, this, 375, base.Width, "Fullscreen", u_gameoptions.Units.u_gameoptions.GameOptions.Fullscreen, u_checkedit.TCheckEdit.InitTag.Default), false, new u_MenuIG.TProc(this._DefaultProc));
+            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "retour", new Vector2(110f, (float)checked(base.Height - 55)), u_Button.TButton.InitMarker.Default), true, new u_MenuIG.TProc(this._DoRetour));
+            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "appliquer", checked(new Vector2((float)(base.Width - 120), (float)(base.Height - 55))), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DoAppliquerGraphique));
             SysUtils.Sleep(200u);
         }
 
         internal void _DoOptionJoueurAction()
         {
-            this._MenuStack.Push(new u_MenuIG.TMenuIG(this._FDevice, this, u_MenuIG.TMenuIG.TDrawMode.dmNormal));
-            this._MenuStack.Top().AddButton(new u_TextEdit.TTextEdit(this._FDevice, this, 250, base.Width, "Pseudo", u_gameoptions.Units.u_gameoptions.GameOptions.PlayerName, u_TextEdit.TTextEdit.TEditStyle.esDefault), false, new u_MenuIG.TProc(this._DefaultProc));
+            this._MenuStack.Push(new u_MenuIG.TMenuIG(this._FDevice, this, u_MenuIG.TMenuIG.InitMarker.Default));
+            this._MenuStack.Top().AddButton(new u_TextEdit.TTextEdit(this._FDevice, this, 250, base.Width, "Pseudo", u_gameoptions.Units.u_gameoptions.GameOptions.PlayerName, u_TextEdit.TTextEdit.InitMarker.Default), false, new u_MenuIG.TProc(this._DefaultProc));
             u_MenuIG.TMenuIG menu = this._MenuStack.Top();
             Microsoft.DirectX.Direct3D.Device device = this._FDevice;
             int num = 325;
@@ -930,9 +930,9 @@ namespace u_Graphique
             vehicleItems[2] = "hummer";
             vehicleItems[3] = "landeau";
             vehicleItems[4] = "fauteuil";
-            menu.AddButton(new u_listbox.TListBox(device, this, num, width, "Véhicule", vehicleItems, u_gameoptions.Units.u_gameoptions.GameOptions.Vehicule, u_listbox.TListBox.TListStyle.lsDefault), false, new u_MenuIG.TProc(this._DefaultProc));
-            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "retour", new Vector2(110f, (float)checked(base.Height - 55)), u_Button.TButton.TButtonStyle.back), true, new u_MenuIG.TProc(this._DoRetour));
-            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "appliquer", checked(new Vector2((float)(base.Width - 120), (float)(base.Height - 55))), u_Button.TButton.TButtonStyle.back), false, new u_MenuIG.TProc(this._DoRetourJoueur));
+            menu.AddButton(new u_listbox.TListBox(device, this, num, width, "Véhicule", vehicleItems, u_gameoptions.Units.u_gameoptions.GameOptions.Vehicule, u_listbox.TListBox.InitMarker.Default), false, new u_MenuIG.TProc(this._DefaultProc));
+            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "retour", new Vector2(110f, (float)checked(base.Height - 55)), u_Button.TButton.InitMarker.Default), true, new u_MenuIG.TProc(this._DoRetour));
+            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "appliquer", checked(new Vector2((float)(base.Width - 120), (float)(base.Height - 55))), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DoRetourJoueur));
             SysUtils.Sleep(200u);
         }
 
@@ -1063,59 +1063,59 @@ namespace u_Graphique
         internal void _DoHistoireAction()
         {
             int num = 0;
-            this._MenuStack.Push(new u_MenuIG.TMenuIG(this._FDevice, this, u_MenuIG.TMenuIG.TDrawMode.dmNormal));
+            this._MenuStack.Push(new u_MenuIG.TMenuIG(this._FDevice, this, u_MenuIG.TMenuIG.InitMarker.Default));
             if (num <= u_gameoptions.Units.u_gameoptions.GameOptions.Avancement)
             {
-                this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "course1", new Vector2((float)(base.Width / 2), 150f), u_Button.TButton.TButtonStyle.back), false, new u_MenuIG.TProc(this._DoCourse1Action));
+                this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "course1", new Vector2((float)(base.Width / 2), 150f), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DoCourse1Action));
             }
             else
             {
-                this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "lock", new Vector2((float)(base.Width / 2), 150f), u_Button.TButton.TButtonStyle.back), false, new u_MenuIG.TProc(this._DefaultProc));
+                this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "lock", new Vector2((float)(base.Width / 2), 150f), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DefaultProc));
             }
             checked
             {
                 num++;
                 if (num <= u_gameoptions.Units.u_gameoptions.GameOptions.Avancement)
                 {
-                    this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "course2", new Vector2((float)(base.Width / 2), 225f), u_Button.TButton.TButtonStyle.back), false, new u_MenuIG.TProc(this._DoCourse2Action));
+                    this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "course2", new Vector2((float)(base.Width / 2), 225f), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DoCourse2Action));
                 }
                 else
                 {
-                    this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "lock", new Vector2((float)(base.Width / 2), 225f), u_Button.TButton.TButtonStyle.back), false, new u_MenuIG.TProc(this._DefaultProc));
+                    this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "lock", new Vector2((float)(base.Width / 2), 225f), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DefaultProc));
                 }
                 num++;
                 if (num <= u_gameoptions.Units.u_gameoptions.GameOptions.Avancement)
                 {
-                    this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "course3", new Vector2((float)(base.Width / 2), 300f), u_Button.TButton.TButtonStyle.back), false, new u_MenuIG.TProc(this._DoCourse3Action));
+                    this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "course3", new Vector2((float)(base.Width / 2), 300f), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DoCourse3Action));
                 }
                 else
                 {
-                    this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "lock", new Vector2((float)(base.Width / 2), 300f), u_Button.TButton.TButtonStyle.back), false, new u_MenuIG.TProc(this._DefaultProc));
+                    this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "lock", new Vector2((float)(base.Width / 2), 300f), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DefaultProc));
                 }
                 num++;
                 if (num <= u_gameoptions.Units.u_gameoptions.GameOptions.Avancement)
                 {
-                    this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "course4", new Vector2((float)(base.Width / 2), 375f), u_Button.TButton.TButtonStyle.back), false, new u_MenuIG.TProc(this._DoCourse4Action));
+                    this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "course4", new Vector2((float)(base.Width / 2), 375f), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DoCourse4Action));
                 }
                 else
                 {
-                    this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "lock", new Vector2((float)(base.Width / 2), 375f), u_Button.TButton.TButtonStyle.back), false, new u_MenuIG.TProc(this._DefaultProc));
+                    this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "lock", new Vector2((float)(base.Width / 2), 375f), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DefaultProc));
                 }
                 num++;
                 if (num <= u_gameoptions.Units.u_gameoptions.GameOptions.Avancement)
                 {
-                    this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "course5", new Vector2((float)(base.Width / 2), 450f), u_Button.TButton.TButtonStyle.back), false, new u_MenuIG.TProc(this._DoCourse5Action));
+                    this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "course5", new Vector2((float)(base.Width / 2), 450f), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DoCourse5Action));
                 }
                 else
                 {
-                    this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "lock", new Vector2((float)(base.Width / 2), 450f), u_Button.TButton.TButtonStyle.back), false, new u_MenuIG.TProc(this._DefaultProc));
+                    this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "lock", new Vector2((float)(base.Width / 2), 450f), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DefaultProc));
                 }
                 num++;
                 if (num <= u_gameoptions.Units.u_gameoptions.GameOptions.Avancement)
                 {
-                    this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "bonus", new Vector2((float)(base.Width / 2), 525f), u_Button.TButton.TButtonStyle.back), false, new u_MenuIG.TProc(this._DoBonusAction));
+                    this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "bonus", new Vector2((float)(base.Width / 2), 525f), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DoBonusAction));
                 }
-                this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "retour", new Vector2(110f, (float)(base.Height - 55)), u_Button.TButton.TButtonStyle.back), true, new u_MenuIG.TProc(this._DoRetour));
+                this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "retour", new Vector2(110f, (float)(base.Height - 55)), u_Button.TButton.InitMarker.Default), true, new u_MenuIG.TProc(this._DoRetour));
                 SysUtils.Sleep(200u);
             }
         }
@@ -1125,10 +1125,10 @@ namespace u_Graphique
         /// </summary>
         internal void _DoMultiAction()
         {
-            this._MenuStack.Push(new u_MenuIG.TMenuIG(this._FDevice, this, u_MenuIG.TMenuIG.TDrawMode.dmNormal));
-            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "client", new Vector2((float)(base.Width / 2), 250f), u_Button.TButton.TButtonStyle.back), false, new u_MenuIG.TProc(this._DoClientAction));
-            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "serveur", new Vector2((float)(base.Width / 2), 325f), u_Button.TButton.TButtonStyle.back), false, new u_MenuIG.TProc(this._DoServeurAction));
-            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "retour", new Vector2(110f, (float)checked(base.Height - 55)), u_Button.TButton.TButtonStyle.back), true, new u_MenuIG.TProc(this._DoRetour));
+            this._MenuStack.Push(new u_MenuIG.TMenuIG(this._FDevice, this, u_MenuIG.TMenuIG.InitMarker.Default));
+            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "client", new Vector2((float)(base.Width / 2), 250f), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DoClientAction));
+            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "serveur", new Vector2((float)(base.Width / 2), 325f), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DoServeurAction));
+            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "retour", new Vector2(110f, (float)checked(base.Height - 55)), u_Button.TButton.InitMarker.Default), true, new u_MenuIG.TProc(this._DoRetour));
             SysUtils.Sleep(200u);
         }
 
@@ -1166,7 +1166,7 @@ namespace u_Graphique
                 }
             }
             this.MultiHighScore.Free();
-            this.HighScore = new u_Highscores.THighScore(u_gameoptions.Units.u_gameoptions.GameOptions.Map, u_gameoptions.Units.u_gameoptions.GameOptions.PlayerName, this._FDevice, this, u_Highscores.THighScore.TKind.dbf);
+            this.HighScore = new u_Highscores.THighScore(u_gameoptions.Units.u_gameoptions.GameOptions.Map, u_gameoptions.Units.u_gameoptions.GameOptions.PlayerName, this._FDevice, this, u_Highscores.THighScore.bp.Default);
             u_Graphique.Units.u_Graphique.inNetwork = false;
         }
 
@@ -1175,10 +1175,10 @@ namespace u_Graphique
         /// </summary>
         internal void _DoSoloAction()
         {
-            this._MenuStack.Push(new u_MenuIG.TMenuIG(this._FDevice, this, u_MenuIG.TMenuIG.TDrawMode.dmNormal));
-            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "partierapide", new Vector2((float)(base.Width / 2), 250f), u_Button.TButton.TButtonStyle.back), false, new u_MenuIG.TProc(this._DoPartieRapideAction));
-            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "histoire", new Vector2((float)(base.Width / 2), 325f), u_Button.TButton.TButtonStyle.back), false, new u_MenuIG.TProc(this._DoHistoireAction));
-            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "retour", new Vector2(110f, (float)checked(base.Height - 55)), u_Button.TButton.TButtonStyle.back), true, new u_MenuIG.TProc(this._DoRetour));
+            this._MenuStack.Push(new u_MenuIG.TMenuIG(this._FDevice, this, u_MenuIG.TMenuIG.InitMarker.Default));
+            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "partierapide", new Vector2((float)(base.Width / 2), 250f), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DoPartieRapideAction));
+            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "histoire", new Vector2((float)(base.Width / 2), 325f), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DoHistoireAction));
+            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "retour", new Vector2(110f, (float)checked(base.Height - 55)), u_Button.TButton.InitMarker.Default), true, new u_MenuIG.TProc(this._DoRetour));
             SysUtils.Sleep(200u);
         }
 
@@ -1187,10 +1187,10 @@ namespace u_Graphique
         /// </summary>
         internal void _DoClientAction()
         {
-            this._MenuStack.Push(new u_MenuIG.TMenuIG(this._FDevice, this, u_MenuIG.TMenuIG.TDrawMode.dmNormal));
-            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "retour", new Vector2(110f, (float)checked(base.Height - 55)), u_Button.TButton.TButtonStyle.back), true, new u_MenuIG.TProc(this._DoRetour));
-            this._MenuStack.Top().AddButton(new u_TextEdit.TTextEdit(this._FDevice, this, 300, base.Width, "IP", u_gameoptions.Units.u_gameoptions.GameOptions.IP, u_TextEdit.TTextEdit.TEditStyle.esDefault), false, new u_MenuIG.TProc(this._DefaultProc));
-            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "commencer", checked(new Vector2((float)(base.Width - 120), (float)(base.Height - 55))), u_Button.TButton.TButtonStyle.back), false, new u_MenuIG.TProc(this._DoCommencerClient));
+            this._MenuStack.Push(new u_MenuIG.TMenuIG(this._FDevice, this, u_MenuIG.TMenuIG.InitMarker.Default));
+            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "retour", new Vector2(110f, (float)checked(base.Height - 55)), u_Button.TButton.InitMarker.Default), true, new u_MenuIG.TProc(this._DoRetour));
+            this._MenuStack.Top().AddButton(new u_TextEdit.TTextEdit(this._FDevice, this, 300, base.Width, "IP", u_gameoptions.Units.u_gameoptions.GameOptions.IP, u_TextEdit.TTextEdit.InitMarker.Default), false, new u_MenuIG.TProc(this._DefaultProc));
+            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "commencer", checked(new Vector2((float)(base.Width - 120), (float)(base.Height - 55))), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DoCommencerClient));
             SysUtils.Sleep(200u);
         }
 
@@ -1252,11 +1252,11 @@ namespace u_Graphique
             }
             while (SysUtils.FindNext(ref searchresult) == 0);
             SysUtils.FindClose(ref searchresult);
-            this._MenuStack.Push(new u_MenuIG.TMenuIG(this._FDevice, this, u_MenuIG.TMenuIG.TDrawMode.dmNormal));
-            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "retour", new Vector2(110f, (float)checked(base.Height - 55)), u_Button.TButton.TButtonStyle.back), true, new u_MenuIG.TProc(this._DoRetour));
-            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "commencer", checked(new Vector2((float)(base.Width - 120), (float)(base.Height - 55))), u_Button.TButton.TButtonStyle.back), false, new u_MenuIG.TProc(this._DoCommencerServeur));
-            this._MenuStack.Top().AddButton(new u_listbox.TListBox(this._FDevice, this, 250, base.Width, "Map", maps, u_gameoptions.Units.u_gameoptions.GameOptions.Map, u_listbox.TListBox.TListStyle.lsDefault), false, new u_MenuIG.TProc(this._DefaultProc));
-            this._MenuStack.Top().AddButton(new u_listbox.TListBox(this._FDevice, this, 325, base.Width, "Environnement", environments, u_gameoptions.Units.u_gameoptions.GameOptions.Environement, u_listbox.TListBox.TListStyle.lsDefault), false, new u_MenuIG.TProc(this._DefaultProc));
+            this._MenuStack.Push(new u_MenuIG.TMenuIG(this._FDevice, this, u_MenuIG.TMenuIG.InitMarker.Default));
+            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "retour", new Vector2(110f, (float)checked(base.Height - 55)), u_Button.TButton.InitMarker.Default), true, new u_MenuIG.TProc(this._DoRetour));
+            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "commencer", checked(new Vector2((float)(base.Width - 120), (float)(base.Height - 55))), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DoCommencerServeur));
+            this._MenuStack.Top().AddButton(new u_listbox.TListBox(this._FDevice, this, 250, base.Width, "Map", maps, u_gameoptions.Units.u_gameoptions.GameOptions.Map, u_listbox.TListBox.InitMarker.Default), false, new u_MenuIG.TProc(this._DefaultProc));
+            this._MenuStack.Top().AddButton(new u_listbox.TListBox(this._FDevice, this, 325, base.Width, "Environnement", environments, u_gameoptions.Units.u_gameoptions.GameOptions.Environement, u_listbox.TListBox.InitMarker.Default), false, new u_MenuIG.TProc(this._DefaultProc));
             SysUtils.Sleep(200u);
         }
 
@@ -1274,10 +1274,10 @@ namespace u_Graphique
             u_Graphique.Units.u_Graphique.initnetworkClient = true;
             inif.Free();
             SysUtils.Sleep(200u);
-            this._MenuStack.Push(new u_MenuIG.TMenuIG(this._FDevice, this, u_MenuIG.TMenuIG.TDrawMode.dmNormal));
-            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "retour", new Vector2(110f, (float)checked(base.Height - 55)), u_Button.TButton.TButtonStyle.back), true, new u_MenuIG.TProc(this._DoRetourClient));
+            this._MenuStack.Push(new u_MenuIG.TMenuIG(this._FDevice, this, u_MenuIG.TMenuIG.InitMarker.Default));
+            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "retour", new Vector2(110f, (float)checked(base.Height - 55)), u_Button.TButton.InitMarker.Default), true, new u_MenuIG.TProc(this._DoRetourClient));
             u_Graphique.Units.u_Graphique.inNetwork = true;
-            this.MultiHighScore = new u_Highscores.THighScoreMulti(this._FDevice, this, u_gameoptions.Units.u_gameoptions.GameOptions.PlayerName, u_Highscores.THighScoreMulti.TKind.hmDefault);
+            this.MultiHighScore = new u_Highscores.THighScoreMulti(this._FDevice, this, u_gameoptions.Units.u_gameoptions.GameOptions.PlayerName, u_Highscores.THighScoreMulti.InitMarker.Default);
         }
 
         /// <summary>
@@ -1307,7 +1307,7 @@ namespace u_Graphique
                 this._LoadNetProc();
                 this._DoCommencerAction();
                 u_Graphique.Units.u_Graphique.inNetwork = true;
-                this.MultiHighScore = new u_Highscores.THighScoreMulti(this._FDevice, this, u_gameoptions.Units.u_gameoptions.GameOptions.PlayerName, u_Highscores.THighScoreMulti.TKind.hmDefault);
+                this.MultiHighScore = new u_Highscores.THighScoreMulti(this._FDevice, this, u_gameoptions.Units.u_gameoptions.GameOptions.PlayerName, u_Highscores.THighScoreMulti.InitMarker.Default);
             }
             TObjectHelper.Free(text);
             TObjectHelper.Free(text2);
@@ -1374,11 +1374,11 @@ namespace u_Graphique
             }
             while (SysUtils.FindNext(ref searchresult) == 0);
             SysUtils.FindClose(ref searchresult);
-            this._MenuStack.Push(new u_MenuIG.TMenuIG(this._FDevice, this, u_MenuIG.TMenuIG.TDrawMode.dmNormal));
-            this._MenuStack.Top().AddButton(new u_listbox.TListBox(this._FDevice, this, 250, base.Width, "Map", maps, u_gameoptions.Units.u_gameoptions.GameOptions.Map, u_listbox.TListBox.TListStyle.lsDefault), false, new u_MenuIG.TProc(this._DefaultProc));
-            this._MenuStack.Top().AddButton(new u_listbox.TListBox(this._FDevice, this, 325, base.Width, "Environnement", environments, u_gameoptions.Units.u_gameoptions.GameOptions.Environement, u_listbox.TListBox.TListStyle.lsDefault), false, new u_MenuIG.TProc(this._DefaultProc));
-            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "commencer", checked(new Vector2((float)(base.Width - 120), (float)(base.Height - 55))), u_Button.TButton.TButtonStyle.back), false, new u_MenuIG.TProc(this._DoCommencerPartieRapideAction));
-            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "retour", new Vector2(110f, (float)checked(base.Height - 55)), u_Button.TButton.TButtonStyle.back), true, new u_MenuIG.TProc(this._DoRetour));
+            this._MenuStack.Push(new u_MenuIG.TMenuIG(this._FDevice, this, u_MenuIG.TMenuIG.InitMarker.Default));
+            this._MenuStack.Top().AddButton(new u_listbox.TListBox(this._FDevice, this, 250, base.Width, "Map", maps, u_gameoptions.Units.u_gameoptions.GameOptions.Map, u_listbox.TListBox.InitMarker.Default), false, new u_MenuIG.TProc(this._DefaultProc));
+            this._MenuStack.Top().AddButton(new u_listbox.TListBox(this._FDevice, this, 325, base.Width, "Environnement", environments, u_gameoptions.Units.u_gameoptions.GameOptions.Environement, u_listbox.TListBox.InitMarker.Default), false, new u_MenuIG.TProc(this._DefaultProc));
+            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "commencer", checked(new Vector2((float)(base.Width - 120), (float)(base.Height - 55))), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DoCommencerPartieRapideAction));
+            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "retour", new Vector2(110f, (float)checked(base.Height - 55)), u_Button.TButton.InitMarker.Default), true, new u_MenuIG.TProc(this._DoRetour));
             SysUtils.Sleep(200u);
         }
 
@@ -1388,10 +1388,10 @@ namespace u_Graphique
         /// </summary>
         internal void _DoOptionSonAction()
         {
-            this._MenuStack.Push(new u_MenuIG.TMenuIG(this._FDevice, this, u_MenuIG.TMenuIG.TDrawMode.dmNormal));
-            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "retour", new Vector2(110f, (float)checked(base.Height - 55)), u_Button.TButton.TButtonStyle.back), true, new u_MenuIG.TProc(this._DoRetour));
-            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "appliquer", checked(new Vector2((float)(base.Width - 120), (float)(base.Height - 55))), u_Button.TButton.TButtonStyle.back), false, new u_MenuIG.TProc(this._DoRetourSon));
-            this._MenuStack.Top().AddButton(new u_checkedit.TCheckEdit(this._FDevice, this, 225, base.Width, "Mute", u_gameoptions.Units.u_gameoptions.GameOptions.VolMute, u_checkedit.TCheckEdit.TCheckStyle.csDefault), false, new u_MenuIG.TProc(this._DefaultProc));
+            this._MenuStack.Push(new u_MenuIG.TMenuIG(this._FDevice, this, u_MenuIG.TMenuIG.InitMarker.Default));
+            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "retour", new Vector2(110f, (float)checked(base.Height - 55)), u_Button.TButton.InitMarker.Default), true, new u_MenuIG.TProc(this._DoRetour));
+            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "appliquer", checked(new Vector2((float)(base.Width - 120), (float)(base.Height - 55))), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DoRetourSon));
+            this._MenuStack.Top().AddButton(new u_checkedit.TCheckEdit(this._FDevice, this, 225, base.Width, "Mute", u_gameoptions.Units.u_gameoptions.GameOptions.VolMute, u_checkedit.TCheckEdit.InitTag.Default), false, new u_MenuIG.TProc(this._DefaultProc));
             u_MenuIG.TMenuIG musicMenu = this._MenuStack.Top();
             Microsoft.DirectX.Direct3D.Device musicDevice = this._FDevice;
             int num = 300;
@@ -1410,7 +1410,7 @@ namespace u_Graphique
             musicItems[9] = "9";
             musicItems[10] = "10";
             string defaultItem = Convert.ToString(u_gameoptions.Units.u_gameoptions.GameOptions.VolMus);
-            musicMenu.AddButton(new u_listbox.TListBox(musicDevice, this, num, width, text, musicItems, defaultItem, u_listbox.TListBox.TListStyle.lsDefault), false, new u_MenuIG.TProc(this._DefaultProc));
+            musicMenu.AddButton(new u_listbox.TListBox(musicDevice, this, num, width, text, musicItems, defaultItem, u_listbox.TListBox.InitMarker.Default), false, new u_MenuIG.TProc(this._DefaultProc));
             u_MenuIG.TMenuIG envMenu = this._MenuStack.Top();
             Microsoft.DirectX.Direct3D.Device envDevice = this._FDevice;
             int num2 = 375;
@@ -1429,7 +1429,7 @@ namespace u_Graphique
             envItems[9] = "9";
             envItems[10] = "10";
             string defaultItem2 = Convert.ToString(u_gameoptions.Units.u_gameoptions.GameOptions.VolEnv);
-            envMenu.AddButton(new u_listbox.TListBox(envDevice, this, num2, width2, text2, envItems, defaultItem2, u_listbox.TListBox.TListStyle.lsDefault), false, new u_MenuIG.TProc(this._DefaultProc));
+            envMenu.AddButton(new u_listbox.TListBox(envDevice, this, num2, width2, text2, envItems, defaultItem2, u_listbox.TListBox.InitMarker.Default), false, new u_MenuIG.TProc(this._DefaultProc));
             SysUtils.Sleep(200u);
         }
 
@@ -1439,11 +1439,11 @@ namespace u_Graphique
         /// </summary>
         internal void _DoOptionAction()
         {
-            this._MenuStack.Push(new u_MenuIG.TMenuIG(this._FDevice, this, u_MenuIG.TMenuIG.TDrawMode.dmNormal));
-            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "graphismes", new Vector2((float)(base.Width / 2), 300f), u_Button.TButton.TButtonStyle.back), false, new u_MenuIG.TProc(this._DoOptionGraphiqueAction));
-            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "joueur", new Vector2((float)(base.Width / 2), 225f), u_Button.TButton.TButtonStyle.back), false, new u_MenuIG.TProc(this._DoOptionJoueurAction));
-            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "son", new Vector2((float)(base.Width / 2), 375f), u_Button.TButton.TButtonStyle.back), false, new u_MenuIG.TProc(this._DoOptionSonAction));
-            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "retour", new Vector2(110f, (float)checked(base.Height - 55)), u_Button.TButton.TButtonStyle.back), true, new u_MenuIG.TProc(this._DoRetour));
+            this._MenuStack.Push(new u_MenuIG.TMenuIG(this._FDevice, this, u_MenuIG.TMenuIG.InitMarker.Default));
+            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "graphismes", new Vector2((float)(base.Width / 2), 300f), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DoOptionGraphiqueAction));
+            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "joueur", new Vector2((float)(base.Width / 2), 225f), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DoOptionJoueurAction));
+            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "son", new Vector2((float)(base.Width / 2), 375f), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DoOptionSonAction));
+            this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "retour", new Vector2(110f, (float)checked(base.Height - 55)), u_Button.TButton.InitMarker.Default), true, new u_MenuIG.TProc(this._DoRetour));
             SysUtils.Sleep(200u);
         }
 
@@ -1473,7 +1473,7 @@ namespace u_Graphique
                 u_gameoptions.Units.u_gameoptions.GameOptions.Vehicule = text;
                 // The new car is placed at the start position of the current track.
                 this.Car.Free();
-                this.Car = new u_Car.TCar(this._FDevice, u_gameoptions.Units.u_gameoptions.GameOptions.Vehicule, u_Car.TCar.TVehicleType.sk8Player);
+                this.Car = new u_Car.TCar(this._FDevice, u_gameoptions.Units.u_gameoptions.GameOptions.Vehicule, u_Car.TCar.InitTag.Default);
                 this.Car.Coordonnees.X = u_Map.Units.u_Map.Depart[1];
                 this.Car.Coordonnees.Z = u_Map.Units.u_Map.Depart[0];
                 u_MenuIG.TMenuIG tMenuIG = this._MenuStack.Pop();

@@ -18,7 +18,7 @@ namespace u_Highscores
 	// *****************
 	// * THighScore
 	// *****************
-	public class THighScore : System.IDisposable
+	public partial class THighScore : System.IDisposable
 	{
 		public bool added;
 		internal string _mapname;
@@ -35,8 +35,15 @@ namespace u_Highscores
 		internal string _path;
 		internal string _EndMessage;
 		protected internal bool Disposed_;
+		public enum bp : byte
+		{
+			Default
+		}
 
-		public THighScore(string mapname, string username, Microsoft.DirectX.Direct3D.Device FDevice, System.Windows.Forms.Form window)
+		public THighScore()
+		{
+		}
+		public THighScore(string mapname, string username, Microsoft.DirectX.Direct3D.Device FDevice, System.Windows.Forms.Form window, bp a = bp.Default)
 		{
 			_FDevice =FDevice;
 			_window =window;

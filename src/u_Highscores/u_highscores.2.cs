@@ -9,7 +9,6 @@ namespace u_Highscores
     using u_NetTypes;
     using u_UI;
     using Borland.Delphi;
-    using Borland.Delphi.Units;
     using u_gameoptions;
     using u_UI.Units;
     using Borland.Vcl;

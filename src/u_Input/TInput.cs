@@ -30,9 +30,9 @@ namespace u_Input
             this._Fdevice.SetCooperativeLevel(Window.Handle, CooperativeLevelFlags.Foreground | CooperativeLevelFlags.Exclusive);
             this._Fdevice.SetDataFormat(DeviceDataFormat.Keyboard);
             this._Fdevice.Acquire();
-            u_Input.quitter =false;
+            Units.u_Input.quitter =false;
             this._duree = 0;
-	        u_Input.screenshot = false;
+	        Units.u_Input.screenshot = false;
         }
 
         //Determine les action en fonctionde la touche pressée
@@ -43,7 +43,7 @@ namespace u_Input
                 // A failed read is ignored, and State keeps the previous frame's keys, so actions
                 // repeat from stale data.
                 this.State = this.GetKeyboardState();
-                u_Input.KeyState=this.GetKeyboardState();
+                Units.u_Input.KeyState=this.GetKeyboardState();
             }
             catch (Exception)
             {
@@ -70,21 +70,21 @@ namespace u_Input
             // consumes them must reset them.
             if (this.State[Key.Escape])
             {
-                u_Input.menu = true;
+                Units.u_Input.menu = true;
             } // if
             if (this.State[Key.F12])
             {
-                u_Input.screenshot = true;
+                Units.u_Input.screenshot = true;
             } // if
 
             if (this.State[Key.Delete])
-                u_Input.recommencer = true;
+                Units.u_Input.recommencer = true;
 
             // tab follows the key directly, true only while Tab is held.
             if (this.State[Key.Tab])
-                u_Input.tab = true;
+                Units.u_Input.tab = true;
             else
-                u_Input.tab = false;
+                Units.u_Input.tab = false;
         }
 
 

@@ -20,7 +20,7 @@ using u_Networking.Units;
 using u_NetServer.Units;
 using u_NetClient.Units;
 using u_Cam.Units;
-using u_Highscore.Units;
+using u_Highscores.Units;
 using u_Chrono.Units;
 using u_Timer.Units;
 using u_Main.Units;
@@ -442,14 +442,14 @@ namespace u_Main
 
         internal void _Prepare()
         {
-            _VGraphique = new u_Graphique.TGraphique(u_Graphique.TGraphique.bj.MNu_NoMenu);
-            _Menu = new u_Menu.TMenu(_VGraphique.FDevice, _VGraphique, u_gameoptions.Units.u_gameoptions.GameOptions.Largeur, u_gameoptions.Units.u_gameoptions.GameOptions.Hauteur, u_Menu.TMenu.cd.MNu_Normal);
-            _VInput = new u_Input.TInput(_VGraphique, u_Input.TInput.ce.InputCam_freestyle);
-            _VJoystick = new u_Joystick.TJoystick(_VGraphique, u_Joystick.TJoystick.cf.Joy_surprog);
+            _VGraphique = new u_Graphique.TGraphique(u_Graphique.TGraphique.TInitKind.ikDefault);
+            _Menu = new u_Menu.TMenu(_VGraphique.FDevice, _VGraphique, u_gameoptions.Units.u_gameoptions.GameOptions.Largeur, u_gameoptions.Units.u_gameoptions.GameOptions.Hauteur, u_Menu.TMenu.InitTag.Default);
+            _VInput = new u_Input.TInput(_VGraphique, u_Input.TInput.InitTag.Default);
+            _VJoystick = new u_Joystick.TJoystick(_VGraphique, u_Joystick.TJoystick.InitTag.Init);
 
             if (u_gameoptions.Units.u_gameoptions.GameOptions.PlayNet)
             {
-                _VNetwork = new u_Networking.TNetwork(u_gameoptions.Units.u_gameoptions.GameOptions.IP, u_Networking.TNetwork.cg.MNu_Normal);
+                _VNetwork = new u_Networking.TNetwork(u_gameoptions.Units.u_gameoptions.GameOptions.IP, u_Networking.TNetwork.InitTag.Init);
             }
             else
             {
@@ -478,9 +478,9 @@ namespace u_Main
 
 
             //sound init
-            _VSoundMoteur = new u_Sound.TSound(_VGraphique, u_Sound.TSound.ch.MNu_Normal);
-            _VSoundKlaxon = new u_Sound.TSound(_VGraphique, u_Sound.TSound.ch.MNu_Normal);
-            _Vsoundogg = new u_Sound.TSound(_VGraphique, u_Sound.TSound.ch.MNu_Normal);
+            _VSoundMoteur = new u_Sound.TSound(_VGraphique, u_Sound.TSound.ch.gw);
+            _VSoundKlaxon = new u_Sound.TSound(_VGraphique, u_Sound.TSound.ch.gw);
+            _Vsoundogg = new u_Sound.TSound(_VGraphique, u_Sound.TSound.ch.gw);
 
             _VSoundMoteur.loadsoundfile("Media/Sons/moteur.wav", false);
             _LoadOGG();     /* Here : Change the bg sound track */
@@ -528,7 +528,7 @@ namespace u_Main
             if (u_Sound.Units.u_Sound.hastoreloadsound == true)
             {
                 _Vsoundogg.Free();
-                _Vsoundogg = new u_Sound.TSound(_VGraphique, u_Sound.TSound.ch.MNu_Normal);
+                _Vsoundogg = new u_Sound.TSound(_VGraphique, u_Sound.TSound.ch.gw);
                 _LoadOGG();
                 u_Sound.Units.u_Sound.hastoreloadsound = false;
             }

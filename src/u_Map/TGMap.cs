@@ -6,7 +6,6 @@ using Microsoft.DirectX;
 using u_mesh;
 using Borland.Delphi;
 using u_Map;
-using d3d8to9;
 
 namespace u_Map
 {

@@ -13,44 +13,44 @@ namespace u_MenuStack
 		internal System.Collections.Stack _Stack;
 		
 		[TMethod(4)]
-		public static string ClassName(TMenuStackClass Self)
+		public static string ClassName(aa Self)
 		{
 			return TObjectHelper.ClassName(Self);
 		}
 		
 		[TMethod(4)]
-		public static bool ClassNameIs(TMenuStackClass Self, [In] string Name)
+		public static bool ClassNameIs(aa Self, [In] string Name)
 		{
 			return TObjectHelper.ClassNameIs(Self, Name);
 		}
 		
 		[TMethod(4)]
 		[return: TAliasType(typeof(__na21253d601aa31a4612b438b))]
-		public static __na21253d601aa31a4612b438b ClassParent(TMenuStackClass Self)
+		public static __na21253d601aa31a4612b438b ClassParent(aa Self)
 		{
 			return TObjectHelper.ClassParent(Self);
 		}
 		
 		[TMethod(4)]
-		public static System.Type ClassInfo(TMenuStackClass Self)
+		public static System.Type ClassInfo(aa Self)
 		{
 			return TObjectHelper.ClassInfo(Self);
 		}
 		
 		[TMethod(4)]
-		public static bool InheritsFrom(TMenuStackClass Self, __na21253d601aa31a4612b438b AClass)
+		public static bool InheritsFrom(aa Self, __na21253d601aa31a4612b438b AClass)
 		{
 			return TObjectHelper.InheritsFrom(Self, AClass);
 		}
 		
 		[TMethod(4)]
-		public static System.Reflection.MemberInfo MethodAddress(TMenuStackClass Self, [In] string AName)
+		public static System.Reflection.MemberInfo MethodAddress(aa Self, [In] string AName)
 		{
 			return TObjectHelper.MethodAddress(Self, AName);
 		}
 		
 		[TMethod(4)]
-		public static string MethodName(TMenuStackClass Self, System.Reflection.MemberInfo ACode)
+		public static string MethodName(aa Self, System.Reflection.MemberInfo ACode)
 		{
 			return TObjectHelper.MethodName(Self, ACode);
 		}

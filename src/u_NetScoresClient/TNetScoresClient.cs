@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Resources;
 using System.Runtime.InteropServices;
-using u_Vars;
+using MetaTNetScoresClient = Borland.Delphi.__na21253d601aa31a4612b438b;
 using Borland.Delphi;
 using OverByte.Ics;
 
@@ -108,6 +108,23 @@ namespace u_NetScoresClient
             }
             return Scores;
 
+        }
+
+        public void SubmitScore(int Score, string Pseudo)
+        {
+            _SendBuffer = ScoreRecord(Score, Pseudo);
+            _SendSocket.SendStr(_SendBuffer);
+        }
+
+        /// <summary>
+        /// One record as ReceiveScores reads it: the time as 4 big-endian chars, a separator, the
+        /// pseudo and '#'. The chrono's milliseconds travel in the boards' M SS hh form times 10,
+        /// since both boards divide by 10: 1:23:45 goes as 123450.
+        /// </summary>
+        internal static string ScoreRecord(int Score, string Pseudo)
+        {
+            int Time = checked((Score / 60000 * 10000 + Score / 1000 % 60 * 100 + Score / 10 % 100) * 10);
+            return new string(new char[] { (char)(Time >> 24 & 255), (char)(Time >> 16 & 255), (char)(Time >> 8 & 255), (char)(Time & 255), '#' }) + Pseudo + "#";
         }
 
         public virtual void Dispose()

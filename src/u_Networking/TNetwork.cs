@@ -9,6 +9,15 @@ using Borland.Vcl;
 
 namespace u_Networking {
   /// <summary>
+  /// One car's state as it travels in a 7-byte packet: only Position.X/Z and Angle.Y/W are sent.
+  /// </summary>
+  [TUnitName("u_Networking")]
+  public struct TDataToSend {
+    public Vector3 Position;
+    public Quaternion Angle;
+  }
+
+  /// <summary>
   /// Exchanges one car's position and heading with a single peer over UDP port 42666, as fixed
   /// 7-byte packets.
   /// </summary>

@@ -21,44 +21,44 @@ namespace u_QuadTree
 		internal float _rayon;
 		
 		[TMethod(4)]
-		public static string ClassName(TQuadTreeClass Self)
+		public static string ClassName(z Self)
 		{
 			return TObjectHelper.ClassName(Self);
 		}
 		
 		[TMethod(4)]
-		public static bool ClassNameIs(TQuadTreeClass Self, [In] string Name)
+		public static bool ClassNameIs(z Self, [In] string Name)
 		{
 			return TObjectHelper.ClassNameIs(Self, Name);
 		}
 		
 		[TMethod(4)]
 		[return: TAliasType(typeof(__na21253d601aa31a4612b438b))]
-		public static __na21253d601aa31a4612b438b ClassParent(TQuadTreeClass Self)
+		public static __na21253d601aa31a4612b438b ClassParent(z Self)
 		{
 			return TObjectHelper.ClassParent(Self);
 		}
 		
 		[TMethod(4)]
-		public static System.Type ClassInfo(TQuadTreeClass Self)
+		public static System.Type ClassInfo(z Self)
 		{
 			return TObjectHelper.ClassInfo(Self);
 		}
 		
 		[TMethod(4)]
-		public static bool InheritsFrom(TQuadTreeClass Self, __na21253d601aa31a4612b438b AClass)
+		public static bool InheritsFrom(z Self, __na21253d601aa31a4612b438b AClass)
 		{
 			return TObjectHelper.InheritsFrom(Self, AClass);
 		}
 		
 		[TMethod(4)]
-		public static System.Reflection.MemberInfo MethodAddress(TQuadTreeClass Self, [In] string AName)
+		public static System.Reflection.MemberInfo MethodAddress(z Self, [In] string AName)
 		{
 			return TObjectHelper.MethodAddress(Self, AName);
 		}
 		
 		[TMethod(4)]
-		public static string MethodName(TQuadTreeClass Self, System.Reflection.MemberInfo ACode)
+		public static string MethodName(z Self, System.Reflection.MemberInfo ACode)
 		{
 			return TObjectHelper.MethodName(Self, ACode);
 		}
@@ -149,6 +149,31 @@ namespace u_QuadTree
 			}
 		}
 		
+		/// <summary>
+		/// Frees and drops every child subtree that holds no mesh, so culling and drawing skip the
+		/// empty parts of the map. Called once all meshes are added, as AddMesh needs the whole tree.
+		/// </summary>
+		public void OptimizeTree()
+		{
+			_NO = _OptimizeNode(_NO);
+			_NE = _OptimizeNode(_NE);
+			_SO = _OptimizeNode(_SO);
+			_SE = _OptimizeNode(_SE);
+		}
+
+		internal static TQuadTree _OptimizeNode(TQuadTree Node)
+		{
+			if (Node == null)
+				return null;
+			Node.OptimizeTree();
+			if (Node._Leaf.longueur == 0 && Node._NO == null && Node._NE == null && Node._SO == null && Node._SE == null)
+			{
+				Node.Free();
+				return null;
+			}
+			return Node;
+		}
+
 		/// <summary>
 		/// Tests the node's bounding sphere against planes 0 to 2 of ViewFrustum only, and stops at
 		/// the first plane that gives an outside or intersect result.

@@ -27,6 +27,21 @@ namespace u_TextEdit
 		{
 		}
 
+		/// <summary>
+		/// The caption is the base button's name, so FindButton finds the field by its label.
+		/// </summary>
+		[Borland.Delphi.TIdentifier("Init")]
+		public TTextEdit(Microsoft.DirectX.Direct3D.Device Fdevice, System.Windows.Forms.Form window, int Position, int WWidth, string name, string InitialText, [System.Runtime.InteropServices.In, System.Runtime.InteropServices.DefaultParameterValue(default(TTextEdit.InitMarker))] TTextEdit.InitMarker a)
+			: base(Fdevice, window, name, new Microsoft.DirectX.Vector2(WWidth / 2, Position), default(TButton.InitMarker))
+		{
+			this._Fdevice = Fdevice;
+			this._window = window;
+			this._Position = new Microsoft.DirectX.Vector2(WWidth / 2, Position);
+			this._LabelText = name;
+			this._Label = new u_UI.TUI(Fdevice, window, 20, "Cloister Black", new Microsoft.DirectX.Vector2(WWidth / 2 - 260, Position - 10), System.Drawing.Color.White);
+			this._Text = new u_textinput.TTextInput(new u_UI.TUI(Fdevice, window, 20, "Cloister Black", new Microsoft.DirectX.Vector2(WWidth / 2 - 80, Position - 10), System.Drawing.Color.White), InitialText);
+		}
+
 		public override void Draw()
 		{
 			 this.DrawButton();

@@ -8,7 +8,7 @@ namespace u_UI
 	// *************
 	// * TUI
 	// *************
-	public class TUI : System.IDisposable
+	public partial class TUI : System.IDisposable
 	{
 		public delegate void DrawHandler(string Msg);
 		public DrawHandler Draw;
@@ -19,8 +19,19 @@ namespace u_UI
 		internal System.Drawing.Color _Couleur;
 		internal System.Windows.Forms.Form _Window;
 		protected internal bool Disposed_;
+		public enum bn : byte
+		{
+			Default
+		}
+		public enum bo : byte
+		{
+			Default
+		}
 
-		public TUI(Microsoft.DirectX.Direct3D.Device Fdevice, System.Windows.Forms.Form Window, int sizefont, string font, Microsoft.DirectX.Direct3D.DrawTextFormat position, System.Drawing.Color couleur)
+		public TUI()
+		{
+		}
+		public TUI(Microsoft.DirectX.Direct3D.Device Fdevice, System.Windows.Forms.Form Window, int sizefont, string font, Microsoft.DirectX.Direct3D.DrawTextFormat position, System.Drawing.Color couleur, bn a = bn.Default)
 		{
 			_WinFont =new System.Drawing.Font(font, checked((float)sizefont), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel, 0);
 			_Font =new Microsoft.DirectX.Direct3D.Font(Fdevice, _WinFont);
@@ -29,7 +40,7 @@ namespace u_UI
 			_Window =Window;
 			Draw =new DrawHandler(_DrawTextFormat);
 		}
-		public TUI(Microsoft.DirectX.Direct3D.Device Fdevice, System.Windows.Forms.Form Window, int sizefont, string font, Microsoft.DirectX.Vector2 position, System.Drawing.Color couleur)
+		public TUI(Microsoft.DirectX.Direct3D.Device Fdevice, System.Windows.Forms.Form Window, int sizefont, string font, Microsoft.DirectX.Vector2 position, System.Drawing.Color couleur, bo a = bo.Default)
 		{
 			_WinFont =new System.Drawing.Font(font, checked((float)sizefont), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel, 0);
 			_Font =new Microsoft.DirectX.Direct3D.Font(Fdevice, _WinFont);

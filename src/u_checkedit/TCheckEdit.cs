@@ -18,6 +18,20 @@ namespace u_checkedit
         internal String _LabelText;
 
         /// <summary>
+        /// The caption is the base button's name, so FindButton finds the box by its label.
+        /// </summary>
+        public TCheckEdit(Device Fdevice, Form window, int Position, int WWidth, string name, bool InitialState, InitTag a = InitTag.Default)
+            : base(Fdevice, window, name, new Vector2(WWidth / 2, Position), default(u_Button.TButton.InitMarker))
+        {
+            this._Fdevice = Fdevice;
+            this._window = window;
+            this._Position = new Vector2(WWidth / 2, Position);
+            this._LabelText = name;
+            this._Label = new TUI(Fdevice, window, 20, "Cloister Black", new Vector2(WWidth / 2 - 260, Position - 10), System.Drawing.Color.White);
+            this._Edit = new TCheckInput(new TUI(Fdevice, window, 20, "Cloister Black", new Vector2(WWidth / 2 - 80, Position - 10), System.Drawing.Color.White), InitialState);
+        }
+
+        /// <summary>
         /// Key toggling runs only while the control is focused, so an unfocused check edit still
         /// draws its value but ignores Space and Return.
         /// </summary>

@@ -42,7 +42,7 @@ namespace u_checkinput
         /// </summary>
         public void RefreshState()
         {
-            if (u_Input.u_Input.KeyState[Microsoft.DirectX.DirectInput.Key.Space])
+            if (u_Input.Units.u_Input.KeyState[Microsoft.DirectX.DirectInput.Key.Space])
             {
                 // A zero or positive timer means the key may toggle now; after a toggle the timer
                 // goes negative and climbs by one per held frame. With fps 60 and latency 4 it is
@@ -51,7 +51,7 @@ namespace u_checkinput
                 if (this._TimerArray[0] >= 0)
                 {
                     this._State = !this._State;
-                    this._TimerArray[0] = (0 - u_Timer.u_Timer.fps) / this._latency;
+                    this._TimerArray[0] = (0 - u_Timer.Units.u_Timer.fps) / this._latency;
                 } // if
                 else
                 {
@@ -65,12 +65,12 @@ namespace u_checkinput
             } // if
             // Return has its own timer, so holding both keys can toggle twice in one frame and
             // leave the state unchanged.
-            if (u_Input.u_Input.KeyState[Microsoft.DirectX.DirectInput.Key.Return])
+            if (u_Input.Units.u_Input.KeyState[Microsoft.DirectX.DirectInput.Key.Return])
             {
                 if (this._TimerArray[1] >= 0)
                 {
                     this._State = !this._State;
-                    this._TimerArray[1] = (0 - u_Timer.u_Timer.fps) / this._latency;
+                    this._TimerArray[1] = (0 - u_Timer.Units.u_Timer.fps) / this._latency;
                 } // if
                 else
                 {

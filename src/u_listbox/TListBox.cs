@@ -12,7 +12,7 @@ using u_listinput;
 namespace u_listbox
 {
 	[Borland.Delphi.TUnitName("u_listbox")]
-	public class TListBox : TButton
+	public partial class TListBox : TButton
 	{
 		public new enum InitMarker : byte
 		{
@@ -28,6 +28,22 @@ namespace u_listbox
 
 		public TListBox()
 		{
+		}
+
+		/// <summary>
+		/// The caption is the base button's name, so FindButton finds the box by its label.
+		/// </summary>
+		[Borland.Delphi.TIdentifier("Init")]
+		public TListBox(Microsoft.DirectX.Direct3D.Device Fdevice, System.Windows.Forms.Form window, int Position, int WWidth, string name, string[] elmts, string initial, [System.Runtime.InteropServices.In, System.Runtime.InteropServices.DefaultParameterValue(default(TListBox.InitMarker))] TListBox.InitMarker a)
+			: base(Fdevice, window, name, new Microsoft.DirectX.Vector2(WWidth / 2, Position), default(TButton.InitMarker))
+		{
+			this._Fdevice = Fdevice;
+			this._window = window;
+			this._elmts = elmts;
+			this._sizeelmts = elmts.Length;
+			this._labeltext = name;
+			this._label = new u_UI.TUI(Fdevice, window, 20, "Cloister Black", new Microsoft.DirectX.Vector2(WWidth / 2 - 260, Position - 10), System.Drawing.Color.White);
+			this._text = new u_listinput.TListInput(new u_UI.TUI(Fdevice, window, 20, "Cloister Black", new Microsoft.DirectX.Vector2(WWidth / 2 - 80, Position - 10), System.Drawing.Color.White), elmts, elmts.Length, initial, default(u_listinput.TListInput.InitMarker));
 		}
 
 		public override void Draw()

@@ -12,7 +12,7 @@ namespace u_mesh
     using u_mesh.Units;
 
     [TUnitName("u_mesh")]
-    public class TMesh : IDisposable
+    public partial class TMesh : IDisposable
     {
         internal Effect _Feffect;
         internal int _MeshLength;

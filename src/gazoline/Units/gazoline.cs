@@ -21,8 +21,10 @@ namespace gazoline.Units
    u_splash.Units.u_splash.DisplaySplash();
    // The instance is not kept; whatever keeps the game alive after this call has to be held by
    // TMain itself.
-   new u_Main.TMain(default(u_Main.TMain.bi));
+   new u_Main.TMain(default(u_Main.TMain.InitParam));
   }
+  [STAThread]
+  static void Main() { Run(); }
   /// <summary>
   /// Forces the static constructors of the runtime, each game unit and the ICS socket units to run
   /// in this fixed order before Run does anything, so unit-level state that other units read at
@@ -162,6 +164,7 @@ namespace u_Main
  public partial class TMain {
   [System.CLSCompliant(false), ComVisible(false)]
   public partial class m : Borland.Delphi.__na21253d601aa31a4612b438b {
+   internal static m eg;
    /// <summary>
    /// The first touch of this metaclass creates its single instance into eg and then makes sure
    /// TMain's own static setup has run, so the metaclass never hands out instances of a class that
@@ -177,7 +180,7 @@ namespace u_Main
    /// Virtual constructor with the selector argument; the default selector makes it callable with
    /// no argument.
    /// </summary>
-   public virtual object __nb8b17f008a2279342f02fe60([In, DefaultParameterValue(default(TMain.bi))] TMain.bi selector) { object Result = new TMain(selector);return Result; }
+   public virtual object __nb8b17f008a2279342f02fe60([In, DefaultParameterValue(default(TMain.InitParam))] TMain.InitParam selector) { object Result = new TMain(selector);return Result; }
    /// <summary>
    /// Virtual constructor without arguments, for code that creates a TMain through the metaclass.
    /// </summary>
@@ -191,13 +194,14 @@ namespace u_Graphique
  public partial class TGraphique : Form {
   [System.CLSCompliant(false), ComVisible(false)]
   public partial class n : Borland.Delphi.__na21253d601aa31a4612b438b {
+   internal static n eh;
    /// <summary>
    /// Same pattern as the other metaclasses: single instance in eh, then TGraphique's static setup
    /// is forced.
    /// </summary>
    static n() { eh = new n(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TGraphique).TypeHandle); }
    public n() { FInstanceTypeHandle = typeof(TGraphique).TypeHandle; }
-   public virtual object __nb8b17f008a2279342f02fe60([In, DefaultParameterValue(default(TGraphique.bj))] TGraphique.bj selector) { object Result = new TGraphique(selector);return Result; }
+   public virtual object __nb8b17f008a2279342f02fe60([In, DefaultParameterValue(default(TGraphique.TInitKind))] TGraphique.TInitKind selector) { object Result = new TGraphique(selector);return Result; }
    public virtual object __n44d8890f883820620ec58307() { object Result = new TGraphique();return Result; }
   }
  }
@@ -208,13 +212,14 @@ namespace u_Cam
  public partial class TGCam {
   [System.CLSCompliant(false), ComVisible(false)]
   public partial class o : Borland.Delphi.__na21253d601aa31a4612b438b {
+   internal static o ei;
    /// <summary>
    /// Single instance goes into ei; TGCam's static setup runs before any camera is created through
    /// it.
    /// </summary>
    static o() { ei = new o(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TGCam).TypeHandle); }
    public o() { FInstanceTypeHandle = typeof(TGCam).TypeHandle; }
-   public virtual object __nb8b17f008a2279342f02fe60([In, DefaultParameterValue(default(TGCam.bk))] TGCam.bk selector) { object Result = new TGCam(selector);return Result; }
+   public virtual object __nb8b17f008a2279342f02fe60([In, DefaultParameterValue(default(TGCam.InitTag))] TGCam.InitTag selector) { object Result = new TGCam(selector);return Result; }
    public virtual object __n44d8890f883820620ec58307() { object Result = new TGCam();return Result; }
   }
  }
@@ -225,6 +230,7 @@ namespace u_Car
  public partial class TCar : IDisposable {
   [System.CLSCompliant(false), ComVisible(false)]
   public partial class q : Borland.Delphi.__na21253d601aa31a4612b438b {
+   internal static q ej;
    /// <summary>
    /// Single instance goes into ej; TCar's static setup runs first.
    /// </summary>
@@ -234,7 +240,7 @@ namespace u_Car
    /// Building a car through the metaclass needs the Direct3D device and the car name, the same
    /// arguments as the TCar constructor.
    /// </summary>
-   public virtual object __nb8b17f008a2279342f02fe60(Microsoft.DirectX.Direct3D.Device Fdevice, string name, [In, DefaultParameterValue(default(TCar.bl))] TCar.bl selector) { object Result = new TCar(Fdevice, name, selector);return Result; }
+   public virtual object __nb8b17f008a2279342f02fe60(Microsoft.DirectX.Direct3D.Device Fdevice, string name, [In, DefaultParameterValue(default(TCar.InitTag))] TCar.InitTag selector) { object Result = new TCar(Fdevice, name, selector);return Result; }
    public virtual object __n44d8890f883820620ec58307() { object Result = new TCar();return Result; }
   }
  }
@@ -245,6 +251,7 @@ namespace u_mesh
  public partial class TMesh : IDisposable {
   [System.CLSCompliant(false), ComVisible(false)]
   public partial class r : Borland.Delphi.__na21253d601aa31a4612b438b {
+   internal static r ek;
    /// <summary>
    /// Single instance goes into ek; TMesh's static setup runs first.
    /// </summary>
@@ -265,6 +272,7 @@ namespace u_Chrono
  public partial class TChrono : IDisposable {
   [System.Runtime.InteropServices.ComVisible(false), System.CLSCompliant(false)]
   public partial class t : Borland.Delphi.__na21253d601aa31a4612b438b {
+   internal static t el;
    /// <summary>
    /// Single instance goes into el; TChrono's static setup runs first.
    /// </summary>
@@ -284,6 +292,7 @@ namespace u_UI
  public partial class TUI : IDisposable {
   [System.Runtime.InteropServices.ComVisible(false), System.CLSCompliant(false)]
   public partial class u : Borland.Delphi.__na21253d601aa31a4612b438b {
+   internal static u em;
    /// <summary>
    /// Single instance goes into em; TUI's static setup runs first.
    /// </summary>
@@ -308,6 +317,7 @@ namespace u_Highscores
  public partial class THighScore : IDisposable {
   [System.Runtime.InteropServices.ComVisible(false), System.CLSCompliant(false)]
   public partial class v : Borland.Delphi.__na21253d601aa31a4612b438b {
+   internal static v en;
    /// <summary>
    /// Single instance goes into en; THighScore's static setup runs first.
    /// </summary>
@@ -324,12 +334,13 @@ namespace u_Highscores
  public partial class THighScoreMulti : IDisposable {
   [System.Runtime.InteropServices.ComVisible(false), System.CLSCompliant(false)]
   public partial class w : Borland.Delphi.__na21253d601aa31a4612b438b {
+   internal static w eo;
    /// <summary>
    /// Single instance goes into eo; THighScoreMulti's static setup runs first.
    /// </summary>
    static w() { eo = new w(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(THighScoreMulti).TypeHandle); }
    public w() { FInstanceTypeHandle = typeof(THighScoreMulti).TypeHandle; }
-   public virtual object __nb8b17f008a2279342f02fe60(Microsoft.DirectX.Direct3D.Device Fdevice, Form window, string playername, [In, DefaultParameterValue(default(THighScoreMulti.bq))] THighScoreMulti.bq selector) { object Result = new THighScoreMulti(Fdevice, window, playername, selector);return Result; }
+   public virtual object __nb8b17f008a2279342f02fe60(Microsoft.DirectX.Direct3D.Device Fdevice, Form window, string playername, [In, DefaultParameterValue(default(THighScoreMulti.InitMarker))] THighScoreMulti.InitMarker selector) { object Result = new THighScoreMulti(Fdevice, window, playername, selector);return Result; }
    public virtual object __n44d8890f883820620ec58307() { object Result = new THighScoreMulti();return Result; }
   }
  }
@@ -340,12 +351,13 @@ namespace u_Frustum
  public partial class TGFrustum {
   [System.CLSCompliant(false), ComVisible(false)]
   public partial class x : Borland.Delphi.__na21253d601aa31a4612b438b {
+   internal static x ep;
    /// <summary>
    /// Single instance goes into ep; TGFrustum's static setup runs first.
    /// </summary>
    static x() { ep = new x(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TGFrustum).TypeHandle); }
    public x() { FInstanceTypeHandle = typeof(TGFrustum).TypeHandle; }
-   public virtual object __nb8b17f008a2279342f02fe60([In, DefaultParameterValue(default(TGFrustum.br))] TGFrustum.br selector) { object Result = new TGFrustum(selector);return Result; }
+   public virtual object __nb8b17f008a2279342f02fe60([In, DefaultParameterValue(default(TGFrustum.InitMarker))] TGFrustum.InitMarker selector) { object Result = new TGFrustum(selector);return Result; }
    public virtual object __n44d8890f883820620ec58307() { object Result = new TGFrustum();return Result; }
   }
  }
@@ -356,6 +368,7 @@ namespace u_Map
  public partial class TGMap : IDisposable {
   [System.Runtime.InteropServices.ComVisible(false), System.CLSCompliant(false)]
   public partial class y : Borland.Delphi.__na21253d601aa31a4612b438b {
+   internal static y eq;
    /// <summary>
    /// Single instance goes into eq; TGMap's static setup runs first.
    /// </summary>
@@ -372,6 +385,7 @@ namespace u_QuadTree
  public partial class TQuadTree : IDisposable {
   [System.CLSCompliant(false), ComVisible(false)]
   public partial class z : Borland.Delphi.__na21253d601aa31a4612b438b {
+   internal static z er;
    /// <summary>
    /// Single instance goes into er; TQuadTree's static setup runs first.
    /// </summary>
@@ -380,12 +394,12 @@ namespace u_QuadTree
    /// <summary>
    /// Public factory for a tree built from a height and the map square side.
    /// </summary>
-   public virtual object __n1cc97cec24f0ccab92be4626(int TreeHeight, float MapSqrSide, [In, DefaultParameterValue(default(TQuadTree.bt))] TQuadTree.bt selector) { object Result = new TQuadTree(TreeHeight, MapSqrSide, selector);return Result; }
+   public virtual object __n1cc97cec24f0ccab92be4626(int TreeHeight, float MapSqrSide, [In, DefaultParameterValue(default(TQuadTree.TCreateTreeMarker))] TQuadTree.TCreateTreeMarker selector) { object Result = new TQuadTree(TreeHeight, MapSqrSide, selector);return Result; }
    /// <summary>
    /// Internal factory for a tree built at a position, with a radius and a square side; it is not
    /// reachable outside the assembly.
    /// </summary>
-   internal virtual object __n20963e7bf0b45d29eaf834a0(int TreeHeight, Microsoft.DirectX.Vector3 Position, float rayon, float SqrSide, [In, DefaultParameterValue(default(TQuadTree.bu))] TQuadTree.bu selector) { object Result = new TQuadTree(TreeHeight, Position, rayon, SqrSide, selector);return Result; }
+   internal virtual object __n20963e7bf0b45d29eaf834a0(int TreeHeight, Microsoft.DirectX.Vector3 Position, float rayon, float SqrSide, [In, DefaultParameterValue(default(TQuadTree.TCreateTreeRecMarker))] TQuadTree.TCreateTreeRecMarker selector) { object Result = new TQuadTree(TreeHeight, Position, rayon, SqrSide, selector);return Result; }
    public virtual object __n44d8890f883820620ec58307() { object Result = new TQuadTree();return Result; }
   }
  }
@@ -396,12 +410,13 @@ namespace u_MenuStack
  public partial class TMenuStack : IDisposable {
   [System.CLSCompliant(false), ComVisible(false)]
   public partial class aa : Borland.Delphi.__na21253d601aa31a4612b438b {
+   internal static aa es;
    /// <summary>
    /// Single instance goes into es; TMenuStack's static setup runs first.
    /// </summary>
    static aa() { es = new aa(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TMenuStack).TypeHandle); }
    public aa() { FInstanceTypeHandle = typeof(TMenuStack).TypeHandle; }
-   public virtual object __nb8b17f008a2279342f02fe60([In, DefaultParameterValue(default(TMenuStack.bv))] TMenuStack.bv selector) { object Result = new TMenuStack(selector);return Result; }
+   public virtual object __nb8b17f008a2279342f02fe60([In, DefaultParameterValue(default(TMenuStack.TInitMarker))] TMenuStack.TInitMarker selector) { object Result = new TMenuStack(selector);return Result; }
    public virtual object __n44d8890f883820620ec58307() { object Result = new TMenuStack();return Result; }
   }
  }
@@ -412,12 +427,13 @@ namespace u_MenuIG
  public partial class TMenuIG : IDisposable {
   [System.CLSCompliant(false), ComVisible(false)]
   public partial class ab : Borland.Delphi.__na21253d601aa31a4612b438b {
+   internal static ab et;
    /// <summary>
    /// Single instance goes into et; TMenuIG's static setup runs first.
    /// </summary>
    static ab() { et = new ab(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TMenuIG).TypeHandle); }
    public ab() { FInstanceTypeHandle = typeof(TMenuIG).TypeHandle; }
-   public virtual object __nb8b17f008a2279342f02fe60(Microsoft.DirectX.Direct3D.Device Fdevice, Form window, [In, DefaultParameterValue(default(TMenuIG.bw))] TMenuIG.bw selector) { object Result = new TMenuIG(Fdevice, window, selector);return Result; }
+   public virtual object __nb8b17f008a2279342f02fe60(Microsoft.DirectX.Direct3D.Device Fdevice, Form window, [In, DefaultParameterValue(default(TMenuIG.InitMarker))] TMenuIG.InitMarker selector) { object Result = new TMenuIG(Fdevice, window, selector);return Result; }
    public virtual object __n44d8890f883820620ec58307() { object Result = new TMenuIG();return Result; }
   }
  }
@@ -428,13 +444,14 @@ namespace u_Button
  public partial class TButton : IDisposable {
   [System.CLSCompliant(false), ComVisible(false)]
   public partial class ac : Borland.Delphi.__na21253d601aa31a4612b438b {
+   internal static ac eu;
    /// <summary>
    /// Single instance goes into eu; TButton's static setup runs first. TListBox's metaclass reads
    /// eu as its parent.
    /// </summary>
    static ac() { eu = new ac(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TButton).TypeHandle); }
    public ac() { FInstanceTypeHandle = typeof(TButton).TypeHandle; }
-   public virtual object __nb8b17f008a2279342f02fe60(Microsoft.DirectX.Direct3D.Device Fdevice, Form window, string name, Microsoft.DirectX.Vector2 center, [In, DefaultParameterValue(default(TButton.bx))] TButton.bx selector) { object Result = new TButton(Fdevice, window, name, center, selector);return Result; }
+   public virtual object __nb8b17f008a2279342f02fe60(Microsoft.DirectX.Direct3D.Device Fdevice, Form window, string name, Microsoft.DirectX.Vector2 center, [In, DefaultParameterValue(default(TButton.InitMarker))] TButton.InitMarker selector) { object Result = new TButton(Fdevice, window, name, center, selector);return Result; }
    public virtual object __n44d8890f883820620ec58307() { object Result = new TButton();return Result; }
   }
  }
@@ -445,6 +462,7 @@ namespace u_listbox
  public partial class TListBox : u_Button.TButton {
   [System.Runtime.InteropServices.ComVisible(false), System.CLSCompliant(false)]
   public partial class ad : u_Button.TButton.ac {
+   internal static ad ev;
    /// <summary>
    /// Single instance goes into ev; TListBox's static setup runs first.
    /// </summary>
@@ -458,7 +476,7 @@ namespace u_listbox
    /// The list box takes its element array and the initially chosen entry, along with its position
    /// and width.
    /// </summary>
-   public virtual object __nb8b17f008a2279342f02fe60(Microsoft.DirectX.Direct3D.Device Fdevice, Form window, int Position, int WWidth, string name, string[] elmts, string initial, [In, DefaultParameterValue(default(TListBox.bz))] TListBox.bz selector) { object Result = new TListBox(Fdevice, window, Position, WWidth, name, elmts, initial, selector);return Result; }
+   public virtual object __nb8b17f008a2279342f02fe60(Microsoft.DirectX.Direct3D.Device Fdevice, Form window, int Position, int WWidth, string name, string[] elmts, string initial, [In, DefaultParameterValue(default(TListBox.InitMarker))] TListBox.InitMarker selector) { object Result = new TListBox(Fdevice, window, Position, WWidth, name, elmts, initial, selector);return Result; }
    public virtual object __n44d8890f883820620ec58307() { object Result = new TListBox();return Result; }
   }
  }
@@ -469,6 +487,7 @@ namespace u_listinput
  public partial class TListInput : IDisposable {
   [System.Runtime.InteropServices.ComVisible(false), System.CLSCompliant(false)]
   public partial class ae : Borland.Delphi.__na21253d601aa31a4612b438b {
+   internal static ae ew;
    /// <summary>
    /// Single instance goes into ew; TListInput's static setup runs first.
    /// </summary>
@@ -477,7 +496,7 @@ namespace u_listinput
    /// <summary>
    /// The list input is built over an existing TUI and takes its elements, size and initial entry.
    /// </summary>
-   public virtual object __nb8b17f008a2279342f02fe60(u_UI.TUI UI, string[] elmts, int size, string initial, [In, DefaultParameterValue(default(TListInput.ca))] TListInput.ca selector) { object Result = new TListInput(UI, elmts, size, initial, selector);return Result; }
+   public virtual object __nb8b17f008a2279342f02fe60(u_UI.TUI UI, string[] elmts, int size, string initial, [In, DefaultParameterValue(default(TListInput.InitMarker))] TListInput.InitMarker selector) { object Result = new TListInput(UI, elmts, size, initial, selector);return Result; }
    public virtual object __n44d8890f883820620ec58307() { object Result = new TListInput();return Result; }
   }
  }

@@ -85,7 +85,7 @@ namespace u_QuadTree.Units
     }
 
     /// <summary>
-    /// Culls the tree against the view frustum. INSIDE nodes are drawn whole, INTERSECT nodes are
+    /// Culls the tree against the view frustum. IN_FRUST nodes are drawn whole, INTERSECT nodes are
     /// split into their children, and any other result drops the node and its subtree.
     /// </summary>
     public static void parcours(TQuadTree B)
@@ -97,7 +97,7 @@ namespace u_QuadTree.Units
         // NodeInFrustum is evaluated once per node and reused for both tests.
         u_Frustum.PosInFrust a = B.NodeInFrustum();
         // A leaf is drawn whenever it is reached, even when it only intersects the frustum.
-        if (a == u_Frustum.PosInFrust.INSIDE ||
+        if (a == u_Frustum.PosInFrust.IN_FRUST ||
             B._Leaf.longueur > 0)
         {
           u_QuadTree.Dessiner(B);

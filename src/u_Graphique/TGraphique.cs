@@ -388,7 +388,7 @@ namespace u_Graphique
         /// </summary>
         public void ReinitHighscores()
         {
-            this.HighScore.Free();
+            this.HighScore?.Free();
             this.HighScore = new u_Highscores.THighScore(u_gameoptions.Units.u_gameoptions.GameOptions.Map, u_gameoptions.Units.u_gameoptions.GameOptions.PlayerName, this._FDevice, this, u_Highscores.THighScore.bp.Default);
         }
 
@@ -782,7 +782,7 @@ namespace u_Graphique
             this.Car.Free();
             this._FVertexBuffer.Dispose();
             this.VChrono.Free();
-            this.HighScore.Free();
+            this.HighScore?.Free();
             this._Feffect.Dispose();
             this._FIndexBuffer.Dispose();
             this._ScreenBuffer.Dispose();
@@ -827,7 +827,7 @@ namespace u_Graphique
         /// </summary>
         internal void _SetMenuBegin()
         {
-            this._MenuStack.Free();
+            this._MenuStack?.Free();
             this._MenuStack = new u_MenuStack.TMenuStack(u_MenuStack.TMenuStack.TInitMarker.Default);
             this._MenuStack.Push(new u_MenuIG.TMenuIG(this._FDevice, this, u_MenuIG.TMenuIG.InitMarker.Default));
             // Button positions come from the window size. The back button sits 110 pixels from the
@@ -870,7 +870,7 @@ namespace u_Graphique
             this.ChangeEnvironnementorMap(u_gameoptions.Units.u_gameoptions.GameOptions.Environement, u_gameoptions.Units.u_gameoptions.GameOptions.Map);
             this.VChrono.Free();
             this.VChrono = new u_Chrono.TChrono(this._FDevice, this, 30);
-            this.HighScore.Free();
+            this.HighScore?.Free();
             this.HighScore = new u_Highscores.THighScore(u_gameoptions.Units.u_gameoptions.GameOptions.Map, u_gameoptions.Units.u_gameoptions.GameOptions.PlayerName, this._FDevice, this, u_Highscores.THighScore.bp.Default);
             this.ReinitCam();
         }
@@ -1165,7 +1165,7 @@ namespace u_Graphique
                     this.MultiHighScore.AddMyScoreToLocalScore();
                 }
             }
-            this.MultiHighScore.Free();
+            this.MultiHighScore?.Free();
             this.HighScore = new u_Highscores.THighScore(u_gameoptions.Units.u_gameoptions.GameOptions.Map, u_gameoptions.Units.u_gameoptions.GameOptions.PlayerName, this._FDevice, this, u_Highscores.THighScore.bp.Default);
             u_Graphique.Units.u_Graphique.inNetwork = false;
         }

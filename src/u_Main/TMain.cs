@@ -403,7 +403,7 @@ namespace u_Main
             }
 
             // Cleanup runs only after the loop ends on quit or when the window is destroyed.
-            _VGraphique.HighScore.Free();
+            _VGraphique.HighScore?.Free();
             VorbisStreamManager.Terminate();
             System.Windows.Forms.Application.Exit();
         }
@@ -518,7 +518,7 @@ namespace u_Main
             Borland.Vcl.Units.SysUtils.FindClose(ref searchResult);
 
             // Loads the track with looping set to true.
-            _Vsoundogg.loadsoundfile(("Media/sons/" + tOGGFiles[_RandomChanson((tOGGFiles != null) ? tOGGFiles.Length : 0)].Name), true);
+            _Vsoundogg.loadsoundfile(("Media/Sons/" + tOGGFiles[_RandomChanson((tOGGFiles != null) ? tOGGFiles.Length : 0)].Name), true);
         }
 
         internal void _PlaySounds()

@@ -64,7 +64,7 @@ namespace u_NetConnectServer
 
             int i = 0;
 
-            int SenderAddrSize = 0;
+            int SenderAddrSize = 16;
 
             bool Found = false;
 

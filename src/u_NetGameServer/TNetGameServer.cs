@@ -122,7 +122,7 @@ namespace u_NetGameServer
         public void ReceiveData()
 
         {
-            int SenderAddrSize = 0;
+            int SenderAddrSize = 16;
             int i;
 
             // Only datagrams of exactly 7 bytes are read; the loop stops at the first one of any

@@ -112,18 +112,25 @@ namespace u_NetScoresClient
 
         public void SubmitScore(int Score, string Pseudo)
         {
-            _SendBuffer = ScoreRecord(Score, Pseudo);
+            _SendBuffer = ScoreRecord(BoardTime(Score), Pseudo);
             _SendSocket.SendStr(_SendBuffer);
         }
 
         /// <summary>
-        /// One record as ReceiveScores reads it: the time as 4 big-endian chars, a separator, the
-        /// pseudo and '#'. The chrono's milliseconds travel in the boards' M SS hh form times 10,
-        /// since both boards divide by 10: 1:23:45 goes as 123450.
+        /// The chrono's milliseconds as scores travel: the boards' M SS hh form times 10, since
+        /// both boards divide by 10. 1:23:45 goes as 123450.
         /// </summary>
-        internal static string ScoreRecord(int Score, string Pseudo)
+        internal static int BoardTime(int Score)
         {
-            int Time = checked((Score / 60000 * 10000 + Score / 1000 % 60 * 100 + Score / 10 % 100) * 10);
+            return checked((Score / 60000 * 10000 + Score / 1000 % 60 * 100 + Score / 10 % 100) * 10);
+        }
+
+        /// <summary>
+        /// One record as ReceiveScores reads it: the time as 4 big-endian chars, a separator, the
+        /// pseudo and '#'.
+        /// </summary>
+        internal static string ScoreRecord(int Time, string Pseudo)
+        {
             return new string(new char[] { (char)(Time >> 24 & 255), (char)(Time >> 16 & 255), (char)(Time >> 8 & 255), (char)(Time & 255), '#' }) + Pseudo + "#";
         }
 

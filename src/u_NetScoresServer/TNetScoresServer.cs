@@ -24,9 +24,9 @@ namespace u_NetScoresServer
 
         internal TNetScore[] _Scores = null;
 
-        // Records that entered the list since the last SendData; clients merge what they get
+        // The slots that entered the list since the last SendData; clients merge what they get
         // into their own table, so only these are sent.
-        internal string _NewScores = "";
+        internal bool[] _New = new bool[5];
 
         public TNetScoresServer()
         {
@@ -99,13 +99,22 @@ namespace u_NetScoresServer
             return result;
         }
 
+        /// <summary>
+        /// Sends the new entries, best first, to every client.
+        /// </summary>
         public void SendData()
         {
-            int j;
+            int i, j;
+            string Buffer = "";
 
+            for (i = 0; i <= 4; i++)
+            {
+                if (_New[i])
+                    Buffer = Buffer + u_NetScoresClient.TNetScoresClient.ScoreRecord(_Scores[i].Time, _Scores[i].Pseudo);
+                _New[i] = false;
+            }
             for (j = 0; j <= _SendSockets.Length - 1; j++)
-                _SendSockets[j].SendStr(_NewScores);
-            _NewScores = "";
+                _SendSockets[j].SendStr(Buffer);
         }
 
         public TNetScore[] GetScores()
@@ -118,7 +127,7 @@ namespace u_NetScoresServer
         /// </summary>
         public bool SubmitScore(int Score, string Pseudo)
         {
-            bool result = _AddRecords(u_NetScoresClient.TNetScoresClient.ScoreRecord(Score, Pseudo));
+            bool result = _Insert(u_NetScoresClient.TNetScoresClient.BoardTime(Score), Pseudo);
 
             if (result)
                 SendData();
@@ -142,10 +151,7 @@ namespace u_NetScoresServer
                 if (Stop < 0)
                     Stop = Buffer.Length;
                 if (_Insert(Time, Buffer.Substring(Index + 5, Stop - Index - 5)))
-                {
-                    _NewScores = _NewScores + Buffer.Substring(Index, Stop - Index) + "#";
                     result = true;
-                }
                 Index = Stop + 1;
             }
             return result;
@@ -164,10 +170,12 @@ namespace u_NetScoresServer
             while (position > 0 && _Scores[position - 1].Time > Time)
             {
                 _Scores[position] = _Scores[position - 1];
+                _New[position] = _New[position - 1];
                 position--;
             }
             _Scores[position].Time = Time;
             _Scores[position].Pseudo = Pseudo;
+            _New[position] = true;
             return true;
         }
 

@@ -1,0 +1,123 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using Microsoft.DirectX;
+using OverByte.Ics;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class NetworkTests
+    {
+        // Polls until the datagram is there: loopback delivery is quick but not instant.
+        static T Await<T>(Func<T> read, Func<T, bool> arrived)
+        {
+            Stopwatch clock = Stopwatch.StartNew();
+            T value = read();
+            while (!arrived(value) && clock.ElapsedMilliseconds < 2000)
+                value = read();
+            return value;
+        }
+
+        [Fact]
+        public void TheJouerReseauLinkSendsACarStateAndReadsItBack()
+        {
+            // Sent to this machine, the link's own port receives what it sends.
+            u_Networking.TNetwork link = new u_Networking.TNetwork("127.0.0.1", u_Networking.TNetwork.InitTag.Init);
+            try
+            {
+                u_Networking.TDataToSend state = new u_Networking.TDataToSend();
+                state.Position = new Vector3(-12.5f, 0f, 301.25f);
+                state.Angle = Quaternion.RotationAxis(new Vector3(0, 1, 0), -2.0f);
+                link.SendData(state);
+                u_Networking.TDataToSend back = Await(link.ReceiveData, d => d.Position.X != 0);
+                Assert.Equal(-12.5f, back.Position.X);
+                Assert.Equal(301.25f, back.Position.Z);
+                Assert.Equal(state.Angle.Y, back.Angle.Y, 1);
+                Assert.Equal(state.Angle.W, back.Angle.W, 1);
+            }
+            finally
+            {
+                link.Free();
+            }
+        }
+
+        [Fact]
+        public void AGameStateCrossesClientServerAndClientEncodings()
+        {
+            Vector3 position = new Vector3(-40.25f, 3f, 17.5f);
+            Quaternion angle = Quaternion.RotationAxis(new Vector3(0, 1, 0), 4.0f);
+            u_NetGameClient.TNetGameClient client = new u_NetGameClient.TNetGameClient("127.0.0.1");
+            byte[] sent = client.PrepareToSend(position, angle);
+            client.Free();
+
+            u_NetGameServer.TNetGameServer server = new u_NetGameServer.TNetGameServer();
+            Vector3 atHost = new Vector3();
+            Quaternion angleAtHost = new Quaternion();
+            server.ParseReceived(sent, ref atHost, ref angleAtHost);
+            byte[] relayed = server.PrepareToSend(atHost, angleAtHost, 5, 2);
+            server.Free();
+
+            client = new u_NetGameClient.TNetGameClient("127.0.0.1");
+            Vector3 atPeer = new Vector3();
+            Quaternion angleAtPeer = new Quaternion();
+            int vehicle = 0;
+            client.ParseReceived(relayed, ref atPeer, ref angleAtPeer, ref vehicle);
+            client.Free();
+
+            Assert.Equal(2, relayed[8]);
+            Assert.Equal(5, vehicle);
+            Assert.Equal(-40.25f, atPeer.X);
+            Assert.Equal(17.5f, atPeer.Z);
+            Assert.Equal(angle.Y, angleAtPeer.Y, 1);
+            Assert.Equal(angle.W, angleAtPeer.W, 1);
+        }
+
+        [Fact]
+        public void TheScoreServerKeepsTheFiveBestAndClientsReadWhatItSends()
+        {
+            u_NetScoresServer.TNetScoresServer server = new u_NetScoresServer.TNetScoresServer();
+            TWSocket player = new TWSocket(null) { Addr = "127.0.0.1", Port = "42693", Proto = "udp" };
+            player.Connect();
+            string datagram;
+            try
+            {
+                // Finish times in milliseconds, as clients submit them; the sixth and seventh are
+                // slower than the fifth by then, the eighth is a tie that goes after the first.
+                int[] times = { 83450, 61000, 95000, 70000, 99000, 120000, 100000, 61000 };
+                for (int i = 0; i < times.Length; i++)
+                {
+                    player.SendStr(u_NetScoresClient.TNetScoresClient.ScoreRecord(u_NetScoresClient.TNetScoresClient.BoardTime(times[i]), "p" + i));
+                    Assert.True(Await(server.ReceiveData, changed => changed) == i < 5 || i == 7);
+                }
+                Assert.True(server.SubmitScore(60990, "host"));
+                Assert.Equal(new[] { "host", "p1", "p7", "p3", "p0" }, server.GetScores().Select(s => s.Pseudo));
+                Assert.Equal(new[] { 100990, 101000, 101000, 110000, 123450 }, server.GetScores().Select(s => s.Time));
+
+                // What the host sends its clients, here sent back to itself.
+                server.UpdatePlayers(new[] { new u_NetTypes.TNetPlayer { IP = "127.0.0.1" } });
+                Assert.True(server.SubmitScore(45000, "host"));
+                datagram = Await(server._ReceiveSocket.ReceiveStr, s => s != "");
+            }
+            finally
+            {
+                server.Free();
+            }
+            u_NetScoresClient.TNetScoresClient client = new u_NetScoresClient.TNetScoresClient("127.0.0.1");
+            try
+            {
+                player.SendStr(datagram);
+                u_NetTypes.TNetScore[] read = Await(client.ReceiveScores, s => s[0].Pseudo != "");
+                Assert.Equal("host", read[0].Pseudo);
+                // 0:45:00 on the boards.
+                Assert.Equal(4500, read[0].Time);
+                Assert.Equal("", read[1].Pseudo);
+            }
+            finally
+            {
+                client.Free();
+                player.Free();
+            }
+        }
+    }
+}

@@ -1168,6 +1168,7 @@ namespace u_Graphique
             this.MultiHighScore?.Free();
             this.HighScore = new u_Highscores.THighScore(u_gameoptions.Units.u_gameoptions.GameOptions.Map, u_gameoptions.Units.u_gameoptions.GameOptions.PlayerName, this._FDevice, this, u_Highscores.THighScore.bp.Default);
             u_Graphique.Units.u_Graphique.inNetwork = false;
+            SysUtils.Sleep(200u);
         }
 
         /// <summary>

@@ -106,6 +106,25 @@ namespace Game.Tests
             main._VGraphique.Car.Vitesse = new Microsoft.DirectX.Vector3();
         }
 
+        // One frame of the top menu with these keys down, as TMain's loop draws it.
+        public static void Frame(u_Graphique.TGraphique window, params Key[] keys)
+        {
+            u_Input.Units.u_Input.KeyState = new KeyboardState(keys);
+            window._MenuStack.Top().Draw();
+        }
+
+        public static void Tap(u_Graphique.TGraphique window, Key key)
+        {
+            Frame(window, key);
+            Frame(window);
+        }
+
+        public static T Control<T>(u_Graphique.TGraphique window, string name)
+        {
+            u_MenuIG.TMenuIG menu = window._MenuStack.Top();
+            return (T)(object)menu.Buttons[menu.FindButton(name)];
+        }
+
         public static string FocusedButton(u_Main.TMain main)
         {
             u_MenuIG.TMenuIG menu = main._VGraphique._MenuStack.Top();

@@ -119,5 +119,19 @@ namespace Game.Tests
                 player.Free();
             }
         }
+
+        [Fact]
+        public void JouerReseauAtStartOpensThePeerLink()
+        {
+            GameRun.InFreshFolder();
+            System.IO.File.WriteAllText("Option.ini", System.IO.File.ReadAllText("Option.ini").Replace("JouerReseau=0", "JouerReseau=1"));
+            u_Main.TMain main = GameRun.Play(m =>
+            {
+                TWSocket probe = new TWSocket(null) { Addr = "0.0.0.0", Port = "42666", Proto = "udp" };
+                Assert.ThrowsAny<System.Net.Sockets.SocketException>(() => probe.Listen());
+            });
+            Assert.NotNull(main._VNetwork);
+            main._VNetwork.Free();
+        }
     }
 }

@@ -8,25 +8,6 @@ namespace Game.Tests
 {
     public class OptionsTests
     {
-        // One frame of the top menu with these keys down, as TMain's loop draws it.
-        static void Frame(u_Graphique.TGraphique window, params Key[] keys)
-        {
-            u_Input.Units.u_Input.KeyState = new KeyboardState(keys);
-            window._MenuStack.Top().Draw();
-        }
-
-        static void Tap(u_Graphique.TGraphique window, Key key)
-        {
-            Frame(window, key);
-            Frame(window);
-        }
-
-        static T Control<T>(u_Graphique.TGraphique window, string name)
-        {
-            u_MenuIG.TMenuIG menu = window._MenuStack.Top();
-            return (T)(object)menu.Buttons[menu.FindButton(name)];
-        }
-
         [Fact]
         public void APseudoIsTypedAndErasedAndAppliquerSavesItWithTheVehicle()
         {
@@ -70,6 +51,76 @@ namespace Game.Tests
                 Frame(window, Key.D1);
                 Assert.Equal("11", ip.GetText());
             }
+        }
+
+        static readonly string[] MainMenu = { "solo", "multi", "options", "quitter" };
+
+        [Fact]
+        public void AppliquerInTheGraphicsOptionsSavesThemAndResetsTheDevice()
+        {
+            InFreshFolder();
+            Play(m =>
+                {
+                    m._VGraphique._DoOptionAction();
+                    m._VGraphique._DoOptionGraphiqueAction();
+                    Control<u_TextEdit.TTextEdit>(m._VGraphique, "Résolution")._Text._Text = "1024x768";
+                    Control<u_listbox.TListBox>(m._VGraphique, "Blur")._text._position = 0;
+                    m._VGraphique._DoAppliquerGraphique();
+                },
+                Wait,
+                m =>
+                {
+                    // Reset and loaded again: back in the main menu, drawn the new way.
+                    Assert.Equal(MainMenu, m._VGraphique._MenuStack.Top().Buttons.Select(b => b.Name));
+                    Assert.Equal(new System.Drawing.Size(1024, 768), m._VGraphique.ClientSize);
+                    Assert.Equal("_RenderMotion", m._VGraphique.RenderSolo.Method.Name);
+                },
+                Wait);
+            string[] ini = File.ReadAllLines("Option.ini");
+            Assert.Contains("Largeur=1024", ini);
+            Assert.Contains("Hauteur=768", ini);
+            Assert.Contains("Blur=MotionBlur", ini);
+            Assert.Contains("Fullscreen=0", ini);
+        }
+
+        [Fact]
+        public void AppliquerInTheSoundOptionsSetsTheMusicAndEngineVolumes()
+        {
+            InFreshFolder();
+            Play(m =>
+                {
+                    m._VGraphique._DoOptionAction();
+                    m._VGraphique._DoOptionSonAction();
+                    Control<u_listbox.TListBox>(m._VGraphique, "Musique")._text._position = 3;
+                    Control<u_listbox.TListBox>(m._VGraphique, "Environnements")._text._position = 6;
+                    m._VGraphique._DoRetourSon();
+                },
+                Wait,
+                m =>
+                {
+                    // Hundredths of a decibel: 10 is full volume; the engine is silent in menus.
+                    Assert.Equal(-7000, m._Vsoundogg.buff.Volume);
+                    Assert.Equal(-10000, m._VSoundMoteur.secondary_buffer.Volume);
+                    m._VGraphique._DoCommencerAction();
+                },
+                Wait,
+                m =>
+                {
+                    Assert.Equal(-4000, m._VSoundMoteur.secondary_buffer.Volume);
+                    m._VGraphique._DoOptionSonAction();
+                    Control<u_checkedit.TCheckEdit>(m._VGraphique, "Mute")._Edit._State = true;
+                    m._VGraphique._DoRetourSon();
+                },
+                Wait,
+                m =>
+                {
+                    Assert.Equal(-10000, m._Vsoundogg.buff.Volume);
+                    Assert.Equal(-10000, m._VSoundMoteur.secondary_buffer.Volume);
+                });
+            string[] ini = File.ReadAllLines("Option.ini");
+            Assert.Contains("VolumeMusique=3", ini);
+            Assert.Contains("VolumeEnvironnements=6", ini);
+            Assert.Contains("VolumeMute=1", ini);
         }
     }
 }

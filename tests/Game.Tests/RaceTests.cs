@@ -53,5 +53,39 @@ namespace Game.Tests
                 Assert.Equal(new[] { 5999, 10203, 10203, 20000, 30000 }, board._AllHigh.Select(h => h.time));
             }
         }
+
+        static string[] StoryMenu(u_Main.TMain main, int avancement)
+        {
+            u_gameoptions.Units.u_gameoptions.GameOptions.Avancement = avancement;
+            main._VGraphique._DoHistoireAction();
+            string[] names = main._VGraphique._MenuStack.Top().Buttons.Select(b => b.Name).ToArray();
+            main._VGraphique._DoRetour();
+            return names;
+        }
+
+        [Fact]
+        public void FinishingTheNextLockedStoryTrackOpensTheOneAfter()
+        {
+            InFreshFolder();
+            Play(new Action<u_Main.TMain>[]
+                {
+                    m =>
+                    {
+                        Assert.Equal(new[] { "course1", "course2", "lock", "lock", "lock", "retour" }, StoryMenu(m, 1));
+                        Assert.Equal(new[] { "course1", "course2", "course3", "course4", "course5", "bonus", "retour" }, StoryMenu(m, 5));
+                        u_gameoptions.Units.u_gameoptions.GameOptions.Avancement = 1;
+                        m._VGraphique._DoCourse2Action();
+                    },
+                    Wait, SkipCountdown, Wait,
+                }
+                .Concat(Lap())
+                .Concat(new Action<u_Main.TMain>[] { m =>
+                {
+                    Assert.Equal("hardecaure", u_gameoptions.Units.u_gameoptions.GameOptions.Map);
+                    Assert.Equal(2, u_gameoptions.Units.u_gameoptions.GameOptions.Avancement);
+                    m._VGraphique._DoQuitterAction();
+                } }).ToArray());
+            Assert.Contains("Avancement=2", System.IO.File.ReadAllLines("Option.ini"));
+        }
     }
 }

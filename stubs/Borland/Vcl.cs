@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Text;
 using System.Threading;
 
 namespace Borland.Vcl
@@ -57,7 +56,7 @@ namespace Borland.Vcl
                 lines.Add("[" + section + "]");
                 lines.Add(entry);
             }
-            File.WriteAllLines(fileName, lines, Encoding.Default);
+            File.WriteAllLines(fileName, lines);
         }
 
         public void WriteInteger(string section, string key, int value)
@@ -77,7 +76,7 @@ namespace Borland.Vcl
 
         private List<string> Load()
         {
-            return File.Exists(fileName) ? new List<string>(File.ReadAllLines(fileName, Encoding.Default)) : new List<string>();
+            return File.Exists(fileName) ? new List<string>(File.ReadAllLines(fileName)) : new List<string>();
         }
 
         // Returns the index of the key's line or -1; end is where a new key of the section goes, -1 without the section.

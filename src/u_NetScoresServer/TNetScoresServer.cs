@@ -51,7 +51,7 @@ namespace u_NetScoresServer
         }
 
         /// <summary>
-        /// Opens a send socket to each client address not seen before.
+        /// Opens a send socket to each client address not seen before, and sends it the list.
         /// </summary>
         public void UpdatePlayers(TNetPlayer[] Players)
         {
@@ -78,6 +78,9 @@ namespace u_NetScoresServer
                     _SendSockets[_SendSockets.Length - 1].Port = "42693";
                     _SendSockets[_SendSockets.Length - 1].Proto = "udp";
                     _SendSockets[_SendSockets.Length - 1].Connect();
+                    // A client that joins late gets the times already set.
+                    if (_Records(false) != "")
+                        _SendSockets[_SendSockets.Length - 1].SendStr(_Records(false));
                 }
             }
         }
@@ -105,16 +108,28 @@ namespace u_NetScoresServer
         public void SendData()
         {
             int i, j;
+            string Buffer = _Records(true);
+
+            for (i = 0; i <= 4; i++)
+                _New[i] = false;
+            for (j = 0; j <= _SendSockets.Length - 1; j++)
+                _SendSockets[j].SendStr(Buffer);
+        }
+
+        /// <summary>
+        /// The filled slots, or only the new ones, best first, as TNetScoresClient reads them.
+        /// </summary>
+        internal string _Records(bool OnlyNew)
+        {
+            int i;
             string Buffer = "";
 
             for (i = 0; i <= 4; i++)
             {
-                if (_New[i])
+                if (_Scores[i].Time != Int32.MaxValue && (_New[i] || !OnlyNew))
                     Buffer = Buffer + u_NetScoresClient.TNetScoresClient.ScoreRecord(_Scores[i].Time, _Scores[i].Pseudo);
-                _New[i] = false;
             }
-            for (j = 0; j <= _SendSockets.Length - 1; j++)
-                _SendSockets[j].SendStr(Buffer);
+            return Buffer;
         }
 
         public TNetScore[] GetScores()

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Linq;
+using System.Threading;
 using Microsoft.DirectX;
 using OverByte.Ics;
 using Xunit;
@@ -79,25 +80,31 @@ namespace Game.Tests
             u_NetScoresServer.TNetScoresServer server = new u_NetScoresServer.TNetScoresServer();
             TWSocket player = new TWSocket(null) { Addr = "127.0.0.1", Port = "42693", Proto = "udp" };
             player.Connect();
-            string datagram;
+            string onJoin, afterwards;
             try
             {
-                // Finish times in milliseconds, as clients submit them; the sixth and seventh are
-                // slower than the fifth by then, the eighth is a tie that goes after the first.
+                // Finish times in milliseconds, as clients submit them; the last is a tie, which
+                // goes after the time it equals.
                 int[] times = { 83450, 61000, 95000, 70000, 99000, 120000, 100000, 61000 };
                 for (int i = 0; i < times.Length; i++)
-                {
                     player.SendStr(u_NetScoresClient.TNetScoresClient.ScoreRecord(u_NetScoresClient.TNetScoresClient.BoardTime(times[i]), "p" + i));
-                    Assert.True(Await(server.ReceiveData, changed => changed) == i < 5 || i == 7);
-                }
+                Assert.True(Await(server.ReceiveData, changed => changed));
+                Thread.Sleep(100);
+                server.ReceiveData();
+                // Slower than the fifth: nothing changes.
+                player.SendStr(u_NetScoresClient.TNetScoresClient.ScoreRecord(u_NetScoresClient.TNetScoresClient.BoardTime(130000), "late"));
+                Thread.Sleep(100);
+                Assert.False(server.ReceiveData());
                 Assert.True(server.SubmitScore(60990, "host"));
                 Assert.Equal(new[] { "host", "p1", "p7", "p3", "p0" }, server.GetScores().Select(s => s.Pseudo));
                 Assert.Equal(new[] { 100990, 101000, 101000, 110000, 123450 }, server.GetScores().Select(s => s.Time));
 
-                // What the host sends its clients, here sent back to itself.
+                // What the host sends its clients, here sent back to itself: the whole list to a
+                // client that joins, then only what enters it.
                 server.UpdatePlayers(new[] { new u_NetTypes.TNetPlayer { IP = "127.0.0.1" } });
                 Assert.True(server.SubmitScore(45000, "host"));
-                datagram = Await(server._ReceiveSocket.ReceiveStr, s => s != "");
+                onJoin = Await(server._ReceiveSocket.ReceiveStr, s => s != "");
+                afterwards = Await(server._ReceiveSocket.ReceiveStr, s => s != "");
             }
             finally
             {
@@ -106,12 +113,15 @@ namespace Game.Tests
             u_NetScoresClient.TNetScoresClient client = new u_NetScoresClient.TNetScoresClient("127.0.0.1");
             try
             {
-                player.SendStr(datagram);
+                player.SendStr(onJoin);
                 u_NetTypes.TNetScore[] read = Await(client.ReceiveScores, s => s[0].Pseudo != "");
-                Assert.Equal("host", read[0].Pseudo);
+                Assert.Equal(new[] { "host", "p1", "p7", "p3", "p0" }, read.Select(s => s.Pseudo));
+                Assert.Equal(new[] { 10099, 10100, 10100, 11000, 12345 }, read.Select(s => s.Time));
+                player.SendStr(afterwards);
+                read = Await(client.ReceiveScores, s => s[0].Pseudo != "");
                 // 0:45:00 on the boards.
+                Assert.Equal(new[] { "host", "", "", "", "" }, read.Select(s => s.Pseudo));
                 Assert.Equal(4500, read[0].Time);
-                Assert.Equal("", read[1].Pseudo);
             }
             finally
             {

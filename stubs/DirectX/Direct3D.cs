@@ -471,7 +471,7 @@ namespace Microsoft.DirectX.Direct3D
         }
 
         // Reads a text .x file: the vertex positions of the first Mesh block, and one material per
-        // Material block, its diffuse colour from the block's first four numbers (r;g;b;a;).
+        // Material block (its colours are not read: nothing is drawn).
         public static Mesh FromFile(string file, MeshFlags flags, Device device, out ExtendedMaterial[] materials)
         {
             string text = File.ReadAllText(file);
@@ -488,14 +488,7 @@ namespace Microsoft.DirectX.Direct3D
                     positions[i] = new Vector3(v[3 * i + 1], v[3 * i + 2], v[3 * i + 3]);
                 }
             }
-            List<ExtendedMaterial> found = new List<ExtendedMaterial>();
-            foreach (Match m in Regex.Matches(text, @"(?<!template\s+)\bMaterial\b[^{;]*\{"))
-            {
-                float[] c = Numbers(text, m.Index + m.Length, 4);
-                Color diffuse = Color.FromArgb(Channel(c[3]), Channel(c[0]), Channel(c[1]), Channel(c[2]));
-                found.Add(new ExtendedMaterial { Material3D = new Material { Diffuse = diffuse } });
-            }
-            materials = found.ToArray();
+            materials = new ExtendedMaterial[Regex.Matches(text, @"(?<!template\s+)\bMaterial\b[^{;]*\{").Count];
             return new Mesh(positions);
         }
 
@@ -518,11 +511,6 @@ namespace Microsoft.DirectX.Direct3D
                 result[i] = float.Parse(m.Value, CultureInfo.InvariantCulture);
             }
             return result;
-        }
-
-        private static int Channel(float value)
-        {
-            return (int)(Math.Max(0, Math.Min(1, value)) * 255 + 0.5f);
         }
     }
 

@@ -337,10 +337,6 @@ namespace u_Main
                         }
 
                     }
-                    else
-                    {
-                        u_Graphique.Units.u_Graphique.initnetworkClient = !_NetClient.Connected();
-                    }
                 }
 
                 // Positions and scores are sent only after the connection has been made.

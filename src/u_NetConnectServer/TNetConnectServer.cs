@@ -96,6 +96,7 @@ namespace u_NetConnectServer
                 _SendSocket.Close();
 
                 _SendSocket.Free();
+                _SendSocket = null;
 
                 // Clients are keyed by IP address only, so two clients behind the same address
                 // share one entry.

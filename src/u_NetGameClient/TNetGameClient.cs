@@ -97,10 +97,10 @@ namespace u_NetGameClient
             //       (-4).ToString("X2") == "FC" which is really different from (4).
             //       So we work with absolute values.
 
-            short i_RoundedX;
-            i_RoundedX = (short)Borland.Vcl.Units.Math.Floor(System.Math.Abs(Position.X) * 64);
-            short i_RoundedZ;
-            i_RoundedZ = (short)Borland.Vcl.Units.Math.Floor(System.Math.Abs(Position.Z) * 64);
+            ushort i_RoundedX;
+            i_RoundedX = (ushort)Borland.Vcl.Units.Math.Floor(System.Math.Abs(Position.X) * 64);
+            ushort i_RoundedZ;
+            i_RoundedZ = (ushort)Borland.Vcl.Units.Math.Floor(System.Math.Abs(Position.Z) * 64);
             short i_RoundedYaw;
             i_RoundedYaw = (short)Borland.Vcl.Units.Math.Floor(System.Math.Abs(Angle.Y) * 128);
             short i_RoundedW;

@@ -132,9 +132,8 @@ namespace u_NetGameServer
                 _SenderAddress = OverByte.Ics.Units.WinSock.inet_ntoa(_SenderAddrBuffer.sin_addr);
 
                 i = 0;
-                // The scan stops one short of the end, so a sender that matches no one lands on
-                // the last index.
-                while (i < (_Players != null ? _Players.Length : 0) - 1 && _Players[i].IP != _SenderAddress)
+                // A sender that matches no one ends the scan past the last index and is skipped.
+                while (i < (_Players != null ? _Players.Length : 0) && _Players[i].IP != _SenderAddress)
                     i++;
 
                 if (i < (_Players != null ? _Players.Length : 0))
@@ -257,16 +256,16 @@ namespace u_NetGameServer
 
         internal byte[] PrepareToSend(Vector3 Position, Quaternion Angle, int Vehicle, int ID)
         {
-            short posx;
-            short posy;
+            ushort posx;
+            ushort posy;
             short angley;
             short anglew;
             byte[] result = new byte[9];
 
-            // The absolute value is scaled and the sign goes into byte 6. The short must stay
-            // within 0..32767, which means |X| and |Z| below about 512 (32767 / 64).
-            posx = (short)Borland.Vcl.Units.Math.Floor(System.Math.Abs((double)Position.X) * 64);
-            posy = (short)Borland.Vcl.Units.Math.Floor(System.Math.Abs((double)Position.Z) * 64);
+            // The absolute value is scaled and the sign goes into byte 6. The two bytes hold
+            // 0..65535, which means |X| and |Z| below about 1024 (65535 / 64).
+            posx = (ushort)Borland.Vcl.Units.Math.Floor(System.Math.Abs((double)Position.X) * 64);
+            posy = (ushort)Borland.Vcl.Units.Math.Floor(System.Math.Abs((double)Position.Z) * 64);
             angley = (short)Borland.Vcl.Units.Math.Floor(System.Math.Abs((double)Angle.Y) * 128);
             anglew = (short)Borland.Vcl.Units.Math.Floor(System.Math.Abs((double)Angle.W) * 128);
 

@@ -62,6 +62,7 @@ namespace u_NetScoresClient
             int Time;
             int MaxTime;
             int BufferLength;
+            bool Known;
             Player = 1;
             for (Index = 1; Index <= 5; Index++) {
                 Scores[Index - 1].Pseudo = "";
@@ -86,16 +87,18 @@ namespace u_NetScoresClient
                     Index++;
                 }
 
-                // Update score if needed
+                // Update score if needed; a score the table already holds is not added again
                 I = 1;
                 MaxTime = _Scores[1 - 1].Time;
+                Known = false;
                 for (J = 1; J <= 5; J++) {
                     if (_Scores[J - 1].Time > MaxTime) {
                         I = J;
                         MaxTime = _Scores[J - 1].Time;
                     }
+                    Known = Known || (_Scores[J - 1].Time == Time && _Scores[J - 1].Pseudo == Scores[Player - 1].Pseudo);
                 }
-                if (Time < _Scores[I - 1].Time) {
+                if (!Known && Time < _Scores[I - 1].Time) {
                     _Scores[I - 1].Time = Time;
                     _Scores[I - 1].Pseudo = Scores[Player - 1].Pseudo;
                 }

@@ -113,10 +113,10 @@ namespace u_Networking {
     }
 
     internal byte[] PrepareToSend(TDataToSend DataToSend) {
-      // Only the magnitude is encoded here, and the sign goes to byte 6. Past 32767/64, about 512
-      // units, the short overflows.
-      short a = (short)Borland.Vcl.Units.Math.Floor(System.Math.Abs((double)DataToSend.Position.X) * 64.0);
-      short a2 = (short)Borland.Vcl.Units.Math.Floor(System.Math.Abs((double)DataToSend.Position.Z) * 64.0);
+      // Only the magnitude is encoded here, and the sign goes to byte 6. Two unsigned bytes hold
+      // up to 65535/64, about 1024 units.
+      ushort a = (ushort)Borland.Vcl.Units.Math.Floor(System.Math.Abs((double)DataToSend.Position.X) * 64.0);
+      ushort a2 = (ushort)Borland.Vcl.Units.Math.Floor(System.Math.Abs((double)DataToSend.Position.Z) * 64.0);
       short a3 = (short)Borland.Vcl.Units.Math.Floor(System.Math.Abs((double)DataToSend.Angle.Y) * 128.0);
       short a4 = (short)Borland.Vcl.Units.Math.Floor(System.Math.Abs((double)DataToSend.Angle.W) * 128.0);
       byte[] array3 = new byte[7];

@@ -28,12 +28,12 @@ namespace Game.Tests
             try
             {
                 u_Networking.TDataToSend state = new u_Networking.TDataToSend();
-                state.Position = new Vector3(-12.5f, 0f, 301.25f);
+                state.Position = new Vector3(-12.5f, 0f, 701.25f);
                 state.Angle = Quaternion.RotationAxis(new Vector3(0, 1, 0), -2.0f);
                 link.SendData(state);
                 u_Networking.TDataToSend back = Await(link.ReceiveData, d => d.Position.X != 0);
                 Assert.Equal(-12.5f, back.Position.X);
-                Assert.Equal(301.25f, back.Position.Z);
+                Assert.Equal(701.25f, back.Position.Z);
                 Assert.Equal(state.Angle.Y, back.Angle.Y, 1);
                 Assert.Equal(state.Angle.W, back.Angle.W, 1);
             }
@@ -46,7 +46,7 @@ namespace Game.Tests
         [Fact]
         public void AGameStateCrossesClientServerAndClientEncodings()
         {
-            Vector3 position = new Vector3(-40.25f, 3f, 17.5f);
+            Vector3 position = new Vector3(-640.25f, 3f, 17.5f);
             Quaternion angle = Quaternion.RotationAxis(new Vector3(0, 1, 0), 4.0f);
             u_NetGameClient.TNetGameClient client = new u_NetGameClient.TNetGameClient("127.0.0.1");
             byte[] sent = client.PrepareToSend(position, angle);
@@ -57,7 +57,16 @@ namespace Game.Tests
             Quaternion angleAtHost = new Quaternion();
             server.ParseReceived(sent, ref atHost, ref angleAtHost);
             byte[] relayed = server.PrepareToSend(atHost, angleAtHost, 5, 2);
+            // A state from an address that is no player's moves no one.
+            server._Players = new[] { new u_NetTypes.TNetPlayer { IP = "10.77.0.9" } };
+            TWSocket stranger = new TWSocket(null) { Addr = "127.0.0.1", Port = "42692", Proto = "udp" };
+            stranger.Connect();
+            stranger.Send(client.PrepareToSend(position, angle), 7);
+            Thread.Sleep(100);
+            server.ReceiveData();
+            stranger.Free();
             server.Free();
+            Assert.Equal(0f, server._Players[0].Position.X);
 
             client = new u_NetGameClient.TNetGameClient("127.0.0.1");
             Vector3 atPeer = new Vector3();
@@ -68,7 +77,7 @@ namespace Game.Tests
 
             Assert.Equal(2, relayed[8]);
             Assert.Equal(5, vehicle);
-            Assert.Equal(-40.25f, atPeer.X);
+            Assert.Equal(-640.25f, atPeer.X);
             Assert.Equal(17.5f, atPeer.Z);
             Assert.Equal(angle.Y, angleAtPeer.Y, 1);
             Assert.Equal(angle.W, angleAtPeer.W, 1);
@@ -117,6 +126,10 @@ namespace Game.Tests
                 u_NetTypes.TNetScore[] read = Await(client.ReceiveScores, s => s[0].Pseudo != "");
                 Assert.Equal(new[] { "host", "p1", "p7", "p3", "p0" }, read.Select(s => s.Pseudo));
                 Assert.Equal(new[] { 10099, 10100, 10100, 11000, 12345 }, read.Select(s => s.Time));
+                // The same list again adds nothing to the client's table.
+                player.SendStr(onJoin);
+                Await(client.ReceiveScores, s => s[0].Pseudo != "");
+                Assert.Equal(new[] { "host", "p0", "p1", "p3", "p7" }, client._Scores.Select(s => s.Pseudo).OrderBy(s => s));
                 player.SendStr(afterwards);
                 read = Await(client.ReceiveScores, s => s[0].Pseudo != "");
                 // 0:45:00 on the boards.

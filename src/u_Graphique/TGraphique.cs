@@ -799,6 +799,7 @@ namespace u_Graphique
             this._rts2.Dispose();
             this._skydome.Free();
             this._framerate.Free();
+            this._ChargementClient.Free();
             this._Map.Free();
             this._SetMenuBegin();
         }
@@ -947,14 +948,18 @@ namespace u_Graphique
             inif.WriteBool("Graphique", "Fullscreen", ((u_checkedit.TCheckEdit)this._MenuStack.Top().Buttons[this._MenuStack.Top().FindButton("Fullscreen")]).GetState());
             string text = ((u_TextEdit.TTextEdit)this._MenuStack.Top().Buttons[this._MenuStack.Top().FindButton("Résolution")]).GetText();
             // The resolution text is expected in the form "WIDTHxHEIGHT". Example: "1024x768"
-            // gives 1024 and 768.
+            // gives 1024 and 768. Text of another form keeps the current resolution.
             string[] array = text.Split(
                              new char[]
                              {
                                  'x'
                              });
-            u_gameoptions.Units.u_gameoptions.GameOptions.Largeur = SysUtils.StrToInt(array[0]);
-            u_gameoptions.Units.u_gameoptions.GameOptions.Hauteur = SysUtils.StrToInt(array[1]);
+            int largeur, hauteur;
+            if (array.Length == 2 && SysUtils.TryStrToInt(array[0], out largeur) && SysUtils.TryStrToInt(array[1], out hauteur))
+            {
+                u_gameoptions.Units.u_gameoptions.GameOptions.Largeur = largeur;
+                u_gameoptions.Units.u_gameoptions.GameOptions.Hauteur = hauteur;
+            }
             inif.WriteInteger("Graphique", "Largeur", u_gameoptions.Units.u_gameoptions.GameOptions.Largeur);
             inif.WriteInteger("Graphique", "Hauteur", u_gameoptions.Units.u_gameoptions.GameOptions.Hauteur);
             u_gameoptions.Units.u_gameoptions.GameOptions.Fullscreen = ((u_checkedit.TCheckEdit)this._MenuStack.Top().Buttons[this._MenuStack.Top().FindButton("Fullscreen")]).GetState();

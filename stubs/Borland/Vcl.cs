@@ -141,7 +141,7 @@ namespace Borland.Vcl.Units
             return value;
         }
 
-        internal static bool TryStrToInt(string s, out int value)
+        public static bool TryStrToInt(string s, out int value)
         {
             return int.TryParse(s, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out value);
         }

@@ -63,6 +63,10 @@ namespace Game.Tests
                 {
                     m._VGraphique._DoOptionAction();
                     m._VGraphique._DoOptionGraphiqueAction();
+                    // Text of another form than WIDTHxHEIGHT keeps the resolution.
+                    Control<u_TextEdit.TTextEdit>(m._VGraphique, "Résolution")._Text._Text = "1024";
+                    m._VGraphique._DoAppliquerGraphique();
+                    Assert.Equal(800, u_gameoptions.Units.u_gameoptions.GameOptions.Largeur);
                     Control<u_TextEdit.TTextEdit>(m._VGraphique, "Résolution")._Text._Text = "1024x768";
                     Control<u_listbox.TListBox>(m._VGraphique, "Blur")._text._position = 0;
                     m._VGraphique._DoAppliquerGraphique();

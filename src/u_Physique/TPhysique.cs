@@ -166,10 +166,10 @@ namespace u_Physique
 				Quaternion.RotationAxis(new Vector3(0, 1, 0), Voiture.VitesseRotation * dt)
 			);
 
-			// Rolling rotation: distance moved divided by radius gives the turned angle in
-			// radians.
+			// Rolling rotation about the horizontal axis across the travel direction: distance
+			// moved divided by radius gives the turned angle in radians.
 			Voiture.AngleKrisboul = Voiture.AngleKrisboul 
-				* Matrix.RotationAxis(Voiture.Vitesse, Vector3.Subtract(OldPosition, Voiture.Coordonnees).Length() / Voiture.Rayon);
+				* Matrix.RotationAxis(Vector3.Cross(new Vector3(0, 1, 0), Voiture.Vitesse), Vector3.Subtract(OldPosition, Voiture.Coordonnees).Length() / Voiture.Rayon);
 
 			this._CheckPoint(Voiture.Coordonnees);
 			// Finished is set only when every checkpoint is passed, the car is on the start block
@@ -275,7 +275,7 @@ namespace u_Physique
 			{
 				if (Vect2.X < 0 && Vect2.Z >= 0)
 				{
-					angle = (float)(Borland.Delphi.Units.System.ArcTan(Math.Abs(Vect2.Z / Vect2.X)) + Math.PI);
+					angle = (float)(Borland.Delphi.Units.System.ArcTan(Vect2.Z / Vect2.X) + Math.PI);
 				}
 				else
 				{

@@ -88,7 +88,7 @@ namespace Microsoft.DirectX
             return a.X * b.X + a.Y * b.Y + a.Z * b.Z;
         }
 
-        internal static Vector3 Cross(Vector3 a, Vector3 b)
+        public static Vector3 Cross(Vector3 a, Vector3 b)
         {
             return new Vector3(a.Y * b.Z - a.Z * b.Y, a.Z * b.X - a.X * b.Z, a.X * b.Y - a.Y * b.X);
         }

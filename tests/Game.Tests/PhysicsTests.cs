@@ -36,6 +36,13 @@ namespace Game.Tests
                 Assert.True(window.Car.Coordonnees.X > -10f);
                 Assert.True(window.Car.Coordonnees.Z < -31f);
 
+                // The ball rolls forward about the ground's axis across its path, +X here.
+                AtStart(window.Car);
+                window.Car.AngleKrisboul = Matrix.Identity;
+                Drive(physics, ref window.Car, 0f, 50);
+                Assert.Equal(1f, Vector3.TransformCoordinate(new Vector3(0, 0, 1), window.Car.AngleKrisboul).Z, 3);
+                Assert.True(Vector3.TransformCoordinate(new Vector3(0, 1, 0), window.Car.AngleKrisboul).X > 0.1f);
+
                 AtStart(window.Car);
                 Drive(physics, ref window.Car, 0f, 1000);
                 // Straight ahead the loop turns at the cell ending on X = 40, where a curb stands.

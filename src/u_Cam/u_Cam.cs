@@ -24,7 +24,7 @@ namespace u_Cam
 		}
 		#region Constructors
 		
-		public TGCam()
+		public TGCam() : this(InitTag.Default)
 		{
 		}
 		[TIdentifier("Init")]

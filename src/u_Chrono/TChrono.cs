@@ -23,7 +23,7 @@ namespace u_Chrono
 		public void Reset()
 		{
 			_Time =-2500;
-			_Affichage.Draw(Borland.Vcl.Units.SysUtils.IntToStr(_Time / 2000));
+			_Affichage.Draw(Borland.Vcl.Units.SysUtils.IntToStr(_Time / 1000));
 		}
 		public void AddTime(int time)
 		{

@@ -253,12 +253,12 @@ namespace u_Highscores
             // The quad is 500 by 320 pixels around the window center, set 10 pixels above it (from
             // -170 to +150). The window size is read once, so a later resize does not move the
             // quad.
-            vertices[0] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured((float)((_window.Width / 2.0) - 250), (float)((_window.Height / 2.0) - 170), 0, 0, 0, 0);
+            vertices[0] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured((float)((_window.Width / 2.0) - 250), (float)((_window.Height / 2.0) - 170), 0, 1, 0, 0);
             // Vertices are in triangle-strip order: top-left, top-right, bottom-left,
             // bottom-right. Texture coordinates run from 0 to 1 across the quad.
-            vertices[1] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured((float)((_window.Width / 2.0) + 250), (float)((_window.Height / 2.0) - 170), 0, 0, 1, 0);
-            vertices[2] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured((float)((_window.Width / 2.0) - 250), (float)((_window.Height / 2.0) + 150), 0, 0, 0, 1);
-            vertices[3] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured((float)((_window.Width / 2.0) + 250), (float)((_window.Height / 2.0) + 150), 0, 0, 1, 1);
+            vertices[1] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured((float)((_window.Width / 2.0) + 250), (float)((_window.Height / 2.0) - 170), 0, 1, 1, 0);
+            vertices[2] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured((float)((_window.Width / 2.0) - 250), (float)((_window.Height / 2.0) + 150), 0, 1, 0, 1);
+            vertices[3] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured((float)((_window.Width / 2.0) + 250), (float)((_window.Height / 2.0) + 150), 0, 1, 1, 1);
             stream.Write(vertices);
             _Rectangle.Unlock();
         }
@@ -529,9 +529,9 @@ namespace u_Frustum
                 Units.u_Frustum.ViewFrustum[5].B = ((System.Single)(Units.u_Frustum.viewProjection.M24 - Units.u_Frustum.viewProjection.M23));
                 Units.u_Frustum.ViewFrustum[5].C = ((System.Single)(Units.u_Frustum.viewProjection.M34 - Units.u_Frustum.viewProjection.M33));
                 Units.u_Frustum.ViewFrustum[5].D = ((System.Single)(Units.u_Frustum.viewProjection.M44 - Units.u_Frustum.viewProjection.M43));
-                // Only planes 0 to 2 are normalized here. Planes 3 to 5 keep their raw scale, so
-                // point distances measured against them are scaled.
-                for (int i = 0; i <= 2; i++)
+                // All six planes are normalized, so point distances measured against them are in
+                // world units.
+                for (int i = 0; i <= 5; i++)
                 {
                     Units.u_Frustum.ViewFrustum[i] = Microsoft.DirectX.Plane.Normalize(Units.u_Frustum.ViewFrustum[i]);
                 }

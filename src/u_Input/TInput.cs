@@ -40,13 +40,14 @@ namespace u_Input
         {
             try
             {
-                // A failed read is ignored, and State keeps the previous frame's keys, so actions
-                // repeat from stale data.
                 this.State = this.GetKeyboardState();
                 Units.u_Input.KeyState=this.GetKeyboardState();
             }
             catch (Exception)
             {
+                // A failed read counts as no key held, so no action repeats from stale data.
+                this.State = new KeyboardState();
+                Units.u_Input.KeyState = this.State;
             }
             // Checked in order, so if several F keys are held the highest wins, e.g. F1 and F3
             // give camera 3.

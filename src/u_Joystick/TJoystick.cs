@@ -19,9 +19,10 @@ namespace u_Joystick {
     [TIdentifier("Init")]
     public TJoystick(System.Windows.Forms.Form Windows, [In, DefaultParameterValue(InitTag.Init)] InitTag tag) {
       try {
-        // Each attached controller overwrites the previous one, so only the last enumerated device
-        // is kept.
+        // Each attached controller replaces the previous one, which is freed, so only the last
+        // enumerated device is kept.
         foreach (DeviceInstance j in Manager.GetDevices(DeviceClass.GameControl, EnumDevicesFlags.AttachedOnly)) {
+          TObjectHelper.Free(_FDevice);
           _FDevice = new Device(j.InstanceGuid);
         }
         if (_FDevice != null) {

@@ -104,9 +104,8 @@ namespace u_MenuIG
 				this._Buttons[checked(j + 1)] = this._Buttons[j];
 			}
 			this._Buttons[i] = Button;
-			// A null action clears Clic, and Enter on that button then calls a null delegate; the
-			// button's own empty default is replaced either way.
-			this._Buttons[i].Clic = ActionOnCLic == null ? null : new u_Button.TClicEvent(ActionOnCLic.Invoke);
+			// A null action keeps the button's own empty default, so Enter on it does nothing.
+			this._Buttons[i].Clic = ActionOnCLic == null ? this._Buttons[i].Clic : new u_Button.TClicEvent(ActionOnCLic.Invoke);
 			this._NbButons = checked(this._NbButons + 1);
 			if(Focused)
 			{

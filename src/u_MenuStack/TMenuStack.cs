@@ -162,7 +162,7 @@ namespace u_MenuStack
 			RuntimeHelpers.RunClassConstructor(typeof(u_MenuStack.Units.u_MenuStack).TypeHandle);
 		}
 		
-		public TMenuStack()
+		public TMenuStack() : this(TInitMarker.Default)
 		{
 		}
 	}

@@ -66,6 +66,10 @@ namespace u_Sound
 			{
 				if (ogg)
 				{
+					// A buffer from an earlier load is freed, and its stop handler removed, first.
+					if (buff != null)
+						buff.Stopped -= new VorbisDotNet.StoppedEventHandler(_LoadOGG);
+					TObjectHelper.Free(buff);
 					// The caps argument is a flag value passed to VorbisBuffer as it stands.
 					buff = new VorbisDotNet.VorbisBuffer(name, SDevice, true, (VorbisDotNet.VorbisCaps)18);
 					// When the OGG stream stops, the shared hastoreloadsound flag is raised so
@@ -80,6 +84,7 @@ namespace u_Sound
 					// Volume below would throw.
 					SBufferDesc.ControlFrequency = true;
 					SBufferDesc.ControlVolume = true;
+					TObjectHelper.Free(secondary_buffer);
 					secondary_buffer = new Microsoft.DirectX.DirectSound.SecondaryBuffer(name, SBufferDesc, SDevice);
 					// DirectSound volume is in hundredths of a decibel, so -200 plays the WAV 2 dB
 					// below full level.

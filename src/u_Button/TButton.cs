@@ -180,8 +180,8 @@ namespace u_Button
 			TObjectHelper.Free(this);
 		}
 
-		[return: Borland.Delphi.TAliasType(typeof(__na21253d601aa31a4612b438b))]
-		public __na21253d601aa31a4612b438b ClassType()
+		[return: Borland.Delphi.TAliasType(typeof(TClass))]
+		public TClass ClassType()
 		{
 			return TObjectHelper.ClassType(this);
 		}
@@ -199,8 +199,8 @@ namespace u_Button
 		}
 
 		[Borland.Delphi.TMethod(4u)]
-		[return: Borland.Delphi.TAliasType(typeof(__na21253d601aa31a4612b438b))]
-		public static __na21253d601aa31a4612b438b ClassParent(TButton.ac Self)
+		[return: Borland.Delphi.TAliasType(typeof(TClass))]
+		public static TClass ClassParent(TButton.ac Self)
 		{
 			return TObjectHelper.ClassParent(Self);
 		}
@@ -212,7 +212,7 @@ namespace u_Button
 		}
 
 		[Borland.Delphi.TMethod(4u)]
-		public static bool InheritsFrom(TButton.ac Self, __na21253d601aa31a4612b438b AClass)
+		public static bool InheritsFrom(TButton.ac Self, TClass AClass)
 		{
 			return TObjectHelper.InheritsFrom(Self, AClass);
 		}

@@ -539,7 +539,7 @@ namespace u_Main
             TObjectHelper.Free(this);
         }
 
-        public Borland.Delphi.__na21253d601aa31a4612b438b ClassType()
+        public Borland.Delphi.TClass ClassType()
         {
             return TObjectHelper.ClassType(this);
         }
@@ -557,7 +557,7 @@ namespace u_Main
         }
 
         [TMethod(4u)]
-        public static Borland.Delphi.__na21253d601aa31a4612b438b ClassParent(TMain.m Self)
+        public static Borland.Delphi.TClass ClassParent(TMain.m Self)
         {
             return TObjectHelper.ClassParent(Self);
         }
@@ -569,7 +569,7 @@ namespace u_Main
         }
 
         [TMethod(4u)]
-        public static bool InheritsFrom(TMain.m Self, Borland.Delphi.__na21253d601aa31a4612b438b AClass)
+        public static bool InheritsFrom(TMain.m Self, Borland.Delphi.TClass AClass)
         {
             return TObjectHelper.InheritsFrom(Self, AClass);
         }

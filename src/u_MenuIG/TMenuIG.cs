@@ -271,8 +271,8 @@ namespace u_MenuIG
 			TObjectHelper.Free(this);
 		}
 
-		[return: Borland.Delphi.TAliasType(typeof(__na21253d601aa31a4612b438b))]
-		public __na21253d601aa31a4612b438b ClassType()
+		[return: Borland.Delphi.TAliasType(typeof(TClass))]
+		public TClass ClassType()
 		{
 			return TObjectHelper.ClassType(this);
 		}
@@ -290,8 +290,8 @@ namespace u_MenuIG
 		}
 
 		[Borland.Delphi.TMethod(4u)]
-		[return: Borland.Delphi.TAliasType(typeof(__na21253d601aa31a4612b438b))]
-		public static __na21253d601aa31a4612b438b ClassParent(TMenuIG.ab Self)
+		[return: Borland.Delphi.TAliasType(typeof(TClass))]
+		public static TClass ClassParent(TMenuIG.ab Self)
 		{
 			return TObjectHelper.ClassParent(Self);
 		}
@@ -303,7 +303,7 @@ namespace u_MenuIG
 		}
 
 		[Borland.Delphi.TMethod(4u)]
-		public static bool InheritsFrom(TMenuIG.ab Self, __na21253d601aa31a4612b438b AClass)
+		public static bool InheritsFrom(TMenuIG.ab Self, TClass AClass)
 		{
 			return TObjectHelper.InheritsFrom(Self, AClass);
 		}

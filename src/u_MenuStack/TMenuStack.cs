@@ -25,8 +25,8 @@ namespace u_MenuStack
 		}
 		
 		[TMethod(4)]
-		[return: TAliasType(typeof(__na21253d601aa31a4612b438b))]
-		public static __na21253d601aa31a4612b438b ClassParent(aa Self)
+		[return: TAliasType(typeof(TClass))]
+		public static TClass ClassParent(aa Self)
 		{
 			return TObjectHelper.ClassParent(Self);
 		}
@@ -38,7 +38,7 @@ namespace u_MenuStack
 		}
 		
 		[TMethod(4)]
-		public static bool InheritsFrom(aa Self, __na21253d601aa31a4612b438b AClass)
+		public static bool InheritsFrom(aa Self, TClass AClass)
 		{
 			return TObjectHelper.InheritsFrom(Self, AClass);
 		}
@@ -136,8 +136,8 @@ namespace u_MenuStack
 			TObjectHelper.Free(this);
 		}
 
-		[return: TAliasType(typeof(__na21253d601aa31a4612b438b))]
-		public __na21253d601aa31a4612b438b ClassType()
+		[return: TAliasType(typeof(TClass))]
+		public TClass ClassType()
 		{
 			return TObjectHelper.ClassType(this);
 		}

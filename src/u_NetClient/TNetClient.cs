@@ -119,50 +119,50 @@ namespace u_NetClient
 		{
 			TObjectHelper.Free(this);
 		}
-		[return: TAliasTypeAttribute(typeof(__na21253d601aa31a4612b438b))]
-		public __na21253d601aa31a4612b438b ClassType()
+		[return: TAliasTypeAttribute(typeof(TClass))]
+		public TClass ClassType()
 		{
 			return TObjectHelper.ClassType(this);
 		}
 		[TMethodAttribute(4u)]
-		public static string ClassName(__na21253d601aa31a4612b438b Self)
+		public static string ClassName(TClass Self)
 		{
 			return TObjectHelper.ClassName(Self);
 		}
 
 		[TMethodAttribute(4u)]
-		public static bool ClassNameIs(__na21253d601aa31a4612b438b Self, [In] string Name)
+		public static bool ClassNameIs(TClass Self, [In] string Name)
 		{
 			return TObjectHelper.ClassNameIs(Self, Name);
 		}
 
 		[TMethodAttribute(4u)]
-		[return: TAliasTypeAttribute(typeof(__na21253d601aa31a4612b438b))]
-		public static __na21253d601aa31a4612b438b ClassParent(__na21253d601aa31a4612b438b Self)
+		[return: TAliasTypeAttribute(typeof(TClass))]
+		public static TClass ClassParent(TClass Self)
 		{
 			return TObjectHelper.ClassParent(Self);
 		}
 
 		[TMethodAttribute(4u)]
-		public static System.Type ClassInfo(__na21253d601aa31a4612b438b Self)
+		public static System.Type ClassInfo(TClass Self)
 		{
 			return TObjectHelper.ClassInfo(Self);
 		}
 
 		[TMethodAttribute(4u)]
-		public static bool InheritsFrom(__na21253d601aa31a4612b438b Self, __na21253d601aa31a4612b438b AClass)
+		public static bool InheritsFrom(TClass Self, TClass AClass)
 		{
 			return TObjectHelper.InheritsFrom(Self, AClass);
 		}
 
 		[TMethodAttribute(4u)]
-		public static System.Reflection.MemberInfo MethodAddress(__na21253d601aa31a4612b438b Self, [In] string AName)
+		public static System.Reflection.MemberInfo MethodAddress(TClass Self, [In] string AName)
 		{
 			return TObjectHelper.MethodAddress(Self, AName);
 		}
 
 		[TMethodAttribute(4u)]
-		public static string MethodName(__na21253d601aa31a4612b438b Self, System.Reflection.MemberInfo ACode)
+		public static string MethodName(TClass Self, System.Reflection.MemberInfo ACode)
 		{
 			return TObjectHelper.MethodName(Self, ACode);
 		}

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using System.Resources;
-using MetaTNetGameClient = Borland.Delphi.__na21253d601aa31a4612b438b;
+using MetaTNetGameClient = Borland.Delphi.TClass;
 using Borland.Delphi;
 using OverByte.Ics;
 using OverByte.Ics.Units;

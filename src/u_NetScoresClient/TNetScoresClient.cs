@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Resources;
 using System.Runtime.InteropServices;
-using MetaTNetScoresClient = Borland.Delphi.__na21253d601aa31a4612b438b;
+using MetaTNetScoresClient = Borland.Delphi.TClass;
 using Borland.Delphi;
 using OverByte.Ics;
 

@@ -33,8 +33,8 @@ namespace u_QuadTree
 		}
 		
 		[TMethod(4)]
-		[return: TAliasType(typeof(__na21253d601aa31a4612b438b))]
-		public static __na21253d601aa31a4612b438b ClassParent(z Self)
+		[return: TAliasType(typeof(TClass))]
+		public static TClass ClassParent(z Self)
 		{
 			return TObjectHelper.ClassParent(Self);
 		}
@@ -46,7 +46,7 @@ namespace u_QuadTree
 		}
 		
 		[TMethod(4)]
-		public static bool InheritsFrom(z Self, __na21253d601aa31a4612b438b AClass)
+		public static bool InheritsFrom(z Self, TClass AClass)
 		{
 			return TObjectHelper.InheritsFrom(Self, AClass);
 		}
@@ -374,8 +374,8 @@ namespace u_QuadTree
 		}
         #endregion
 		
-		[return: TAliasType(typeof(__na21253d601aa31a4612b438b))]
-		public __na21253d601aa31a4612b438b ClassType()
+		[return: TAliasType(typeof(TClass))]
+		public TClass ClassType()
 		{
 			return TObjectHelper.ClassType(this);
 		}

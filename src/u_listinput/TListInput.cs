@@ -132,8 +132,8 @@ namespace u_listinput
 			TObjectHelper.Free(this);
 		}
 
-		[return: Borland.Delphi.TAliasType(typeof(__na21253d601aa31a4612b438b))]
-		public __na21253d601aa31a4612b438b ClassType()
+		[return: Borland.Delphi.TAliasType(typeof(TClass))]
+		public TClass ClassType()
 		{
 			return TObjectHelper.ClassType(this);
 		}
@@ -151,8 +151,8 @@ namespace u_listinput
 		}
 
 		[Borland.Delphi.TMethod(4u)]
-		[return: Borland.Delphi.TAliasType(typeof(__na21253d601aa31a4612b438b))]
-		public static __na21253d601aa31a4612b438b ClassParent(TListInput.ae Self)
+		[return: Borland.Delphi.TAliasType(typeof(TClass))]
+		public static TClass ClassParent(TListInput.ae Self)
 		{
 			return TObjectHelper.ClassParent(Self);
 		}
@@ -164,7 +164,7 @@ namespace u_listinput
 		}
 
 		[Borland.Delphi.TMethod(4u)]
-		public static bool InheritsFrom(TListInput.ae Self, __na21253d601aa31a4612b438b AClass)
+		public static bool InheritsFrom(TListInput.ae Self, TClass AClass)
 		{
 			return TObjectHelper.InheritsFrom(Self, AClass);
 		}

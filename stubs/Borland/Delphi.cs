@@ -1,7 +1,5 @@
 // Replaces the Delphi for .NET runtime (Borland.Delphi, Borland.Delphi.Units.System): working replacement.
 // Attributes and the metaclass machinery are compile-only; Free, text files, Random and the string compare are real.
-global using TClass = Borland.Delphi.__na21253d601aa31a4612b438b;
-
 using System;
 using System.Globalization;
 using System.IO;
@@ -44,11 +42,11 @@ namespace Borland.Delphi
         }
     }
 
-    // The metaclass (Delphi "class of TObject"); TClass is an alias of it (see the global using above).
-    public class __na21253d601aa31a4612b438b
+    // The metaclass (Delphi "class of TObject").
+    public class TClass
     {
         public RuntimeTypeHandle FInstanceTypeHandle;
-        public __na21253d601aa31a4612b438b FClassParent;
+        public TClass FClassParent;
     }
 
     public static class TObjectHelper

@@ -163,7 +163,7 @@ namespace u_Main
  [Borland.Delphi.TUnitName("u_Main")]
  public partial class TMain {
   [System.CLSCompliant(false), ComVisible(false)]
-  public partial class m : Borland.Delphi.__na21253d601aa31a4612b438b {
+  public partial class m : Borland.Delphi.TClass {
    internal static m eg;
    /// <summary>
    /// The first touch of this metaclass creates its single instance into eg and then makes sure
@@ -193,7 +193,7 @@ namespace u_Graphique
  [Borland.Delphi.TUnitName("u_Graphique")]
  public partial class TGraphique : Form {
   [System.CLSCompliant(false), ComVisible(false)]
-  public partial class n : Borland.Delphi.__na21253d601aa31a4612b438b {
+  public partial class n : Borland.Delphi.TClass {
    internal static n eh;
    /// <summary>
    /// Same pattern as the other metaclasses: single instance in eh, then TGraphique's static setup
@@ -211,7 +211,7 @@ namespace u_Cam
  [Borland.Delphi.TUnitName("u_Cam")]
  public partial class TGCam {
   [System.CLSCompliant(false), ComVisible(false)]
-  public partial class o : Borland.Delphi.__na21253d601aa31a4612b438b {
+  public partial class o : Borland.Delphi.TClass {
    internal static o ei;
    /// <summary>
    /// Single instance goes into ei; TGCam's static setup runs before any camera is created through
@@ -229,7 +229,7 @@ namespace u_Car
  [Borland.Delphi.TUnitName("u_Car")]
  public partial class TCar : IDisposable {
   [System.CLSCompliant(false), ComVisible(false)]
-  public partial class q : Borland.Delphi.__na21253d601aa31a4612b438b {
+  public partial class q : Borland.Delphi.TClass {
    internal static q ej;
    /// <summary>
    /// Single instance goes into ej; TCar's static setup runs first.
@@ -250,7 +250,7 @@ namespace u_mesh
  [Borland.Delphi.TUnitName("u_mesh")]
  public partial class TMesh : IDisposable {
   [System.CLSCompliant(false), ComVisible(false)]
-  public partial class r : Borland.Delphi.__na21253d601aa31a4612b438b {
+  public partial class r : Borland.Delphi.TClass {
    internal static r ek;
    /// <summary>
    /// Single instance goes into ek; TMesh's static setup runs first.
@@ -271,7 +271,7 @@ namespace u_Chrono
  [Borland.Delphi.TUnitName("u_Chrono")]
  public partial class TChrono : IDisposable {
   [System.Runtime.InteropServices.ComVisible(false), System.CLSCompliant(false)]
-  public partial class t : Borland.Delphi.__na21253d601aa31a4612b438b {
+  public partial class t : Borland.Delphi.TClass {
    internal static t el;
    /// <summary>
    /// Single instance goes into el; TChrono's static setup runs first.
@@ -291,7 +291,7 @@ namespace u_UI
  [Borland.Delphi.TUnitName("u_UI")]
  public partial class TUI : IDisposable {
   [System.Runtime.InteropServices.ComVisible(false), System.CLSCompliant(false)]
-  public partial class u : Borland.Delphi.__na21253d601aa31a4612b438b {
+  public partial class u : Borland.Delphi.TClass {
    internal static u em;
    /// <summary>
    /// Single instance goes into em; TUI's static setup runs first.
@@ -316,7 +316,7 @@ namespace u_Highscores
  [Borland.Delphi.TUnitName("u_Highscores")]
  public partial class THighScore : IDisposable {
   [System.Runtime.InteropServices.ComVisible(false), System.CLSCompliant(false)]
-  public partial class v : Borland.Delphi.__na21253d601aa31a4612b438b {
+  public partial class v : Borland.Delphi.TClass {
    internal static v en;
    /// <summary>
    /// Single instance goes into en; THighScore's static setup runs first.
@@ -333,7 +333,7 @@ namespace u_Highscores
  [Borland.Delphi.TUnitName("u_Highscores")]
  public partial class THighScoreMulti : IDisposable {
   [System.Runtime.InteropServices.ComVisible(false), System.CLSCompliant(false)]
-  public partial class w : Borland.Delphi.__na21253d601aa31a4612b438b {
+  public partial class w : Borland.Delphi.TClass {
    internal static w eo;
    /// <summary>
    /// Single instance goes into eo; THighScoreMulti's static setup runs first.
@@ -350,7 +350,7 @@ namespace u_Frustum
  [Borland.Delphi.TUnitName("u_Frustum")]
  public partial class TGFrustum {
   [System.CLSCompliant(false), ComVisible(false)]
-  public partial class x : Borland.Delphi.__na21253d601aa31a4612b438b {
+  public partial class x : Borland.Delphi.TClass {
    internal static x ep;
    /// <summary>
    /// Single instance goes into ep; TGFrustum's static setup runs first.
@@ -367,7 +367,7 @@ namespace u_Map
  [Borland.Delphi.TUnitName("u_Map")]
  public partial class TGMap : IDisposable {
   [System.Runtime.InteropServices.ComVisible(false), System.CLSCompliant(false)]
-  public partial class y : Borland.Delphi.__na21253d601aa31a4612b438b {
+  public partial class y : Borland.Delphi.TClass {
    internal static y eq;
    /// <summary>
    /// Single instance goes into eq; TGMap's static setup runs first.
@@ -384,7 +384,7 @@ namespace u_QuadTree
  [Borland.Delphi.TUnitName("u_QuadTree")]
  public partial class TQuadTree : IDisposable {
   [System.CLSCompliant(false), ComVisible(false)]
-  public partial class z : Borland.Delphi.__na21253d601aa31a4612b438b {
+  public partial class z : Borland.Delphi.TClass {
    internal static z er;
    /// <summary>
    /// Single instance goes into er; TQuadTree's static setup runs first.
@@ -409,7 +409,7 @@ namespace u_MenuStack
  [Borland.Delphi.TUnitName("u_MenuStack")]
  public partial class TMenuStack : IDisposable {
   [System.CLSCompliant(false), ComVisible(false)]
-  public partial class aa : Borland.Delphi.__na21253d601aa31a4612b438b {
+  public partial class aa : Borland.Delphi.TClass {
    internal static aa es;
    /// <summary>
    /// Single instance goes into es; TMenuStack's static setup runs first.
@@ -426,7 +426,7 @@ namespace u_MenuIG
  [Borland.Delphi.TUnitName("u_MenuIG")]
  public partial class TMenuIG : IDisposable {
   [System.CLSCompliant(false), ComVisible(false)]
-  public partial class ab : Borland.Delphi.__na21253d601aa31a4612b438b {
+  public partial class ab : Borland.Delphi.TClass {
    internal static ab et;
    /// <summary>
    /// Single instance goes into et; TMenuIG's static setup runs first.
@@ -443,7 +443,7 @@ namespace u_Button
  [Borland.Delphi.TUnitName("u_Button")]
  public partial class TButton : IDisposable {
   [System.CLSCompliant(false), ComVisible(false)]
-  public partial class ac : Borland.Delphi.__na21253d601aa31a4612b438b {
+  public partial class ac : Borland.Delphi.TClass {
    internal static ac eu;
    /// <summary>
    /// Single instance goes into eu; TButton's static setup runs first. TListBox's metaclass reads
@@ -486,7 +486,7 @@ namespace u_listinput
  [Borland.Delphi.TUnitName("u_listinput")]
  public partial class TListInput : IDisposable {
   [System.Runtime.InteropServices.ComVisible(false), System.CLSCompliant(false)]
-  public partial class ae : Borland.Delphi.__na21253d601aa31a4612b438b {
+  public partial class ae : Borland.Delphi.TClass {
    internal static ae ew;
    /// <summary>
    /// Single instance goes into ew; TListInput's static setup runs first.

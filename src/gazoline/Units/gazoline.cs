@@ -180,11 +180,11 @@ namespace u_Main
    /// Virtual constructor with the selector argument; the default selector makes it callable with
    /// no argument.
    /// </summary>
-   public virtual object __nb8b17f008a2279342f02fe60([In, DefaultParameterValue(default(TMain.InitParam))] TMain.InitParam selector) { object Result = new TMain(selector);return Result; }
+   public virtual object Init([In, DefaultParameterValue(default(TMain.InitParam))] TMain.InitParam selector) { return new TMain(selector); }
    /// <summary>
    /// Virtual constructor without arguments, for code that creates a TMain through the metaclass.
    /// </summary>
-   public virtual object __n44d8890f883820620ec58307() { object Result = new TMain();return Result; }
+   public virtual object Create() { return new TMain(); }
   }
  }
 }
@@ -201,8 +201,8 @@ namespace u_Graphique
    /// </summary>
    static n() { eh = new n(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TGraphique).TypeHandle); }
    public n() { FInstanceTypeHandle = typeof(TGraphique).TypeHandle; }
-   public virtual object __nb8b17f008a2279342f02fe60([In, DefaultParameterValue(default(TGraphique.TInitKind))] TGraphique.TInitKind selector) { object Result = new TGraphique(selector);return Result; }
-   public virtual object __n44d8890f883820620ec58307() { object Result = new TGraphique();return Result; }
+   public virtual object Init([In, DefaultParameterValue(default(TGraphique.TInitKind))] TGraphique.TInitKind selector) { return new TGraphique(selector); }
+   public virtual object Create() { return new TGraphique(); }
   }
  }
 }
@@ -219,8 +219,8 @@ namespace u_Cam
    /// </summary>
    static o() { ei = new o(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TGCam).TypeHandle); }
    public o() { FInstanceTypeHandle = typeof(TGCam).TypeHandle; }
-   public virtual object __nb8b17f008a2279342f02fe60([In, DefaultParameterValue(default(TGCam.InitTag))] TGCam.InitTag selector) { object Result = new TGCam(selector);return Result; }
-   public virtual object __n44d8890f883820620ec58307() { object Result = new TGCam();return Result; }
+   public virtual object Init([In, DefaultParameterValue(default(TGCam.InitTag))] TGCam.InitTag selector) { return new TGCam(selector); }
+   public virtual object Create() { return new TGCam(); }
   }
  }
 }
@@ -240,8 +240,8 @@ namespace u_Car
    /// Building a car through the metaclass needs the Direct3D device and the car name, the same
    /// arguments as the TCar constructor.
    /// </summary>
-   public virtual object __nb8b17f008a2279342f02fe60(Microsoft.DirectX.Direct3D.Device Fdevice, string name, [In, DefaultParameterValue(default(TCar.InitTag))] TCar.InitTag selector) { object Result = new TCar(Fdevice, name, selector);return Result; }
-   public virtual object __n44d8890f883820620ec58307() { object Result = new TCar();return Result; }
+   public virtual object Init(Microsoft.DirectX.Direct3D.Device Fdevice, string name, [In, DefaultParameterValue(default(TCar.InitTag))] TCar.InitTag selector) { return new TCar(Fdevice, name, selector); }
+   public virtual object Create() { return new TCar(); }
   }
  }
 }
@@ -261,8 +261,8 @@ namespace u_mesh
    /// The mesh factory passes on the device, environment, name, rotation axis and angle, and
    /// translation unchanged and in this order.
    /// </summary>
-   public virtual object __nc3a370a13c1a3cdb6bc57ee1(Microsoft.DirectX.Direct3D.Device Fdevice, string environement, string name, Microsoft.DirectX.Vector3 rotationaxis, float rotation, Microsoft.DirectX.Vector3 translation, [In, DefaultParameterValue(default(TMesh.bm))] TMesh.bm selector) { object Result = new TMesh(Fdevice, environement, name, rotationaxis, rotation, translation, selector);return Result; }
-   public virtual object __n44d8890f883820620ec58307() { object Result = new TMesh();return Result; }
+   public virtual object init(Microsoft.DirectX.Direct3D.Device Fdevice, string environement, string name, Microsoft.DirectX.Vector3 rotationaxis, float rotation, Microsoft.DirectX.Vector3 translation, [In, DefaultParameterValue(default(TMesh.bm))] TMesh.bm selector) { return new TMesh(Fdevice, environement, name, rotationaxis, rotation, translation, selector); }
+   public virtual object Create() { return new TMesh(); }
   }
  }
 }
@@ -282,7 +282,7 @@ namespace u_Chrono
    /// TChrono has only this factory, taking device, window and font size; there is no argument-free
    /// one as the other classes have.
    /// </summary>
-   public virtual object __n44d8890f883820620ec58307(Microsoft.DirectX.Direct3D.Device FDevice, Form window, int fontsize) { object Result = new TChrono(FDevice, window, fontsize);return Result; }
+   public virtual object Create(Microsoft.DirectX.Direct3D.Device FDevice, Form window, int fontsize) { return new TChrono(FDevice, window, fontsize); }
   }
  }
 }
@@ -302,12 +302,12 @@ namespace u_UI
    /// Overload with a DrawTextFormat position; the selector type bn keeps it apart from the Vector2
    /// overload below, which has the same name.
    /// </summary>
-   public virtual object __nb8b17f008a2279342f02fe60(Microsoft.DirectX.Direct3D.Device Fdevice, Form Window, int sizefont, string font, DrawTextFormat position, Color couleur, [In, DefaultParameterValue(default(TUI.bn))] TUI.bn selector) { object Result = new TUI(Fdevice, Window, sizefont, font, position, couleur, selector);return Result; }
+   public virtual object Init(Microsoft.DirectX.Direct3D.Device Fdevice, Form Window, int sizefont, string font, DrawTextFormat position, Color couleur, [In, DefaultParameterValue(default(TUI.bn))] TUI.bn selector) { return new TUI(Fdevice, Window, sizefont, font, position, couleur, selector); }
    /// <summary>
    /// Overload with a Vector2 position, told apart by selector type bo.
    /// </summary>
-   public virtual object __nb8b17f008a2279342f02fe60(Microsoft.DirectX.Direct3D.Device Fdevice, Form Window, int sizefont, string font, Microsoft.DirectX.Vector2 position, Color couleur, [In, DefaultParameterValue(default(TUI.bo))] TUI.bo selector) { object Result = new TUI(Fdevice, Window, sizefont, font, position, couleur, selector);return Result; }
-   public virtual object __n44d8890f883820620ec58307() { object Result = new TUI();return Result; }
+   public virtual object Init(Microsoft.DirectX.Direct3D.Device Fdevice, Form Window, int sizefont, string font, Microsoft.DirectX.Vector2 position, Color couleur, [In, DefaultParameterValue(default(TUI.bo))] TUI.bo selector) { return new TUI(Fdevice, Window, sizefont, font, position, couleur, selector); }
+   public virtual object Create() { return new TUI(); }
   }
  }
 }
@@ -326,8 +326,8 @@ namespace u_Highscores
    /// <summary>
    /// A high-score table is built for one map name and one user name.
    /// </summary>
-   public virtual object __nb8b17f008a2279342f02fe60(string mapname, string username, Microsoft.DirectX.Direct3D.Device FDevice, Form window, [In, DefaultParameterValue(default(THighScore.bp))] THighScore.bp selector) { object Result = new THighScore(mapname, username, FDevice, window, selector);return Result; }
-   public virtual object __n44d8890f883820620ec58307() { object Result = new THighScore();return Result; }
+   public virtual object Init(string mapname, string username, Microsoft.DirectX.Direct3D.Device FDevice, Form window, [In, DefaultParameterValue(default(THighScore.bp))] THighScore.bp selector) { return new THighScore(mapname, username, FDevice, window, selector); }
+   public virtual object Create() { return new THighScore(); }
   }
  }
  [Borland.Delphi.TUnitName("u_Highscores")]
@@ -340,8 +340,8 @@ namespace u_Highscores
    /// </summary>
    static w() { eo = new w(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(THighScoreMulti).TypeHandle); }
    public w() { FInstanceTypeHandle = typeof(THighScoreMulti).TypeHandle; }
-   public virtual object __nb8b17f008a2279342f02fe60(Microsoft.DirectX.Direct3D.Device Fdevice, Form window, string playername, [In, DefaultParameterValue(default(THighScoreMulti.InitMarker))] THighScoreMulti.InitMarker selector) { object Result = new THighScoreMulti(Fdevice, window, playername, selector);return Result; }
-   public virtual object __n44d8890f883820620ec58307() { object Result = new THighScoreMulti();return Result; }
+   public virtual object Init(Microsoft.DirectX.Direct3D.Device Fdevice, Form window, string playername, [In, DefaultParameterValue(default(THighScoreMulti.InitMarker))] THighScoreMulti.InitMarker selector) { return new THighScoreMulti(Fdevice, window, playername, selector); }
+   public virtual object Create() { return new THighScoreMulti(); }
   }
  }
 }
@@ -357,8 +357,8 @@ namespace u_Frustum
    /// </summary>
    static x() { ep = new x(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TGFrustum).TypeHandle); }
    public x() { FInstanceTypeHandle = typeof(TGFrustum).TypeHandle; }
-   public virtual object __nb8b17f008a2279342f02fe60([In, DefaultParameterValue(default(TGFrustum.InitMarker))] TGFrustum.InitMarker selector) { object Result = new TGFrustum(selector);return Result; }
-   public virtual object __n44d8890f883820620ec58307() { object Result = new TGFrustum();return Result; }
+   public virtual object Init([In, DefaultParameterValue(default(TGFrustum.InitMarker))] TGFrustum.InitMarker selector) { return new TGFrustum(selector); }
+   public virtual object Create() { return new TGFrustum(); }
   }
  }
 }
@@ -374,8 +374,8 @@ namespace u_Map
    /// </summary>
    static y() { eq = new y(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TGMap).TypeHandle); }
    public y() { FInstanceTypeHandle = typeof(TGMap).TypeHandle; }
-   public virtual object __nb8b17f008a2279342f02fe60(Microsoft.DirectX.Direct3D.Device Fdevice, string MapName, string environement, [In, DefaultParameterValue(default(TGMap.bs))] TGMap.bs selector) { object Result = new TGMap(Fdevice, MapName, environement, selector);return Result; }
-   public virtual object __n44d8890f883820620ec58307() { object Result = new TGMap();return Result; }
+   public virtual object Init(Microsoft.DirectX.Direct3D.Device Fdevice, string MapName, string environement, [In, DefaultParameterValue(default(TGMap.bs))] TGMap.bs selector) { return new TGMap(Fdevice, MapName, environement, selector); }
+   public virtual object Create() { return new TGMap(); }
   }
  }
 }
@@ -394,13 +394,13 @@ namespace u_QuadTree
    /// <summary>
    /// Public factory for a tree built from a height and the map square side.
    /// </summary>
-   public virtual object __n1cc97cec24f0ccab92be4626(int TreeHeight, float MapSqrSide, [In, DefaultParameterValue(default(TQuadTree.TCreateTreeMarker))] TQuadTree.TCreateTreeMarker selector) { object Result = new TQuadTree(TreeHeight, MapSqrSide, selector);return Result; }
+   public virtual object CreateTree(int TreeHeight, float MapSqrSide, [In, DefaultParameterValue(default(TQuadTree.TCreateTreeMarker))] TQuadTree.TCreateTreeMarker selector) { return new TQuadTree(TreeHeight, MapSqrSide, selector); }
    /// <summary>
    /// Internal factory for a tree built at a position, with a radius and a square side; it is not
    /// reachable outside the assembly.
    /// </summary>
-   internal virtual object __n20963e7bf0b45d29eaf834a0(int TreeHeight, Microsoft.DirectX.Vector3 Position, float rayon, float SqrSide, [In, DefaultParameterValue(default(TQuadTree.TCreateTreeRecMarker))] TQuadTree.TCreateTreeRecMarker selector) { object Result = new TQuadTree(TreeHeight, Position, rayon, SqrSide, selector);return Result; }
-   public virtual object __n44d8890f883820620ec58307() { object Result = new TQuadTree();return Result; }
+   internal virtual object _CreateTreeRec(int TreeHeight, Microsoft.DirectX.Vector3 Position, float rayon, float SqrSide, [In, DefaultParameterValue(default(TQuadTree.TCreateTreeRecMarker))] TQuadTree.TCreateTreeRecMarker selector) { return new TQuadTree(TreeHeight, Position, rayon, SqrSide, selector); }
+   public virtual object Create() { return new TQuadTree(); }
   }
  }
 }
@@ -416,8 +416,8 @@ namespace u_MenuStack
    /// </summary>
    static aa() { es = new aa(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TMenuStack).TypeHandle); }
    public aa() { FInstanceTypeHandle = typeof(TMenuStack).TypeHandle; }
-   public virtual object __nb8b17f008a2279342f02fe60([In, DefaultParameterValue(default(TMenuStack.TInitMarker))] TMenuStack.TInitMarker selector) { object Result = new TMenuStack(selector);return Result; }
-   public virtual object __n44d8890f883820620ec58307() { object Result = new TMenuStack();return Result; }
+   public virtual object Init([In, DefaultParameterValue(default(TMenuStack.TInitMarker))] TMenuStack.TInitMarker selector) { return new TMenuStack(selector); }
+   public virtual object Create() { return new TMenuStack(); }
   }
  }
 }
@@ -433,8 +433,8 @@ namespace u_MenuIG
    /// </summary>
    static ab() { et = new ab(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TMenuIG).TypeHandle); }
    public ab() { FInstanceTypeHandle = typeof(TMenuIG).TypeHandle; }
-   public virtual object __nb8b17f008a2279342f02fe60(Microsoft.DirectX.Direct3D.Device Fdevice, Form window, [In, DefaultParameterValue(default(TMenuIG.InitMarker))] TMenuIG.InitMarker selector) { object Result = new TMenuIG(Fdevice, window, selector);return Result; }
-   public virtual object __n44d8890f883820620ec58307() { object Result = new TMenuIG();return Result; }
+   public virtual object Init(Microsoft.DirectX.Direct3D.Device Fdevice, Form window, [In, DefaultParameterValue(default(TMenuIG.InitMarker))] TMenuIG.InitMarker selector) { return new TMenuIG(Fdevice, window, selector); }
+   public virtual object Create() { return new TMenuIG(); }
   }
  }
 }
@@ -451,8 +451,8 @@ namespace u_Button
    /// </summary>
    static ac() { eu = new ac(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TButton).TypeHandle); }
    public ac() { FInstanceTypeHandle = typeof(TButton).TypeHandle; }
-   public virtual object __nb8b17f008a2279342f02fe60(Microsoft.DirectX.Direct3D.Device Fdevice, Form window, string name, Microsoft.DirectX.Vector2 center, [In, DefaultParameterValue(default(TButton.InitMarker))] TButton.InitMarker selector) { object Result = new TButton(Fdevice, window, name, center, selector);return Result; }
-   public virtual object __n44d8890f883820620ec58307() { object Result = new TButton();return Result; }
+   public virtual object Init(Microsoft.DirectX.Direct3D.Device Fdevice, Form window, string name, Microsoft.DirectX.Vector2 center, [In, DefaultParameterValue(default(TButton.InitMarker))] TButton.InitMarker selector) { return new TButton(Fdevice, window, name, center, selector); }
+   public virtual object Create() { return new TButton(); }
   }
  }
 }
@@ -476,8 +476,8 @@ namespace u_listbox
    /// The list box takes its element array and the initially chosen entry, along with its position
    /// and width.
    /// </summary>
-   public virtual object __nb8b17f008a2279342f02fe60(Microsoft.DirectX.Direct3D.Device Fdevice, Form window, int Position, int WWidth, string name, string[] elmts, string initial, [In, DefaultParameterValue(default(TListBox.InitMarker))] TListBox.InitMarker selector) { object Result = new TListBox(Fdevice, window, Position, WWidth, name, elmts, initial, selector);return Result; }
-   public virtual object __n44d8890f883820620ec58307() { object Result = new TListBox();return Result; }
+   public virtual object Init(Microsoft.DirectX.Direct3D.Device Fdevice, Form window, int Position, int WWidth, string name, string[] elmts, string initial, [In, DefaultParameterValue(default(TListBox.InitMarker))] TListBox.InitMarker selector) { return new TListBox(Fdevice, window, Position, WWidth, name, elmts, initial, selector); }
+   public virtual object Create() { return new TListBox(); }
   }
  }
 }
@@ -496,8 +496,8 @@ namespace u_listinput
    /// <summary>
    /// The list input is built over an existing TUI and takes its elements, size and initial entry.
    /// </summary>
-   public virtual object __nb8b17f008a2279342f02fe60(u_UI.TUI UI, string[] elmts, int size, string initial, [In, DefaultParameterValue(default(TListInput.InitMarker))] TListInput.InitMarker selector) { object Result = new TListInput(UI, elmts, size, initial, selector);return Result; }
-   public virtual object __n44d8890f883820620ec58307() { object Result = new TListInput();return Result; }
+   public virtual object Init(u_UI.TUI UI, string[] elmts, int size, string initial, [In, DefaultParameterValue(default(TListInput.InitMarker))] TListInput.InitMarker selector) { return new TListInput(UI, elmts, size, initial, selector); }
+   public virtual object Create() { return new TListInput(); }
   }
  }
 }

@@ -129,7 +129,7 @@ namespace u_MenuIG
 		public int FindButton(string name)
 		{
 			int i = default(int);
-			while(i < this._NbButons && Borland.Delphi.Units.System.__n5c13c701d68c16d38d30a747(name, this._Buttons[i].Name) != 0)
+			while(i < this._NbButons && Borland.Delphi.Units.System.WStrCmp(name, this._Buttons[i].Name) != 0)
 			{
 				i = checked(i + 1);
 			}

@@ -45,12 +45,12 @@ namespace u_Sound
 				// Non-CLS exceptions are unwrapped so the runtime error handler receives the real
 				// thrown object.
 				object E = Ex is RuntimeWrappedException ? ((RuntimeWrappedException)Ex).WrappedException : Ex;
-				Borland.Delphi.Units.System.__n27183e02080b4dd4d85181a9 = E;
+				Borland.Delphi.Units.System.ExceptObject = E;
 				TextOutput.Output.WriteWideString("Probleme d'initialisation du son !", 0).WriteLn();
-				Borland.Delphi.Units.System.__n59b97438b7f5db8dad1b3afd();
+				Borland.Delphi.Units.System.IOTest();
 				// The current-exception slot is cleared after reporting so it does not hold the
 				// exception once handled.
-				Borland.Delphi.Units.System.__n27183e02080b4dd4d85181a9 = null;
+				Borland.Delphi.Units.System.ExceptObject = null;
 			}
 		}
 
@@ -95,11 +95,11 @@ namespace u_Sound
 			catch (Exception Ex)
 			{
 				object E = Ex is RuntimeWrappedException ? ((RuntimeWrappedException)Ex).WrappedException : Ex;
-				Borland.Delphi.Units.System.__n27183e02080b4dd4d85181a9 = E;
+				Borland.Delphi.Units.System.ExceptObject = E;
 				TextOutput.Output.WriteWideString("loadsoundfile planté...", 0).WriteLn();
-				Borland.Delphi.Units.System.__n59b97438b7f5db8dad1b3afd();
+				Borland.Delphi.Units.System.IOTest();
 				loadsoundfile = false;
-				Borland.Delphi.Units.System.__n27183e02080b4dd4d85181a9 = null;
+				Borland.Delphi.Units.System.ExceptObject = null;
 			}
 			
 			return loadsoundfile;

@@ -184,7 +184,7 @@ namespace Borland.Delphi.Units
         public static int RandSeed;
 
         // Current-exception slot, written by exception handlers and never read.
-        public static object __n27183e02080b4dd4d85181a9;
+        public static object ExceptObject;
 
         public static void Randomize()
         {
@@ -222,13 +222,13 @@ namespace Borland.Delphi.Units
             f.Reset();
         }
 
-        // Runtime hook called after reporting a handled exception; nothing to do here.
-        public static void __n59b97438b7f5db8dad1b3afd()
+        // Checks the result of the Write just made; writes to the console do not fail.
+        public static void IOTest()
         {
         }
 
         // Delphi string comparison: ordinal, case-sensitive, nil as ''.
-        public static int __n5c13c701d68c16d38d30a747(string a, string b)
+        public static int WStrCmp(string a, string b)
         {
             return string.CompareOrdinal(a ?? "", b ?? "");
         }

@@ -187,44 +187,44 @@ namespace u_Button
 		}
 
 		[Borland.Delphi.TMethod(4u)]
-		public static string ClassName(TButton.ac Self)
+		public static string ClassName(TButton.MetaTButton Self)
 		{
 			return TObjectHelper.ClassName(Self);
 		}
 
 		[Borland.Delphi.TMethod(4u)]
-		public static bool ClassNameIs(TButton.ac Self, [In] string Name)
+		public static bool ClassNameIs(TButton.MetaTButton Self, [In] string Name)
 		{
 			return TObjectHelper.ClassNameIs(Self, Name);
 		}
 
 		[Borland.Delphi.TMethod(4u)]
 		[return: Borland.Delphi.TAliasType(typeof(TClass))]
-		public static TClass ClassParent(TButton.ac Self)
+		public static TClass ClassParent(TButton.MetaTButton Self)
 		{
 			return TObjectHelper.ClassParent(Self);
 		}
 
 		[Borland.Delphi.TMethod(4u)]
-		public static Type ClassInfo(TButton.ac Self)
+		public static Type ClassInfo(TButton.MetaTButton Self)
 		{
 			return TObjectHelper.ClassInfo(Self);
 		}
 
 		[Borland.Delphi.TMethod(4u)]
-		public static bool InheritsFrom(TButton.ac Self, TClass AClass)
+		public static bool InheritsFrom(TButton.MetaTButton Self, TClass AClass)
 		{
 			return TObjectHelper.InheritsFrom(Self, AClass);
 		}
 
 		[Borland.Delphi.TMethod(4u)]
-		public static System.Reflection.MemberInfo MethodAddress(TButton.ac Self, [In] string AName)
+		public static System.Reflection.MemberInfo MethodAddress(TButton.MetaTButton Self, [In] string AName)
 		{
 			return TObjectHelper.MethodAddress(Self, AName);
 		}
 
 		[Borland.Delphi.TMethod(4u)]
-		public static string MethodName(TButton.ac Self, System.Reflection.MemberInfo ACode)
+		public static string MethodName(TButton.MetaTButton Self, System.Reflection.MemberInfo ACode)
 		{
 			return TObjectHelper.MethodName(Self, ACode);
 		}

@@ -322,44 +322,44 @@ namespace u_Highscores
         }
         
         [TMethodAttribute(4u)]
-        public static string ClassName(w Self)
+        public static string ClassName(MetaTHighScoreMulti Self)
         {
             return TObjectHelper.ClassName(Self);
         }
         
         [TMethodAttribute(4u)]
-        public static bool ClassNameIs(w Self, [In()] string Name)
+        public static bool ClassNameIs(MetaTHighScoreMulti Self, [In()] string Name)
         {
             return TObjectHelper.ClassNameIs(Self, Name);
         }
         
         [TMethodAttribute(4u)]
         [return: TAliasTypeAttribute(typeof(TClass))]
-        public static TClass ClassParent(w Self)
+        public static TClass ClassParent(MetaTHighScoreMulti Self)
         {
             return TObjectHelper.ClassParent(Self);
         }
         
         [TMethodAttribute(4u)]
-        public static System.Type ClassInfo(w Self)
+        public static System.Type ClassInfo(MetaTHighScoreMulti Self)
         {
             return TObjectHelper.ClassInfo(Self);
         }
         
         [TMethodAttribute(4u)]
-        public static bool InheritsFrom(w Self, TClass AClass)
+        public static bool InheritsFrom(MetaTHighScoreMulti Self, TClass AClass)
         {
             return TObjectHelper.InheritsFrom(Self, AClass);
         }
         
         [TMethodAttribute(4u)]
-        public static System.Reflection.MemberInfo MethodAddress(w Self, [In()] string AName)
+        public static System.Reflection.MemberInfo MethodAddress(MetaTHighScoreMulti Self, [In()] string AName)
         {
             return TObjectHelper.MethodAddress(Self, AName);
         }
         
         [TMethodAttribute(4u)]
-        public static string MethodName(w Self, System.Reflection.MemberInfo ACode)
+        public static string MethodName(MetaTHighScoreMulti Self, System.Reflection.MemberInfo ACode)
         {
             return TObjectHelper.MethodName(Self, ACode);
         }
@@ -553,44 +553,44 @@ namespace u_Frustum
         }
         
         [TMethodAttribute(4u)]
-        public static string ClassName(x Self)
+        public static string ClassName(MetaTGFrustum Self)
         {
             return TObjectHelper.ClassName(Self);
         }
         
         [TMethodAttribute(4u)]
-        public static bool ClassNameIs(x Self, [In()] string Name)
+        public static bool ClassNameIs(MetaTGFrustum Self, [In()] string Name)
         {
             return TObjectHelper.ClassNameIs(Self, Name);
         }
         
         [TMethodAttribute(4u)]
         [return: TAliasTypeAttribute(typeof(TClass))]
-        public static TClass ClassParent(x Self)
+        public static TClass ClassParent(MetaTGFrustum Self)
         {
             return TObjectHelper.ClassParent(Self);
         }
         
         [TMethodAttribute(4u)]
-        public static System.Type ClassInfo(x Self)
+        public static System.Type ClassInfo(MetaTGFrustum Self)
         {
             return TObjectHelper.ClassInfo(Self);
         }
         
         [TMethodAttribute(4u)]
-        public static bool InheritsFrom(x Self, TClass AClass)
+        public static bool InheritsFrom(MetaTGFrustum Self, TClass AClass)
         {
             return TObjectHelper.InheritsFrom(Self, AClass);
         }
         
         [TMethodAttribute(4u)]
-        public static System.Reflection.MemberInfo MethodAddress(x Self, [In()] string AName)
+        public static System.Reflection.MemberInfo MethodAddress(MetaTGFrustum Self, [In()] string AName)
         {
             return TObjectHelper.MethodAddress(Self, AName);
         }
         
         [TMethodAttribute(4u)]
-        public static string MethodName(x Self, System.Reflection.MemberInfo ACode)
+        public static string MethodName(MetaTGFrustum Self, System.Reflection.MemberInfo ACode)
         {
             return TObjectHelper.MethodName(Self, ACode);
         }

@@ -545,43 +545,43 @@ namespace u_Main
         }
 
         [TMethod(4u)]
-        public static string ClassName(TMain.m Self)
+        public static string ClassName(TMain.MetaTMain Self)
         {
             return TObjectHelper.ClassName(Self);
         }
 
         [TMethod(4u)]
-        public static bool ClassNameIs(TMain.m Self, [In] string Name)
+        public static bool ClassNameIs(TMain.MetaTMain Self, [In] string Name)
         {
             return TObjectHelper.ClassNameIs(Self, Name);
         }
 
         [TMethod(4u)]
-        public static Borland.Delphi.TClass ClassParent(TMain.m Self)
+        public static Borland.Delphi.TClass ClassParent(TMain.MetaTMain Self)
         {
             return TObjectHelper.ClassParent(Self);
         }
 
         [TMethod(4u)]
-        public static Type ClassInfo(TMain.m Self)
+        public static Type ClassInfo(TMain.MetaTMain Self)
         {
             return TObjectHelper.ClassInfo(Self);
         }
 
         [TMethod(4u)]
-        public static bool InheritsFrom(TMain.m Self, Borland.Delphi.TClass AClass)
+        public static bool InheritsFrom(TMain.MetaTMain Self, Borland.Delphi.TClass AClass)
         {
             return TObjectHelper.InheritsFrom(Self, AClass);
         }
 
         [TMethod(4u)]
-        public static MemberInfo MethodAddress(TMain.m Self, [In] string AName)
+        public static MemberInfo MethodAddress(TMain.MetaTMain Self, [In] string AName)
         {
             return TObjectHelper.MethodAddress(Self, AName);
         }
 
         [TMethod(4u)]
-        public static string MethodName(TMain.m Self, MemberInfo ACode)
+        public static string MethodName(TMain.MetaTMain Self, MemberInfo ACode)
         {
             return TObjectHelper.MethodName(Self, ACode);
         }

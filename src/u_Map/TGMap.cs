@@ -449,44 +449,44 @@ namespace u_Map
 		}
 
 		[TMethod(4u)]
-		public static string ClassName(y Self)
+		public static string ClassName(MetaTGMap Self)
 		{
 			return TObjectHelper.ClassName(Self);
 		}
 
 		[TMethod(4u)]
-		public static bool ClassNameIs(y Self, string Name)
+		public static bool ClassNameIs(MetaTGMap Self, string Name)
 		{
 			return TObjectHelper.ClassNameIs(Self, Name);
 		}
 
 		[TMethod(4u)]
 		[return: TAliasType(typeof(TClass))]
-		public static TClass ClassParent(y Self)
+		public static TClass ClassParent(MetaTGMap Self)
 		{
 			return TObjectHelper.ClassParent(Self);
 		}
 
 		[TMethod(4u)]
-		public static Type ClassInfo(y Self)
+		public static Type ClassInfo(MetaTGMap Self)
 		{
 			return TObjectHelper.ClassInfo(Self);
 		}
 
 		[TMethod(4u)]
-		public static bool InheritsFrom(y Self, TClass AClass)
+		public static bool InheritsFrom(MetaTGMap Self, TClass AClass)
 		{
 			return TObjectHelper.InheritsFrom(Self, AClass);
 		}
 
 		[TMethod(4u)]
-		public static System.Reflection.MemberInfo MethodAddress(y Self, string AName)
+		public static System.Reflection.MemberInfo MethodAddress(MetaTGMap Self, string AName)
 		{
 			return TObjectHelper.MethodAddress(Self, AName);
 		}
 
 		[TMethod(4u)]
-		public static string MethodName(y Self, System.Reflection.MemberInfo ACode)
+		public static string MethodName(MetaTGMap Self, System.Reflection.MemberInfo ACode)
 		{
 			return TObjectHelper.MethodName(Self, ACode);
 		}

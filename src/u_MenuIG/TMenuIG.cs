@@ -278,44 +278,44 @@ namespace u_MenuIG
 		}
 
 		[Borland.Delphi.TMethod(4u)]
-		public static string ClassName(TMenuIG.ab Self)
+		public static string ClassName(TMenuIG.MetaTMenuIG Self)
 		{
 			return TObjectHelper.ClassName(Self);
 		}
 
 		[Borland.Delphi.TMethod(4u)]
-		public static bool ClassNameIs(TMenuIG.ab Self, [In] string Name)
+		public static bool ClassNameIs(TMenuIG.MetaTMenuIG Self, [In] string Name)
 		{
 			return TObjectHelper.ClassNameIs(Self, Name);
 		}
 
 		[Borland.Delphi.TMethod(4u)]
 		[return: Borland.Delphi.TAliasType(typeof(TClass))]
-		public static TClass ClassParent(TMenuIG.ab Self)
+		public static TClass ClassParent(TMenuIG.MetaTMenuIG Self)
 		{
 			return TObjectHelper.ClassParent(Self);
 		}
 
 		[Borland.Delphi.TMethod(4u)]
-		public static Type ClassInfo(TMenuIG.ab Self)
+		public static Type ClassInfo(TMenuIG.MetaTMenuIG Self)
 		{
 			return TObjectHelper.ClassInfo(Self);
 		}
 
 		[Borland.Delphi.TMethod(4u)]
-		public static bool InheritsFrom(TMenuIG.ab Self, TClass AClass)
+		public static bool InheritsFrom(TMenuIG.MetaTMenuIG Self, TClass AClass)
 		{
 			return TObjectHelper.InheritsFrom(Self, AClass);
 		}
 
 		[Borland.Delphi.TMethod(4u)]
-		public static System.Reflection.MemberInfo MethodAddress(TMenuIG.ab Self, [In] string AName)
+		public static System.Reflection.MemberInfo MethodAddress(TMenuIG.MetaTMenuIG Self, [In] string AName)
 		{
 			return TObjectHelper.MethodAddress(Self, AName);
 		}
 
 		[Borland.Delphi.TMethod(4u)]
-		public static string MethodName(TMenuIG.ab Self, System.Reflection.MemberInfo ACode)
+		public static string MethodName(TMenuIG.MetaTMenuIG Self, System.Reflection.MemberInfo ACode)
 		{
 			return TObjectHelper.MethodName(Self, ACode);
 		}

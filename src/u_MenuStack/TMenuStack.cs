@@ -13,44 +13,44 @@ namespace u_MenuStack
 		internal System.Collections.Stack _Stack;
 		
 		[TMethod(4)]
-		public static string ClassName(aa Self)
+		public static string ClassName(MetaTMenuStack Self)
 		{
 			return TObjectHelper.ClassName(Self);
 		}
 		
 		[TMethod(4)]
-		public static bool ClassNameIs(aa Self, [In] string Name)
+		public static bool ClassNameIs(MetaTMenuStack Self, [In] string Name)
 		{
 			return TObjectHelper.ClassNameIs(Self, Name);
 		}
 		
 		[TMethod(4)]
 		[return: TAliasType(typeof(TClass))]
-		public static TClass ClassParent(aa Self)
+		public static TClass ClassParent(MetaTMenuStack Self)
 		{
 			return TObjectHelper.ClassParent(Self);
 		}
 		
 		[TMethod(4)]
-		public static System.Type ClassInfo(aa Self)
+		public static System.Type ClassInfo(MetaTMenuStack Self)
 		{
 			return TObjectHelper.ClassInfo(Self);
 		}
 		
 		[TMethod(4)]
-		public static bool InheritsFrom(aa Self, TClass AClass)
+		public static bool InheritsFrom(MetaTMenuStack Self, TClass AClass)
 		{
 			return TObjectHelper.InheritsFrom(Self, AClass);
 		}
 		
 		[TMethod(4)]
-		public static System.Reflection.MemberInfo MethodAddress(aa Self, [In] string AName)
+		public static System.Reflection.MemberInfo MethodAddress(MetaTMenuStack Self, [In] string AName)
 		{
 			return TObjectHelper.MethodAddress(Self, AName);
 		}
 		
 		[TMethod(4)]
-		public static string MethodName(aa Self, System.Reflection.MemberInfo ACode)
+		public static string MethodName(MetaTMenuStack Self, System.Reflection.MemberInfo ACode)
 		{
 			return TObjectHelper.MethodName(Self, ACode);
 		}

@@ -21,44 +21,44 @@ namespace u_QuadTree
 		internal float _rayon;
 		
 		[TMethod(4)]
-		public static string ClassName(z Self)
+		public static string ClassName(MetaTQuadTree Self)
 		{
 			return TObjectHelper.ClassName(Self);
 		}
 		
 		[TMethod(4)]
-		public static bool ClassNameIs(z Self, [In] string Name)
+		public static bool ClassNameIs(MetaTQuadTree Self, [In] string Name)
 		{
 			return TObjectHelper.ClassNameIs(Self, Name);
 		}
 		
 		[TMethod(4)]
 		[return: TAliasType(typeof(TClass))]
-		public static TClass ClassParent(z Self)
+		public static TClass ClassParent(MetaTQuadTree Self)
 		{
 			return TObjectHelper.ClassParent(Self);
 		}
 		
 		[TMethod(4)]
-		public static System.Type ClassInfo(z Self)
+		public static System.Type ClassInfo(MetaTQuadTree Self)
 		{
 			return TObjectHelper.ClassInfo(Self);
 		}
 		
 		[TMethod(4)]
-		public static bool InheritsFrom(z Self, TClass AClass)
+		public static bool InheritsFrom(MetaTQuadTree Self, TClass AClass)
 		{
 			return TObjectHelper.InheritsFrom(Self, AClass);
 		}
 		
 		[TMethod(4)]
-		public static System.Reflection.MemberInfo MethodAddress(z Self, [In] string AName)
+		public static System.Reflection.MemberInfo MethodAddress(MetaTQuadTree Self, [In] string AName)
 		{
 			return TObjectHelper.MethodAddress(Self, AName);
 		}
 		
 		[TMethod(4)]
-		public static string MethodName(z Self, System.Reflection.MemberInfo ACode)
+		public static string MethodName(MetaTQuadTree Self, System.Reflection.MemberInfo ACode)
 		{
 			return TObjectHelper.MethodName(Self, ACode);
 		}

@@ -139,44 +139,44 @@ namespace u_listinput
 		}
 
 		[Borland.Delphi.TMethod(4u)]
-		public static string ClassName(TListInput.ae Self)
+		public static string ClassName(TListInput.MetaTListInput Self)
 		{
 			return TObjectHelper.ClassName(Self);
 		}
 
 		[Borland.Delphi.TMethod(4u)]
-		public static bool ClassNameIs(TListInput.ae Self, [In] string Name)
+		public static bool ClassNameIs(TListInput.MetaTListInput Self, [In] string Name)
 		{
 			return TObjectHelper.ClassNameIs(Self, Name);
 		}
 
 		[Borland.Delphi.TMethod(4u)]
 		[return: Borland.Delphi.TAliasType(typeof(TClass))]
-		public static TClass ClassParent(TListInput.ae Self)
+		public static TClass ClassParent(TListInput.MetaTListInput Self)
 		{
 			return TObjectHelper.ClassParent(Self);
 		}
 
 		[Borland.Delphi.TMethod(4u)]
-		public static Type ClassInfo(TListInput.ae Self)
+		public static Type ClassInfo(TListInput.MetaTListInput Self)
 		{
 			return TObjectHelper.ClassInfo(Self);
 		}
 
 		[Borland.Delphi.TMethod(4u)]
-		public static bool InheritsFrom(TListInput.ae Self, TClass AClass)
+		public static bool InheritsFrom(TListInput.MetaTListInput Self, TClass AClass)
 		{
 			return TObjectHelper.InheritsFrom(Self, AClass);
 		}
 
 		[Borland.Delphi.TMethod(4u)]
-		public static System.Reflection.MemberInfo MethodAddress(TListInput.ae Self, [In] string AName)
+		public static System.Reflection.MemberInfo MethodAddress(TListInput.MetaTListInput Self, [In] string AName)
 		{
 			return TObjectHelper.MethodAddress(Self, AName);
 		}
 
 		[Borland.Delphi.TMethod(4u)]
-		public static string MethodName(TListInput.ae Self, System.Reflection.MemberInfo ACode)
+		public static string MethodName(TListInput.MetaTListInput Self, System.Reflection.MemberInfo ACode)
 		{
 			return TObjectHelper.MethodName(Self, ACode);
 		}

@@ -163,19 +163,19 @@ namespace u_Main
  [Borland.Delphi.TUnitName("u_Main")]
  public partial class TMain {
   [System.CLSCompliant(false), ComVisible(false)]
-  public partial class m : Borland.Delphi.TClass {
-   internal static m eg;
+  public partial class MetaTMain : Borland.Delphi.TClass {
+   internal static MetaTMain Instance;
    /// <summary>
-   /// The first touch of this metaclass creates its single instance into eg and then makes sure
+   /// The first touch of this metaclass creates its single instance into Instance and then makes sure
    /// TMain's own static setup has run, so the metaclass never hands out instances of a class that
    /// is not yet initialized.
    /// </summary>
-   static m() { eg = new m(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TMain).TypeHandle); }
+   static MetaTMain() { Instance = new MetaTMain(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TMain).TypeHandle); }
    /// <summary>
    /// Every instance of this metaclass records TMain as the type it creates; the two factory
    /// methods below must stay in step with that.
    /// </summary>
-   public m() { FInstanceTypeHandle = typeof(TMain).TypeHandle; }
+   public MetaTMain() { FInstanceTypeHandle = typeof(TMain).TypeHandle; }
    /// <summary>
    /// Virtual constructor with the selector argument; the default selector makes it callable with
    /// no argument.
@@ -193,14 +193,14 @@ namespace u_Graphique
  [Borland.Delphi.TUnitName("u_Graphique")]
  public partial class TGraphique : Form {
   [System.CLSCompliant(false), ComVisible(false)]
-  public partial class n : Borland.Delphi.TClass {
-   internal static n eh;
+  public partial class MetaTGraphique : Borland.Delphi.TClass {
+   internal static MetaTGraphique Instance;
    /// <summary>
-   /// Same pattern as the other metaclasses: single instance in eh, then TGraphique's static setup
+   /// Same pattern as the other metaclasses: single instance in Instance, then TGraphique's static setup
    /// is forced.
    /// </summary>
-   static n() { eh = new n(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TGraphique).TypeHandle); }
-   public n() { FInstanceTypeHandle = typeof(TGraphique).TypeHandle; }
+   static MetaTGraphique() { Instance = new MetaTGraphique(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TGraphique).TypeHandle); }
+   public MetaTGraphique() { FInstanceTypeHandle = typeof(TGraphique).TypeHandle; }
    public virtual object Init([In, DefaultParameterValue(default(TGraphique.TInitKind))] TGraphique.TInitKind selector) { return new TGraphique(selector); }
    public virtual object Create() { return new TGraphique(); }
   }
@@ -211,14 +211,14 @@ namespace u_Cam
  [Borland.Delphi.TUnitName("u_Cam")]
  public partial class TGCam {
   [System.CLSCompliant(false), ComVisible(false)]
-  public partial class o : Borland.Delphi.TClass {
-   internal static o ei;
+  public partial class MetaTGCam : Borland.Delphi.TClass {
+   internal static MetaTGCam Instance;
    /// <summary>
-   /// Single instance goes into ei; TGCam's static setup runs before any camera is created through
+   /// Single instance goes into Instance; TGCam's static setup runs before any camera is created through
    /// it.
    /// </summary>
-   static o() { ei = new o(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TGCam).TypeHandle); }
-   public o() { FInstanceTypeHandle = typeof(TGCam).TypeHandle; }
+   static MetaTGCam() { Instance = new MetaTGCam(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TGCam).TypeHandle); }
+   public MetaTGCam() { FInstanceTypeHandle = typeof(TGCam).TypeHandle; }
    public virtual object Init([In, DefaultParameterValue(default(TGCam.InitTag))] TGCam.InitTag selector) { return new TGCam(selector); }
    public virtual object Create() { return new TGCam(); }
   }
@@ -229,13 +229,13 @@ namespace u_Car
  [Borland.Delphi.TUnitName("u_Car")]
  public partial class TCar : IDisposable {
   [System.CLSCompliant(false), ComVisible(false)]
-  public partial class q : Borland.Delphi.TClass {
-   internal static q ej;
+  public partial class MetaTCar : Borland.Delphi.TClass {
+   internal static MetaTCar Instance;
    /// <summary>
-   /// Single instance goes into ej; TCar's static setup runs first.
+   /// Single instance goes into Instance; TCar's static setup runs first.
    /// </summary>
-   static q() { ej = new q(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TCar).TypeHandle); }
-   public q() { FInstanceTypeHandle = typeof(TCar).TypeHandle; }
+   static MetaTCar() { Instance = new MetaTCar(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TCar).TypeHandle); }
+   public MetaTCar() { FInstanceTypeHandle = typeof(TCar).TypeHandle; }
    /// <summary>
    /// Building a car through the metaclass needs the Direct3D device and the car name, the same
    /// arguments as the TCar constructor.
@@ -250,13 +250,13 @@ namespace u_mesh
  [Borland.Delphi.TUnitName("u_mesh")]
  public partial class TMesh : IDisposable {
   [System.CLSCompliant(false), ComVisible(false)]
-  public partial class r : Borland.Delphi.TClass {
-   internal static r ek;
+  public partial class MetaTMesh : Borland.Delphi.TClass {
+   internal static MetaTMesh Instance;
    /// <summary>
-   /// Single instance goes into ek; TMesh's static setup runs first.
+   /// Single instance goes into Instance; TMesh's static setup runs first.
    /// </summary>
-   static r() { ek = new r(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TMesh).TypeHandle); }
-   public r() { FInstanceTypeHandle = typeof(TMesh).TypeHandle; }
+   static MetaTMesh() { Instance = new MetaTMesh(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TMesh).TypeHandle); }
+   public MetaTMesh() { FInstanceTypeHandle = typeof(TMesh).TypeHandle; }
    /// <summary>
    /// The mesh factory passes on the device, environment, name, rotation axis and angle, and
    /// translation unchanged and in this order.
@@ -271,13 +271,13 @@ namespace u_Chrono
  [Borland.Delphi.TUnitName("u_Chrono")]
  public partial class TChrono : IDisposable {
   [System.Runtime.InteropServices.ComVisible(false), System.CLSCompliant(false)]
-  public partial class t : Borland.Delphi.TClass {
-   internal static t el;
+  public partial class MetaTChrono : Borland.Delphi.TClass {
+   internal static MetaTChrono Instance;
    /// <summary>
-   /// Single instance goes into el; TChrono's static setup runs first.
+   /// Single instance goes into Instance; TChrono's static setup runs first.
    /// </summary>
-   static t() { el = new t(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TChrono).TypeHandle); }
-   public t() { FInstanceTypeHandle = typeof(TChrono).TypeHandle; }
+   static MetaTChrono() { Instance = new MetaTChrono(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TChrono).TypeHandle); }
+   public MetaTChrono() { FInstanceTypeHandle = typeof(TChrono).TypeHandle; }
    /// <summary>
    /// TChrono has only this factory, taking device, window and font size; there is no argument-free
    /// one as the other classes have.
@@ -291,13 +291,13 @@ namespace u_UI
  [Borland.Delphi.TUnitName("u_UI")]
  public partial class TUI : IDisposable {
   [System.Runtime.InteropServices.ComVisible(false), System.CLSCompliant(false)]
-  public partial class u : Borland.Delphi.TClass {
-   internal static u em;
+  public partial class MetaTUI : Borland.Delphi.TClass {
+   internal static MetaTUI Instance;
    /// <summary>
-   /// Single instance goes into em; TUI's static setup runs first.
+   /// Single instance goes into Instance; TUI's static setup runs first.
    /// </summary>
-   static u() { em = new u(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TUI).TypeHandle); }
-   public u() { FInstanceTypeHandle = typeof(TUI).TypeHandle; }
+   static MetaTUI() { Instance = new MetaTUI(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TUI).TypeHandle); }
+   public MetaTUI() { FInstanceTypeHandle = typeof(TUI).TypeHandle; }
    /// <summary>
    /// Overload with a DrawTextFormat position; the selector type bn keeps it apart from the Vector2
    /// overload below, which has the same name.
@@ -316,13 +316,13 @@ namespace u_Highscores
  [Borland.Delphi.TUnitName("u_Highscores")]
  public partial class THighScore : IDisposable {
   [System.Runtime.InteropServices.ComVisible(false), System.CLSCompliant(false)]
-  public partial class v : Borland.Delphi.TClass {
-   internal static v en;
+  public partial class MetaTHighScore : Borland.Delphi.TClass {
+   internal static MetaTHighScore Instance;
    /// <summary>
-   /// Single instance goes into en; THighScore's static setup runs first.
+   /// Single instance goes into Instance; THighScore's static setup runs first.
    /// </summary>
-   static v() { en = new v(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(THighScore).TypeHandle); }
-   public v() { FInstanceTypeHandle = typeof(THighScore).TypeHandle; }
+   static MetaTHighScore() { Instance = new MetaTHighScore(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(THighScore).TypeHandle); }
+   public MetaTHighScore() { FInstanceTypeHandle = typeof(THighScore).TypeHandle; }
    /// <summary>
    /// A high-score table is built for one map name and one user name.
    /// </summary>
@@ -333,13 +333,13 @@ namespace u_Highscores
  [Borland.Delphi.TUnitName("u_Highscores")]
  public partial class THighScoreMulti : IDisposable {
   [System.Runtime.InteropServices.ComVisible(false), System.CLSCompliant(false)]
-  public partial class w : Borland.Delphi.TClass {
-   internal static w eo;
+  public partial class MetaTHighScoreMulti : Borland.Delphi.TClass {
+   internal static MetaTHighScoreMulti Instance;
    /// <summary>
-   /// Single instance goes into eo; THighScoreMulti's static setup runs first.
+   /// Single instance goes into Instance; THighScoreMulti's static setup runs first.
    /// </summary>
-   static w() { eo = new w(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(THighScoreMulti).TypeHandle); }
-   public w() { FInstanceTypeHandle = typeof(THighScoreMulti).TypeHandle; }
+   static MetaTHighScoreMulti() { Instance = new MetaTHighScoreMulti(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(THighScoreMulti).TypeHandle); }
+   public MetaTHighScoreMulti() { FInstanceTypeHandle = typeof(THighScoreMulti).TypeHandle; }
    public virtual object Init(Microsoft.DirectX.Direct3D.Device Fdevice, Form window, string playername, [In, DefaultParameterValue(default(THighScoreMulti.InitMarker))] THighScoreMulti.InitMarker selector) { return new THighScoreMulti(Fdevice, window, playername, selector); }
    public virtual object Create() { return new THighScoreMulti(); }
   }
@@ -350,13 +350,13 @@ namespace u_Frustum
  [Borland.Delphi.TUnitName("u_Frustum")]
  public partial class TGFrustum {
   [System.CLSCompliant(false), ComVisible(false)]
-  public partial class x : Borland.Delphi.TClass {
-   internal static x ep;
+  public partial class MetaTGFrustum : Borland.Delphi.TClass {
+   internal static MetaTGFrustum Instance;
    /// <summary>
-   /// Single instance goes into ep; TGFrustum's static setup runs first.
+   /// Single instance goes into Instance; TGFrustum's static setup runs first.
    /// </summary>
-   static x() { ep = new x(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TGFrustum).TypeHandle); }
-   public x() { FInstanceTypeHandle = typeof(TGFrustum).TypeHandle; }
+   static MetaTGFrustum() { Instance = new MetaTGFrustum(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TGFrustum).TypeHandle); }
+   public MetaTGFrustum() { FInstanceTypeHandle = typeof(TGFrustum).TypeHandle; }
    public virtual object Init([In, DefaultParameterValue(default(TGFrustum.InitMarker))] TGFrustum.InitMarker selector) { return new TGFrustum(selector); }
    public virtual object Create() { return new TGFrustum(); }
   }
@@ -367,13 +367,13 @@ namespace u_Map
  [Borland.Delphi.TUnitName("u_Map")]
  public partial class TGMap : IDisposable {
   [System.Runtime.InteropServices.ComVisible(false), System.CLSCompliant(false)]
-  public partial class y : Borland.Delphi.TClass {
-   internal static y eq;
+  public partial class MetaTGMap : Borland.Delphi.TClass {
+   internal static MetaTGMap Instance;
    /// <summary>
-   /// Single instance goes into eq; TGMap's static setup runs first.
+   /// Single instance goes into Instance; TGMap's static setup runs first.
    /// </summary>
-   static y() { eq = new y(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TGMap).TypeHandle); }
-   public y() { FInstanceTypeHandle = typeof(TGMap).TypeHandle; }
+   static MetaTGMap() { Instance = new MetaTGMap(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TGMap).TypeHandle); }
+   public MetaTGMap() { FInstanceTypeHandle = typeof(TGMap).TypeHandle; }
    public virtual object Init(Microsoft.DirectX.Direct3D.Device Fdevice, string MapName, string environement, [In, DefaultParameterValue(default(TGMap.bs))] TGMap.bs selector) { return new TGMap(Fdevice, MapName, environement, selector); }
    public virtual object Create() { return new TGMap(); }
   }
@@ -384,13 +384,13 @@ namespace u_QuadTree
  [Borland.Delphi.TUnitName("u_QuadTree")]
  public partial class TQuadTree : IDisposable {
   [System.CLSCompliant(false), ComVisible(false)]
-  public partial class z : Borland.Delphi.TClass {
-   internal static z er;
+  public partial class MetaTQuadTree : Borland.Delphi.TClass {
+   internal static MetaTQuadTree Instance;
    /// <summary>
-   /// Single instance goes into er; TQuadTree's static setup runs first.
+   /// Single instance goes into Instance; TQuadTree's static setup runs first.
    /// </summary>
-   static z() { er = new z(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TQuadTree).TypeHandle); }
-   public z() { FInstanceTypeHandle = typeof(TQuadTree).TypeHandle; }
+   static MetaTQuadTree() { Instance = new MetaTQuadTree(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TQuadTree).TypeHandle); }
+   public MetaTQuadTree() { FInstanceTypeHandle = typeof(TQuadTree).TypeHandle; }
    /// <summary>
    /// Public factory for a tree built from a height and the map square side.
    /// </summary>
@@ -409,13 +409,13 @@ namespace u_MenuStack
  [Borland.Delphi.TUnitName("u_MenuStack")]
  public partial class TMenuStack : IDisposable {
   [System.CLSCompliant(false), ComVisible(false)]
-  public partial class aa : Borland.Delphi.TClass {
-   internal static aa es;
+  public partial class MetaTMenuStack : Borland.Delphi.TClass {
+   internal static MetaTMenuStack Instance;
    /// <summary>
-   /// Single instance goes into es; TMenuStack's static setup runs first.
+   /// Single instance goes into Instance; TMenuStack's static setup runs first.
    /// </summary>
-   static aa() { es = new aa(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TMenuStack).TypeHandle); }
-   public aa() { FInstanceTypeHandle = typeof(TMenuStack).TypeHandle; }
+   static MetaTMenuStack() { Instance = new MetaTMenuStack(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TMenuStack).TypeHandle); }
+   public MetaTMenuStack() { FInstanceTypeHandle = typeof(TMenuStack).TypeHandle; }
    public virtual object Init([In, DefaultParameterValue(default(TMenuStack.TInitMarker))] TMenuStack.TInitMarker selector) { return new TMenuStack(selector); }
    public virtual object Create() { return new TMenuStack(); }
   }
@@ -426,13 +426,13 @@ namespace u_MenuIG
  [Borland.Delphi.TUnitName("u_MenuIG")]
  public partial class TMenuIG : IDisposable {
   [System.CLSCompliant(false), ComVisible(false)]
-  public partial class ab : Borland.Delphi.TClass {
-   internal static ab et;
+  public partial class MetaTMenuIG : Borland.Delphi.TClass {
+   internal static MetaTMenuIG Instance;
    /// <summary>
-   /// Single instance goes into et; TMenuIG's static setup runs first.
+   /// Single instance goes into Instance; TMenuIG's static setup runs first.
    /// </summary>
-   static ab() { et = new ab(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TMenuIG).TypeHandle); }
-   public ab() { FInstanceTypeHandle = typeof(TMenuIG).TypeHandle; }
+   static MetaTMenuIG() { Instance = new MetaTMenuIG(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TMenuIG).TypeHandle); }
+   public MetaTMenuIG() { FInstanceTypeHandle = typeof(TMenuIG).TypeHandle; }
    public virtual object Init(Microsoft.DirectX.Direct3D.Device Fdevice, Form window, [In, DefaultParameterValue(default(TMenuIG.InitMarker))] TMenuIG.InitMarker selector) { return new TMenuIG(Fdevice, window, selector); }
    public virtual object Create() { return new TMenuIG(); }
   }
@@ -443,14 +443,14 @@ namespace u_Button
  [Borland.Delphi.TUnitName("u_Button")]
  public partial class TButton : IDisposable {
   [System.CLSCompliant(false), ComVisible(false)]
-  public partial class ac : Borland.Delphi.TClass {
-   internal static ac eu;
+  public partial class MetaTButton : Borland.Delphi.TClass {
+   internal static MetaTButton Instance;
    /// <summary>
-   /// Single instance goes into eu; TButton's static setup runs first. TListBox's metaclass reads
-   /// eu as its parent.
+   /// Single instance goes into Instance; TButton's static setup runs first. TListBox's metaclass reads
+   /// it as its parent.
    /// </summary>
-   static ac() { eu = new ac(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TButton).TypeHandle); }
-   public ac() { FInstanceTypeHandle = typeof(TButton).TypeHandle; }
+   static MetaTButton() { Instance = new MetaTButton(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TButton).TypeHandle); }
+   public MetaTButton() { FInstanceTypeHandle = typeof(TButton).TypeHandle; }
    public virtual object Init(Microsoft.DirectX.Direct3D.Device Fdevice, Form window, string name, Microsoft.DirectX.Vector2 center, [In, DefaultParameterValue(default(TButton.InitMarker))] TButton.InitMarker selector) { return new TButton(Fdevice, window, name, center, selector); }
    public virtual object Create() { return new TButton(); }
   }
@@ -461,17 +461,17 @@ namespace u_listbox
  [Borland.Delphi.TUnitName("u_listbox")]
  public partial class TListBox : u_Button.TButton {
   [System.Runtime.InteropServices.ComVisible(false), System.CLSCompliant(false)]
-  public partial class ad : u_Button.TButton.ac {
-   internal static ad ev;
+  public partial class MetaTListBox : u_Button.TButton.MetaTButton {
+   internal static MetaTListBox Instance;
    /// <summary>
-   /// Single instance goes into ev; TListBox's static setup runs first.
+   /// Single instance goes into Instance; TListBox's static setup runs first.
    /// </summary>
-   static ad() { ev = new ad(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TListBox).TypeHandle); }
+   static MetaTListBox() { Instance = new MetaTListBox(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TListBox).TypeHandle); }
    /// <summary>
    /// The parent link points at the TButton metaclass instance, matching TListBox inheriting
    /// TButton; class checks through the metaclass follow this link.
    /// </summary>
-   public ad() { FInstanceTypeHandle = typeof(TListBox).TypeHandle; FClassParent = u_Button.TButton.ac.eu; }
+   public MetaTListBox() { FInstanceTypeHandle = typeof(TListBox).TypeHandle; FClassParent = u_Button.TButton.MetaTButton.Instance; }
    /// <summary>
    /// The list box takes its element array and the initially chosen entry, along with its position
    /// and width.
@@ -486,13 +486,13 @@ namespace u_listinput
  [Borland.Delphi.TUnitName("u_listinput")]
  public partial class TListInput : IDisposable {
   [System.Runtime.InteropServices.ComVisible(false), System.CLSCompliant(false)]
-  public partial class ae : Borland.Delphi.TClass {
-   internal static ae ew;
+  public partial class MetaTListInput : Borland.Delphi.TClass {
+   internal static MetaTListInput Instance;
    /// <summary>
-   /// Single instance goes into ew; TListInput's static setup runs first.
+   /// Single instance goes into Instance; TListInput's static setup runs first.
    /// </summary>
-   static ae() { ew = new ae(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TListInput).TypeHandle); }
-   public ae() { FInstanceTypeHandle = typeof(TListInput).TypeHandle; }
+   static MetaTListInput() { Instance = new MetaTListInput(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TListInput).TypeHandle); }
+   public MetaTListInput() { FInstanceTypeHandle = typeof(TListInput).TypeHandle; }
    /// <summary>
    /// The list input is built over an existing TUI and takes its elements, size and initial entry.
    /// </summary>

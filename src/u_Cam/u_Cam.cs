@@ -224,11 +224,11 @@ namespace u_Car
 			_ShadowTex = TextureLoader.FromFile(Fdevice, "Media/Textures/Alpha.png");
 			if (name != "krisboul")
 			{
-				_Modele = new u_mesh.TMesh(Fdevice, "", name, new Vector3( 0f, 1f, 0f), 1.5707964f, new Vector3( 0f, 0.6f, 0f), default(u_mesh.TMesh.bm));
+				_Modele = new u_mesh.TMesh(Fdevice, "", name, new Vector3( 0f, 1f, 0f), 1.5707964f, new Vector3( 0f, 0.6f, 0f), u_mesh.TMesh.InitTag.Default);
 			}
 			else
 			{
-				_Modele = new u_mesh.TMesh(Fdevice, "", name, new Vector3( 0f, 1f, 0f), 1.5707964f, new Vector3( 0f, 0.7f, 0f), default(u_mesh.TMesh.bm));
+				_Modele = new u_mesh.TMesh(Fdevice, "", name, new Vector3( 0f, 1f, 0f), 1.5707964f, new Vector3( 0f, 0.7f, 0f), u_mesh.TMesh.InitTag.Default);
 			}
 			Rayon = _Modele.Rayon;
 			_Matrix = _Modele.Matrice;

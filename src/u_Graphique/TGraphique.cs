@@ -180,14 +180,14 @@ namespace u_Graphique
             // Picks the motion-blur or radial render path from the Blur option. It must run before
             // the game loop calls RenderSolo or RenderMulti.
             this._LoadNetProc();
-            this._Map = new u_Map.TGMap(this._FDevice, "Media/Map/lcalg", "sunny", u_Map.TGMap.bs.gi);
+            this._Map = new u_Map.TGMap(this._FDevice, "Media/Map/lcalg", "sunny", u_Map.TGMap.InitTag.Default);
             this.VGCam = new u_Cam.TGCam(u_Cam.TGCam.InitTag.Default);
             // Starts the menu stack at the main menu. It also runs after a device reset, so a
             // reset always returns the player to the main menu.
             this._SetMenuBegin();
-            this._skydome = new u_mesh.TMesh(this._FDevice, "sunny", "skydome", new Vector3(0f, 0f, 0f), 0f, new Vector3(0f, -10f, 0f), u_mesh.TMesh.bm.gc);
-            this._framerate = new u_UI.TUI(this._FDevice, this, 10, "David", DrawTextFormat.Left, Color.Yellow, u_UI.TUI.bn.Default);
-            this._ChargementClient = new u_UI.TUI(this.FDevice, this, 26, "Cloister Black", DrawTextFormat.Center | DrawTextFormat.VerticalCenter, Color.FromArgb(194, 154, 93), u_UI.TUI.bn.Default);
+            this._skydome = new u_mesh.TMesh(this._FDevice, "sunny", "skydome", new Vector3(0f, 0f, 0f), 0f, new Vector3(0f, -10f, 0f), u_mesh.TMesh.InitTag.Default);
+            this._framerate = new u_UI.TUI(this._FDevice, this, 10, "David", DrawTextFormat.Left, Color.Yellow, u_UI.TUI.TextFormatTag.Default);
+            this._ChargementClient = new u_UI.TUI(this.FDevice, this, 26, "Cloister Black", DrawTextFormat.Center | DrawTextFormat.VerticalCenter, Color.FromArgb(194, 154, 93), u_UI.TUI.TextFormatTag.Default);
             // Post-processing effect used by the blur passes. Its handles are looked up by name,
             // so they must match the parameter names in post.fx.
             this._Feffect = Microsoft.DirectX.Direct3D.Effect.FromFile(this._FDevice, "Media/shaders/post.fx", null, ShaderFlags.None, null);
@@ -389,7 +389,7 @@ namespace u_Graphique
         public void ReinitHighscores()
         {
             this.HighScore?.Free();
-            this.HighScore = new u_Highscores.THighScore(u_gameoptions.Units.u_gameoptions.GameOptions.Map, u_gameoptions.Units.u_gameoptions.GameOptions.PlayerName, this._FDevice, this, u_Highscores.THighScore.bp.Default);
+            this.HighScore = new u_Highscores.THighScore(u_gameoptions.Units.u_gameoptions.GameOptions.Map, u_gameoptions.Units.u_gameoptions.GameOptions.PlayerName, this._FDevice, this, u_Highscores.THighScore.InitTag.Default);
         }
 
         /// <summary>
@@ -402,9 +402,9 @@ namespace u_Graphique
             u_gameoptions.Units.u_gameoptions.GameOptions.Environement = Env;
             u_gameoptions.Units.u_gameoptions.GameOptions.Map = map;
             this._skydome.Free();
-            this._skydome = new u_mesh.TMesh(this._FDevice, u_gameoptions.Units.u_gameoptions.GameOptions.Environement, "skydome", new Vector3(0f, 0f, 0f), 0f, new Vector3(0f, -10f, 0f), u_mesh.TMesh.bm.gc);
+            this._skydome = new u_mesh.TMesh(this._FDevice, u_gameoptions.Units.u_gameoptions.GameOptions.Environement, "skydome", new Vector3(0f, 0f, 0f), 0f, new Vector3(0f, -10f, 0f), u_mesh.TMesh.InitTag.Default);
             this._Map.Free();
-            this._Map = new u_Map.TGMap(this._FDevice, "Media/Map/" + map, u_gameoptions.Units.u_gameoptions.GameOptions.Environement, u_Map.TGMap.bs.gi);
+            this._Map = new u_Map.TGMap(this._FDevice, "Media/Map/" + map, u_gameoptions.Units.u_gameoptions.GameOptions.Environement, u_Map.TGMap.InitTag.Default);
             // Tells the input loop that a race is starting on the freshly loaded map.
             u_Input.Units.u_Input.launchgame = true;
         }
@@ -872,7 +872,7 @@ namespace u_Graphique
             this.VChrono.Free();
             this.VChrono = new u_Chrono.TChrono(this._FDevice, this, 30);
             this.HighScore?.Free();
-            this.HighScore = new u_Highscores.THighScore(u_gameoptions.Units.u_gameoptions.GameOptions.Map, u_gameoptions.Units.u_gameoptions.GameOptions.PlayerName, this._FDevice, this, u_Highscores.THighScore.bp.Default);
+            this.HighScore = new u_Highscores.THighScore(u_gameoptions.Units.u_gameoptions.GameOptions.Map, u_gameoptions.Units.u_gameoptions.GameOptions.PlayerName, this._FDevice, this, u_Highscores.THighScore.InitTag.Default);
             this.ReinitCam();
         }
 
@@ -1171,7 +1171,7 @@ namespace u_Graphique
                 }
             }
             this.MultiHighScore?.Free();
-            this.HighScore = new u_Highscores.THighScore(u_gameoptions.Units.u_gameoptions.GameOptions.Map, u_gameoptions.Units.u_gameoptions.GameOptions.PlayerName, this._FDevice, this, u_Highscores.THighScore.bp.Default);
+            this.HighScore = new u_Highscores.THighScore(u_gameoptions.Units.u_gameoptions.GameOptions.Map, u_gameoptions.Units.u_gameoptions.GameOptions.PlayerName, this._FDevice, this, u_Highscores.THighScore.InitTag.Default);
             u_Graphique.Units.u_Graphique.inNetwork = false;
             SysUtils.Sleep(200u);
         }

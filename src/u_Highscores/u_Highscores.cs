@@ -35,7 +35,7 @@ namespace u_Highscores
 		internal string _path;
 		internal string _EndMessage;
 		protected internal bool Disposed_;
-		public enum bp : byte
+		public enum InitTag : byte
 		{
 			Default
 		}
@@ -43,7 +43,7 @@ namespace u_Highscores
 		public THighScore()
 		{
 		}
-		public THighScore(string mapname, string username, Microsoft.DirectX.Direct3D.Device FDevice, System.Windows.Forms.Form window, bp a = bp.Default)
+		public THighScore(string mapname, string username, Microsoft.DirectX.Direct3D.Device FDevice, System.Windows.Forms.Form window, InitTag a = InitTag.Default)
 		{
 			_FDevice =FDevice;
 			_window =window;

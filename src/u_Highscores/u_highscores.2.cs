@@ -50,7 +50,7 @@ namespace u_Highscores
             // This opens a THighScore for the current map. Only board entries whose name matches
             // the player name exactly are copied in. The match is ordinal and case-sensitive. The
             // same player can have several entries, and each one is added.
-            localScore = new THighScore(global::u_gameoptions.Units.u_gameoptions.GameOptions.Map, _playername, _Fdevice, _window, 0);
+            localScore = new THighScore(global::u_gameoptions.Units.u_gameoptions.GameOptions.Map, _playername, _Fdevice, _window, THighScore.InitTag.Default);
             for (index = 0; index <= 4; index++)
             {
                 if ((string.CompareOrdinal(_AllHigh[index].name, _playername) == 0))
@@ -117,7 +117,7 @@ namespace u_Highscores
             _window = window;
             _playername = playername;
             // Text is centered both ways, so it sits inside the quad drawn by _SetRectangle.
-            _UIHigh = new TUI(_Fdevice, _window, 30, "Cloister Black", (Microsoft.DirectX.Direct3D.DrawTextFormat.Center | Microsoft.DirectX.Direct3D.DrawTextFormat.VerticalCenter), System.Drawing.Color.FromArgb(20, 255, 50), 0);
+            _UIHigh = new TUI(_Fdevice, _window, 30, "Cloister Black", (Microsoft.DirectX.Direct3D.DrawTextFormat.Center | Microsoft.DirectX.Direct3D.DrawTextFormat.VerticalCenter), System.Drawing.Color.FromArgb(20, 255, 50), TUI.TextFormatTag.Default);
             _SetRectangle();
             // Without this the slots would hold time 0, and no real time could ever be inserted.
             _InitHighScore();

@@ -474,9 +474,9 @@ namespace u_Main
 
 
             //sound init
-            _VSoundMoteur = new u_Sound.TSound(_VGraphique, u_Sound.TSound.ch.gw);
-            _VSoundKlaxon = new u_Sound.TSound(_VGraphique, u_Sound.TSound.ch.gw);
-            _Vsoundogg = new u_Sound.TSound(_VGraphique, u_Sound.TSound.ch.gw);
+            _VSoundMoteur = new u_Sound.TSound(_VGraphique, u_Sound.TSound.InitTag.Default);
+            _VSoundKlaxon = new u_Sound.TSound(_VGraphique, u_Sound.TSound.InitTag.Default);
+            _Vsoundogg = new u_Sound.TSound(_VGraphique, u_Sound.TSound.InitTag.Default);
 
             _VSoundMoteur.loadsoundfile("Media/Sons/moteur.wav", false);
             _LoadOGG();     /* Here : Change the bg sound track */
@@ -524,7 +524,7 @@ namespace u_Main
             if (u_Sound.Units.u_Sound.hastoreloadsound == true)
             {
                 _Vsoundogg.Free();
-                _Vsoundogg = new u_Sound.TSound(_VGraphique, u_Sound.TSound.ch.gw);
+                _Vsoundogg = new u_Sound.TSound(_VGraphique, u_Sound.TSound.InitTag.Default);
                 _LoadOGG();
                 u_Sound.Units.u_Sound.hastoreloadsound = false;
             }

@@ -46,13 +46,13 @@ namespace u_Map
 		protected internal bool Disposed_;
 
 		[TIdentifier("Init")]
-		public TGMap(Device Fdevice, string MapName, string environement, bs a = 0)
+		public TGMap(Device Fdevice, string MapName, string environement, InitTag a = InitTag.Default)
 		{
 			_Fdevice = Fdevice;
 			// Boost positions are held in shared static state. Resetting it here stops pads from a
 			// previously loaded map from carrying over.
 			u_Map.Units.u_Map.Accelerateurs = new Vector3[0];
-			this._Road = new TMesh(Fdevice, environement, "road", new Vector3(1f, 0f, 0f), 3.14159274f / (float)2, Vector3.Empty, 0);
+			this._Road = new TMesh(Fdevice, environement, "road", new Vector3(1f, 0f, 0f), 3.14159274f / (float)2, Vector3.Empty, TMesh.InitTag.Default);
 			float treeOffset;
 			// Trees are raised 9 units for every environment except metal, gold and bloody.
 			if (environement != "metal" && environement != "gold" && environement != "bloody")
@@ -63,13 +63,13 @@ namespace u_Map
 			{
 				treeOffset = 0f;
 			}
-			this._tree = new TMesh(Fdevice, environement, "tree", Vector3.Empty, 0f, new Vector3(0f, treeOffset, 0f), 0);
-			this._boudin = new TMesh(Fdevice, environement, "cylindre", new Vector3(0f, 1f, 0f), 3.14159274f / (float)2, Vector3.Empty, 0);
-			this._Sphere = new TMesh(Fdevice, environement, "sphere", Vector3.Empty, 0f, new Vector3(0f, 0f, 0f), 0);
-			this._depart = new TMesh(Fdevice, "", "départ", new Vector3(1f, 0f, 0f), 3.14159274f / (float)2, Vector3.Empty, 0);
-			this._CheckPoint = new TMesh(Fdevice, "./", "checkpoint", new Vector3(1f, 0f, 0f), 3.14159274f / (float)2, new Vector3(0f, -1f, 0f), 0);
-			this._Accelerateur = new TMesh(Fdevice, "./", "accelerateur", new Vector3(1f, 0f, 0f), 3.14159274f / (float)2, Vector3.Empty, 0);
-			this._Ground = new TMesh(Fdevice, environement, "Ground", new Vector3(0f, 0f, 1f), 3.14159274f, Vector3.Empty, 0);
+			this._tree = new TMesh(Fdevice, environement, "tree", Vector3.Empty, 0f, new Vector3(0f, treeOffset, 0f), TMesh.InitTag.Default);
+			this._boudin = new TMesh(Fdevice, environement, "cylindre", new Vector3(0f, 1f, 0f), 3.14159274f / (float)2, Vector3.Empty, TMesh.InitTag.Default);
+			this._Sphere = new TMesh(Fdevice, environement, "sphere", Vector3.Empty, 0f, new Vector3(0f, 0f, 0f), TMesh.InitTag.Default);
+			this._depart = new TMesh(Fdevice, "", "départ", new Vector3(1f, 0f, 0f), 3.14159274f / (float)2, Vector3.Empty, TMesh.InitTag.Default);
+			this._CheckPoint = new TMesh(Fdevice, "./", "checkpoint", new Vector3(1f, 0f, 0f), 3.14159274f / (float)2, new Vector3(0f, -1f, 0f), TMesh.InitTag.Default);
+			this._Accelerateur = new TMesh(Fdevice, "./", "accelerateur", new Vector3(1f, 0f, 0f), 3.14159274f / (float)2, Vector3.Empty, TMesh.InitTag.Default);
+			this._Ground = new TMesh(Fdevice, environement, "Ground", new Vector3(0f, 0f, 1f), 3.14159274f, Vector3.Empty, TMesh.InitTag.Default);
 			this._LoadMap(MapName);
 		}
 
@@ -106,7 +106,7 @@ namespace u_Map
 				this._Accelerateur.Matrice = this._Accelerateur.Matrice * this._matrice_centrage;
 				// The quadtree spans 20 units times the larger grid side, so it covers the whole
 				// map. It is built after _Initmap because it needs the grid dimensions.
-				this._MapTree = new u_QuadTree.TQuadTree(6, 20 * Math.Max(this._MapLargeur, this._MapHauteur), 0);
+				this._MapTree = new u_QuadTree.TQuadTree(6, 20 * Math.Max(this._MapLargeur, this._MapHauteur), u_QuadTree.TQuadTree.TCreateTreeMarker.Default);
 				this._OptimizeRoad();
 			}
 		}
@@ -501,9 +501,9 @@ namespace u_Map
 			TObjectHelper.Dispatch(this, ref Message);
 		}
 
-		public enum bs : byte
+		public enum InitTag : byte
 		{
-			gi
+			Default
 		}
 	}
 }

@@ -20,13 +20,13 @@ namespace u_Sound
 		public Microsoft.DirectX.DirectSound.DevicesCollection SDeviceCollec;
 		public Microsoft.DirectX.DirectSound.SecondaryBuffer secondary_buffer;
 		public VorbisDotNet.VorbisBuffer buff;
-		public enum ch : byte
+		public enum InitTag : byte
 		{
-			gw = 0
+			Default = 0
 		}
 
 		[TIdentifierAttribute("init")]
-		public TSound(Form Window, [In, DefaultParameterValue(TSound.ch.gw)] TSound.ch a) : base()
+		public TSound(Form Window, [In, DefaultParameterValue(TSound.InitTag.Default)] TSound.InitTag a) : base()
 		{
 			try
 			{

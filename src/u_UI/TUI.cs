@@ -19,11 +19,11 @@ namespace u_UI
 		internal System.Drawing.Color _Couleur;
 		internal System.Windows.Forms.Form _Window;
 		protected internal bool Disposed_;
-		public enum bn : byte
+		public enum TextFormatTag : byte
 		{
 			Default
 		}
-		public enum bo : byte
+		public enum PositionTag : byte
 		{
 			Default
 		}
@@ -31,7 +31,7 @@ namespace u_UI
 		public TUI()
 		{
 		}
-		public TUI(Microsoft.DirectX.Direct3D.Device Fdevice, System.Windows.Forms.Form Window, int sizefont, string font, Microsoft.DirectX.Direct3D.DrawTextFormat position, System.Drawing.Color couleur, bn a = bn.Default)
+		public TUI(Microsoft.DirectX.Direct3D.Device Fdevice, System.Windows.Forms.Form Window, int sizefont, string font, Microsoft.DirectX.Direct3D.DrawTextFormat position, System.Drawing.Color couleur, TextFormatTag a = TextFormatTag.Default)
 		{
 			_WinFont =new System.Drawing.Font(font, checked((float)sizefont), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel, 0);
 			_Font =new Microsoft.DirectX.Direct3D.Font(Fdevice, _WinFont);
@@ -40,7 +40,7 @@ namespace u_UI
 			_Window =Window;
 			Draw =new DrawHandler(_DrawTextFormat);
 		}
-		public TUI(Microsoft.DirectX.Direct3D.Device Fdevice, System.Windows.Forms.Form Window, int sizefont, string font, Microsoft.DirectX.Vector2 position, System.Drawing.Color couleur, bo a = bo.Default)
+		public TUI(Microsoft.DirectX.Direct3D.Device Fdevice, System.Windows.Forms.Form Window, int sizefont, string font, Microsoft.DirectX.Vector2 position, System.Drawing.Color couleur, PositionTag a = PositionTag.Default)
 		{
 			_WinFont =new System.Drawing.Font(font, checked((float)sizefont), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel, 0);
 			_Font =new Microsoft.DirectX.Direct3D.Font(Fdevice, _WinFont);

@@ -30,9 +30,9 @@ namespace u_mesh
         internal Device _Fdevice;
         internal Vector3 _position;
         internal string _texture_path;
-        public enum bm : byte
+        public enum InitTag : byte
         {
-            gc = 0
+            Default = 0
         }
 
         internal void _CalculateRayon()
@@ -181,7 +181,7 @@ namespace u_mesh
         }
 
         [TIdentifier("init")]
-	public TMesh(Device Fdevice, string environement, 	string name, Vector3 rotationaxis, float rotation, Vector3 translation, [In] TMesh.bm a = TMesh.bm.gc)
+	public TMesh(Device Fdevice, string environement, 	string name, Vector3 rotationaxis, float rotation, Vector3 translation, [In] TMesh.InitTag a = TMesh.InitTag.Default)
 	{
 		this._Fdevice = Fdevice;
 		this._name = name;

@@ -261,7 +261,7 @@ namespace u_mesh
    /// The mesh factory passes on the device, environment, name, rotation axis and angle, and
    /// translation unchanged and in this order.
    /// </summary>
-   public virtual object init(Microsoft.DirectX.Direct3D.Device Fdevice, string environement, string name, Microsoft.DirectX.Vector3 rotationaxis, float rotation, Microsoft.DirectX.Vector3 translation, [In, DefaultParameterValue(default(TMesh.bm))] TMesh.bm selector) { return new TMesh(Fdevice, environement, name, rotationaxis, rotation, translation, selector); }
+   public virtual object init(Microsoft.DirectX.Direct3D.Device Fdevice, string environement, string name, Microsoft.DirectX.Vector3 rotationaxis, float rotation, Microsoft.DirectX.Vector3 translation, [In, DefaultParameterValue(default(TMesh.InitTag))] TMesh.InitTag selector) { return new TMesh(Fdevice, environement, name, rotationaxis, rotation, translation, selector); }
    public virtual object Create() { return new TMesh(); }
   }
  }
@@ -299,14 +299,14 @@ namespace u_UI
    static MetaTUI() { Instance = new MetaTUI(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TUI).TypeHandle); }
    public MetaTUI() { FInstanceTypeHandle = typeof(TUI).TypeHandle; }
    /// <summary>
-   /// Overload with a DrawTextFormat position; the selector type bn keeps it apart from the Vector2
+   /// Overload with a DrawTextFormat position; the selector type TextFormatTag keeps it apart from the Vector2
    /// overload below, which has the same name.
    /// </summary>
-   public virtual object Init(Microsoft.DirectX.Direct3D.Device Fdevice, Form Window, int sizefont, string font, DrawTextFormat position, Color couleur, [In, DefaultParameterValue(default(TUI.bn))] TUI.bn selector) { return new TUI(Fdevice, Window, sizefont, font, position, couleur, selector); }
+   public virtual object Init(Microsoft.DirectX.Direct3D.Device Fdevice, Form Window, int sizefont, string font, DrawTextFormat position, Color couleur, [In, DefaultParameterValue(default(TUI.TextFormatTag))] TUI.TextFormatTag selector) { return new TUI(Fdevice, Window, sizefont, font, position, couleur, selector); }
    /// <summary>
-   /// Overload with a Vector2 position, told apart by selector type bo.
+   /// Overload with a Vector2 position, told apart by selector type PositionTag.
    /// </summary>
-   public virtual object Init(Microsoft.DirectX.Direct3D.Device Fdevice, Form Window, int sizefont, string font, Microsoft.DirectX.Vector2 position, Color couleur, [In, DefaultParameterValue(default(TUI.bo))] TUI.bo selector) { return new TUI(Fdevice, Window, sizefont, font, position, couleur, selector); }
+   public virtual object Init(Microsoft.DirectX.Direct3D.Device Fdevice, Form Window, int sizefont, string font, Microsoft.DirectX.Vector2 position, Color couleur, [In, DefaultParameterValue(default(TUI.PositionTag))] TUI.PositionTag selector) { return new TUI(Fdevice, Window, sizefont, font, position, couleur, selector); }
    public virtual object Create() { return new TUI(); }
   }
  }
@@ -326,7 +326,7 @@ namespace u_Highscores
    /// <summary>
    /// A high-score table is built for one map name and one user name.
    /// </summary>
-   public virtual object Init(string mapname, string username, Microsoft.DirectX.Direct3D.Device FDevice, Form window, [In, DefaultParameterValue(default(THighScore.bp))] THighScore.bp selector) { return new THighScore(mapname, username, FDevice, window, selector); }
+   public virtual object Init(string mapname, string username, Microsoft.DirectX.Direct3D.Device FDevice, Form window, [In, DefaultParameterValue(default(THighScore.InitTag))] THighScore.InitTag selector) { return new THighScore(mapname, username, FDevice, window, selector); }
    public virtual object Create() { return new THighScore(); }
   }
  }
@@ -374,7 +374,7 @@ namespace u_Map
    /// </summary>
    static MetaTGMap() { Instance = new MetaTGMap(); System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TGMap).TypeHandle); }
    public MetaTGMap() { FInstanceTypeHandle = typeof(TGMap).TypeHandle; }
-   public virtual object Init(Microsoft.DirectX.Direct3D.Device Fdevice, string MapName, string environement, [In, DefaultParameterValue(default(TGMap.bs))] TGMap.bs selector) { return new TGMap(Fdevice, MapName, environement, selector); }
+   public virtual object Init(Microsoft.DirectX.Direct3D.Device Fdevice, string MapName, string environement, [In, DefaultParameterValue(default(TGMap.InitTag))] TGMap.InitTag selector) { return new TGMap(Fdevice, MapName, environement, selector); }
    public virtual object Create() { return new TGMap(); }
   }
  }

@@ -36,9 +36,7 @@ namespace u_Physique
 		public void UpdatePosition(ref TCar Voiture, Vector3 Acceleration, double Rotation, double Frottements, float dt)
 		{
 			int i = 0, last = 0;
-			Vector3 OldPosition = new Vector3();
-
-			OldPosition = Voiture.Coordonnees;
+			Vector3 OldPosition = Voiture.Coordonnees;
 
 			// On a booster pad the input acceleration is doubled for this step only.
 			if (this._Accelerate(Voiture.Coordonnees))
@@ -98,8 +96,8 @@ namespace u_Physique
 
 			// Car half-extent along each axis grows with heading; these scale the barrier
 			// clearance from 1.5 to at most 2.3.
-			float Acos = (float)(Math.Abs(Borland.Delphi.Units.System.Sin(this._AngleVoiture)));
-			float Asin = (float)(Math.Abs(Borland.Delphi.Units.System.Sin(this._AngleVoiture + Math.PI / 2)));
+			float AbsSin = (float)(Math.Abs(Borland.Delphi.Units.System.Sin(this._AngleVoiture)));
+			float AbsCos = (float)(Math.Abs(Borland.Delphi.Units.System.Sin(this._AngleVoiture + Math.PI / 2)));
 			this._FrottNext = false;
 
 			// Barriers with orientation 0 block along X, others along Z; each is checked only when
@@ -110,45 +108,45 @@ namespace u_Physique
 				{
 					if (u_Map.Units.u_Map.BoudinArray[i].orientation == 0)
 					{
-						if (Math.Abs(Voiture.Coordonnees.X - u_Map.Units.u_Map.BoudinArray[i].position.X) < 1.5 + 0.8 * Acos)
+						if (Math.Abs(Voiture.Coordonnees.X - u_Map.Units.u_Map.BoudinArray[i].position.X) < 1.5 + 0.8 * AbsSin)
 						{
 							// Undo the move on that axis and reverse half the speed so the car
 							// bounces back.
 							Voiture.Coordonnees.X = OldPosition.X;
 							this._FrottNext = true;
 							Voiture.Vitesse.X = (float)(-0.5 * Voiture.Vitesse.X);
-							if (Math.Abs(Voiture.Coordonnees.X - u_Map.Units.u_Map.BoudinArray[i].position.X) < 1.5 + 0.8 * Acos)
+							if (Math.Abs(Voiture.Coordonnees.X - u_Map.Units.u_Map.BoudinArray[i].position.X) < 1.5 + 0.8 * AbsSin)
 							{
 								if (Voiture.Coordonnees.X - u_Map.Units.u_Map.BoudinArray[i].position.X < 0)
 								{
 									// If the old position is still inside, the car is pushed to
 									// 1.55 + extent, just beyond the 1.5 + extent limit, so it
 									// cannot stay stuck.
-									Voiture.Coordonnees.X = (float)(u_Map.Units.u_Map.BoudinArray[i].position.X - (1.55 + 0.8 * Acos));
+									Voiture.Coordonnees.X = (float)(u_Map.Units.u_Map.BoudinArray[i].position.X - (1.55 + 0.8 * AbsSin));
 								}
 								else
 								{
-									Voiture.Coordonnees.X = (float)(u_Map.Units.u_Map.BoudinArray[i].position.X + (1.55 + 0.8 * Acos));
+									Voiture.Coordonnees.X = (float)(u_Map.Units.u_Map.BoudinArray[i].position.X + (1.55 + 0.8 * AbsSin));
 								}
 							}
 						}
 					}
 					else
 					{
-						if (Math.Abs(Voiture.Coordonnees.Z - u_Map.Units.u_Map.BoudinArray[i].position.Z) < 1.5 + 0.8 * Asin)
+						if (Math.Abs(Voiture.Coordonnees.Z - u_Map.Units.u_Map.BoudinArray[i].position.Z) < 1.5 + 0.8 * AbsCos)
 						{
 							Voiture.Coordonnees.Z = OldPosition.Z;
 							this._FrottNext = true;
 							Voiture.Vitesse.Z = (float)(-0.5 * Voiture.Vitesse.Z);
-							if (Math.Abs(Voiture.Coordonnees.Z - u_Map.Units.u_Map.BoudinArray[i].position.Z) < 1.5 + 0.8 * Asin)
+							if (Math.Abs(Voiture.Coordonnees.Z - u_Map.Units.u_Map.BoudinArray[i].position.Z) < 1.5 + 0.8 * AbsCos)
 							{
 								if (Voiture.Coordonnees.Z - u_Map.Units.u_Map.BoudinArray[i].position.Z < 0)
 								{
-									Voiture.Coordonnees.Z = (float)(u_Map.Units.u_Map.BoudinArray[i].position.Z - (1.55 + 0.8 * Asin));
+									Voiture.Coordonnees.Z = (float)(u_Map.Units.u_Map.BoudinArray[i].position.Z - (1.55 + 0.8 * AbsCos));
 								}
 								else
 								{
-									Voiture.Coordonnees.Z = (float)(u_Map.Units.u_Map.BoudinArray[i].position.Z + (1.55 + 0.8 * Asin));
+									Voiture.Coordonnees.Z = (float)(u_Map.Units.u_Map.BoudinArray[i].position.Z + (1.55 + 0.8 * AbsCos));
 								}
 							}
 						}
@@ -252,9 +250,7 @@ namespace u_Physique
 				}
 			}
 
-			bool _AllCheckPointPassed = i == u_Map.Units.u_Map.CheckPoint.nombre;
-
-			return _AllCheckPointPassed;
+			return i == u_Map.Units.u_Map.CheckPoint.nombre;
 		}
 
 		/// <summary>
@@ -263,9 +259,7 @@ namespace u_Physique
 		internal float _CalculateAngle(Vector3 vect)
 		{
 			float angle = 0.0f;
-			Vector3 Vect2 = new Vector3();
-
-			Vect2 = Vector3.Normalize(vect);
+			Vector3 Vect2 = Vector3.Normalize(vect);
 
 			if (Vect2.X > 0)
 			{
@@ -299,7 +293,7 @@ namespace u_Physique
 							{
 								if (Vect2.X == 0 && Vect2.Z == 0)
 								{
-									angle = (float)(0);
+									angle = 0f;
 								}
 							}
 						}

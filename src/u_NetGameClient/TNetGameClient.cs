@@ -116,13 +116,13 @@ namespace u_NetGameClient
 
             Buffer[6] = 0;
             if (Position.X < 0)
-                Buffer[6] += Convert.ToByte(1);
+                Buffer[6] += 1;
             if (Position.Z < 0)
-                Buffer[6] += Convert.ToByte(2);
+                Buffer[6] += 2;
             if (Angle.Y < 0)
-                Buffer[6] += Convert.ToByte(4);
+                Buffer[6] += 4;
             if (Angle.W < 0)
-                Buffer[6] += Convert.ToByte(8);
+                Buffer[6] += 8;
 
             return Buffer;
 
@@ -130,26 +130,26 @@ namespace u_NetGameClient
 
         internal void ParseReceived(byte[] ReceivedData, ref Vector3 Position, ref Quaternion Angle, ref int Vehicle)
         {
-            Position.X = (float)(Convert.ToInt32((int)ReceivedData[0] * (long)256 + ReceivedData[1]) / (double)64);
-            Position.Z = (float)(Convert.ToInt32((int)ReceivedData[2] * (long)256 + ReceivedData[3]) / (double)64);
-            Angle.Y = (float)(Convert.ToUInt32(ReceivedData[4]) / (double)128);
-            Angle.W = (float)(Convert.ToUInt32(ReceivedData[5]) / (double)128);
+            Position.X = (float)((ReceivedData[0] * 256 + ReceivedData[1]) / 64.0);
+            Position.Z = (float)((ReceivedData[2] * 256 + ReceivedData[3]) / 64.0);
+            Angle.Y = (float)(ReceivedData[4] / 128.0);
+            Angle.W = (float)(ReceivedData[5] / 128.0);
 
             // Check signs
-            if (2 * (Convert.ToUInt32(ReceivedData[6]) / 2) != ReceivedData[6]) {
-                Position.X = (float)-Position.X;
+            if (2 * (ReceivedData[6] / 2) != ReceivedData[6]) {
+                Position.X = -Position.X;
             }
-            ReceivedData[6] = Convert.ToByte(ReceivedData[6] / 2);
-            if (2 * (Convert.ToUInt32(ReceivedData[6]) / 2) != ReceivedData[6]) {
-                Position.Z = (float)-Position.Z;
+            ReceivedData[6] = (byte)(ReceivedData[6] / 2);
+            if (2 * (ReceivedData[6] / 2) != ReceivedData[6]) {
+                Position.Z = -Position.Z;
             }
-            ReceivedData[6] = Convert.ToByte(ReceivedData[6] / 2);
-            if (2 * (Convert.ToUInt32(ReceivedData[6]) / 2) != ReceivedData[6]) {
-                Angle.Y = (float)-Angle.Y;
+            ReceivedData[6] = (byte)(ReceivedData[6] / 2);
+            if (2 * (ReceivedData[6] / 2) != ReceivedData[6]) {
+                Angle.Y = -Angle.Y;
             }
-            ReceivedData[6] = Convert.ToByte(ReceivedData[6] / 2);
-            if (2 * (Convert.ToUInt32(ReceivedData[6]) / 2) != ReceivedData[6]) {
-                Angle.W = (float)-Angle.W;
+            ReceivedData[6] = (byte)(ReceivedData[6] / 2);
+            if (2 * (ReceivedData[6] / 2) != ReceivedData[6]) {
+                Angle.W = -Angle.W;
             }
             Vehicle = ReceivedData[7];
 

@@ -183,11 +183,7 @@ namespace u_NetGameServer
         public TNetPlayer[] GetPlayers()
 
         {
-            TNetPlayer[] result;
-
-            result = _Players;
-
-            return result;
+            return _Players;
         }
 
         //*************************************************************************
@@ -236,19 +232,19 @@ namespace u_NetGameServer
             // Byte 6 holds the signs: bit 0 is X, bit 1 is Z, bit 2 is Angle.Y and bit 3 is
             // Angle.W. Each test reads the low bit, and the shift then drops it. This shifts the
             // caller's buffer in place.
-            if ((((uint)(ReceivedData[6] >> 1) * 2)) != ReceivedData[6])
+            if ((ReceivedData[6] >> 1) * 2 != ReceivedData[6])
                 Position.X = -Position.X;
             ReceivedData[6] = checked((byte)(ReceivedData[6] >> 1));
 
-            if ((((uint)(ReceivedData[6] >> 1) * 2)) != ReceivedData[6])
+            if ((ReceivedData[6] >> 1) * 2 != ReceivedData[6])
                 Position.Z = -Position.Z;
             ReceivedData[6] = checked((byte)(ReceivedData[6] >> 1));
 
-            if ((((uint)(ReceivedData[6] >> 1) * 2)) != ReceivedData[6])
+            if ((ReceivedData[6] >> 1) * 2 != ReceivedData[6])
                 Angle.Y = -Angle.Y;
             ReceivedData[6] = checked((byte)(ReceivedData[6] >> 1));
 
-            if ((((uint)(ReceivedData[6] >> 1) * 2)) != ReceivedData[6])
+            if ((ReceivedData[6] >> 1) * 2 != ReceivedData[6])
                 Angle.W = -Angle.W;
         }
 
@@ -257,7 +253,7 @@ namespace u_NetGameServer
         internal byte[] PrepareToSend(Vector3 Position, Quaternion Angle, int Vehicle, int ID)
         {
             ushort posx;
-            ushort posy;
+            ushort posz;
             short angley;
             short anglew;
             byte[] result = new byte[9];
@@ -265,14 +261,14 @@ namespace u_NetGameServer
             // The absolute value is scaled and the sign goes into byte 6. The two bytes hold
             // 0..65535, which means |X| and |Z| below about 1024 (65535 / 64).
             posx = (ushort)Borland.Vcl.Units.Math.Floor(System.Math.Abs((double)Position.X) * 64);
-            posy = (ushort)Borland.Vcl.Units.Math.Floor(System.Math.Abs((double)Position.Z) * 64);
+            posz = (ushort)Borland.Vcl.Units.Math.Floor(System.Math.Abs((double)Position.Z) * 64);
             angley = (short)Borland.Vcl.Units.Math.Floor(System.Math.Abs((double)Angle.Y) * 128);
             anglew = (short)Borland.Vcl.Units.Math.Floor(System.Math.Abs((double)Angle.W) * 128);
 
             result[0] = (byte)(posx / 256);
             result[1] = (byte)(posx % 256);
-            result[2] = (byte)(posy / 256);
-            result[3] = (byte)(posy % 256);
+            result[2] = (byte)(posz / 256);
+            result[3] = (byte)(posz % 256);
             // A quaternion component of magnitude 1 or less scales to 128 or less, so it fits in
             // one byte.
             result[4] = (byte)angley;

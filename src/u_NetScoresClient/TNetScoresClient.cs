@@ -75,9 +75,9 @@ namespace u_NetScoresClient
             {
                 // Read time
                 Time = System.Convert.ToInt32(_ReceiveBuffer[Index - 1]);
-                Time = (Time << 8) + _ReceiveBuffer[Index + 1 - 1];
-                Time = (Time << 8) + _ReceiveBuffer[Index + 2 - 1];
-                Time = (Time << 8) + _ReceiveBuffer[Index + 3 - 1];
+                Time = (Time << 8) + _ReceiveBuffer[Index];
+                Time = (Time << 8) + _ReceiveBuffer[Index + 1];
+                Time = (Time << 8) + _ReceiveBuffer[Index + 2];
                 Scores[Player - 1].Time = Time / 10;
                 Index += 5;
 
@@ -89,7 +89,7 @@ namespace u_NetScoresClient
 
                 // Update score if needed; a score the table already holds is not added again
                 I = 1;
-                MaxTime = _Scores[1 - 1].Time;
+                MaxTime = _Scores[0].Time;
                 Known = false;
                 for (J = 1; J <= 5; J++) {
                     if (_Scores[J - 1].Time > MaxTime) {

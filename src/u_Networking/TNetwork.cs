@@ -53,18 +53,7 @@ namespace u_Networking {
     }
 
     public TDataToSend ReceiveData() {
-      byte[] value = _ReceiveBuffer;
-      byte[] array = new byte[7];
-      if (value != null) {
-        int num = value.Length;
-        if (num > 7) {
-          num = 7;
-        }
-        if (num > 0) {
-          Array.Copy(value, array, num);
-        }
-      }
-      _ReceiveBuffer = array;
+      Array.Resize(ref _ReceiveBuffer, 7);
       // A negative result leaves the last parsed value in place. The caller then gets the previous
       // state again.
       if (_ServSocket.Receive(out _ReceiveBuffer, 7) >= 0) {
@@ -85,14 +74,10 @@ namespace u_Networking {
     internal TDataToSend ParseRecieved(byte[] RecievedData) {
       TDataToSend result = default(TDataToSend);
       // For example, bytes 1 and 128 give (256+128)/64 = 6.0.
-      double targetValue = (RecievedData[0] * 256 + RecievedData[1]) / 64.0;
-      result.Position.X = (float)targetValue;
-      double num = (RecievedData[2] * 256 + RecievedData[3]) / 64.0;
-      result.Position.Z = (float)num;
-      double num2 = RecievedData[4] / 128.0;
-      result.Angle.Y = (float)num2;
-      double num3 = RecievedData[5] / 128.0;
-      result.Angle.W = (float)num3;
+      result.Position.X = (float)((RecievedData[0] * 256 + RecievedData[1]) / 64.0);
+      result.Position.Z = (float)((RecievedData[2] * 256 + RecievedData[3]) / 64.0);
+      result.Angle.Y = (float)(RecievedData[4] / 128.0);
+      result.Angle.W = (float)(RecievedData[5] / 128.0);
       if ((RecievedData[6] >> 1) * 2 != RecievedData[6]) {
         result.Position.X = -result.Position.X;
       }
@@ -115,34 +100,34 @@ namespace u_Networking {
     internal byte[] PrepareToSend(TDataToSend DataToSend) {
       // Only the magnitude is encoded here, and the sign goes to byte 6. Two unsigned bytes hold
       // up to 65535/64, about 1024 units.
-      ushort a = (ushort)Borland.Vcl.Units.Math.Floor(System.Math.Abs((double)DataToSend.Position.X) * 64.0);
-      ushort a2 = (ushort)Borland.Vcl.Units.Math.Floor(System.Math.Abs((double)DataToSend.Position.Z) * 64.0);
-      short a3 = (short)Borland.Vcl.Units.Math.Floor(System.Math.Abs((double)DataToSend.Angle.Y) * 128.0);
-      short a4 = (short)Borland.Vcl.Units.Math.Floor(System.Math.Abs((double)DataToSend.Angle.W) * 128.0);
-      byte[] array3 = new byte[7];
-      array3[0] = (byte)(a / 256);
-      array3[1] = (byte)(a % 256);
-      array3[2] = (byte)(a2 / 256);
-      array3[3] = (byte)(a2 % 256);
+      ushort posx = (ushort)Borland.Vcl.Units.Math.Floor(System.Math.Abs((double)DataToSend.Position.X) * 64.0);
+      ushort posz = (ushort)Borland.Vcl.Units.Math.Floor(System.Math.Abs((double)DataToSend.Position.Z) * 64.0);
+      short angley = (short)Borland.Vcl.Units.Math.Floor(System.Math.Abs((double)DataToSend.Angle.Y) * 128.0);
+      short anglew = (short)Borland.Vcl.Units.Math.Floor(System.Math.Abs((double)DataToSend.Angle.W) * 128.0);
+      byte[] result = new byte[7];
+      result[0] = (byte)(posx / 256);
+      result[1] = (byte)(posx % 256);
+      result[2] = (byte)(posz / 256);
+      result[3] = (byte)(posz % 256);
       // Only the low 8 bits are kept, so a rotation component is limited to under 2.0, since
       // 255/128 is about 1.99.
-      array3[4] = (byte)a3;
-      array3[5] = (byte)a4;
-      array3[6] = 0;
+      result[4] = (byte)angley;
+      result[5] = (byte)anglew;
+      result[6] = 0;
       // The flag values are added, and each is a distinct bit, so they act as an OR.
       if (DataToSend.Position.X < 0f) {
-        array3[6] = (byte)(array3[6] + 1);
+        result[6] = (byte)(result[6] + 1);
       }
       if (DataToSend.Position.Z < 0f) {
-        array3[6] = (byte)(array3[6] + 2);
+        result[6] = (byte)(result[6] + 2);
       }
       if (DataToSend.Angle.Y < 0f) {
-        array3[6] = (byte)(array3[6] + 4);
+        result[6] = (byte)(result[6] + 4);
       }
       if (DataToSend.Angle.W < 0f) {
-        array3[6] = (byte)(array3[6] + 8);
+        result[6] = (byte)(result[6] + 8);
       }
-      return array3;
+      return result;
     }
 
     internal virtual void Destroy() {

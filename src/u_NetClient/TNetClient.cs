@@ -50,14 +50,12 @@ namespace u_NetClient
 
 		public string GetMap()
 		{
-			string GetMap = this._Connect.GetMap();
-			return GetMap;
+			return this._Connect.GetMap();
 		}
 
 		public string GetEnv()
 		{
-			string GetEnv = this._Connect.GetEnv();
-			return GetEnv;
+			return this._Connect.GetEnv();
 		}
 
 		/// <summary>
@@ -71,8 +69,7 @@ namespace u_NetClient
 
 		public u_NetTypes.TNetPlayer[] GetPlayers()
 		{
-			u_NetTypes.TNetPlayer[] GetPlayers = this._Game.GetPlayers();
-			return GetPlayers;
+			return this._Game.GetPlayers();
 		}
 
 		public void SubmitScore(int Score)
@@ -86,9 +83,7 @@ namespace u_NetClient
 		/// </summary>
 		public u_NetTypes.TNetScore[] GetNewScores()
 		{
-			u_NetTypes.TNetScore[] GetNewScores = null;
-
-			GetNewScores = new u_NetTypes.TNetScore[5];
+			u_NetTypes.TNetScore[] GetNewScores = new u_NetTypes.TNetScore[5];
 
 			Array.Copy(this._Scores.ReceiveScores(), GetNewScores, 5);
 

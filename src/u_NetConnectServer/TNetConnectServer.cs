@@ -119,15 +119,15 @@ namespace u_NetConnectServer
 
                     _Clients[_Clients.Length - 1].IP = _SenderAddr;
 
-                    _Clients[_Clients.Length - 1].Vehicle = checked((byte)_ReceiveBuffer[0]);
+                    _Clients[_Clients.Length - 1].Vehicle = _ReceiveBuffer[0];
                 }
                 else
                 {
                     // A repeated request from a known address replaces the vehicle and puts the
                     // client back at X = 0, Z = 0.
-                    _Clients[i / 1].Vehicle = checked((byte)_ReceiveBuffer[0]);
-                    _Clients[i / 1].Position.X = 0;
-                    _Clients[i / 1].Position.Z = 0;
+                    _Clients[i].Vehicle = _ReceiveBuffer[0];
+                    _Clients[i].Position.X = 0;
+                    _Clients[i].Position.Z = 0;
                 }
             }
 
@@ -144,14 +144,10 @@ namespace u_NetConnectServer
         public TNetPlayer[] GetClientList()
 
         {
-            TNetPlayer[] result;
-
             // This is the live array, not a copy. A later CheckConnections that adds a client
             // replaces the field with a new array, so the caller's reference no longer grows with
             // it.
-            result = _Clients;
-
-            return result;
+            return _Clients;
 
         }
 

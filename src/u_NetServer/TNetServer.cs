@@ -60,8 +60,7 @@ namespace u_NetServer
         public u_NetTypes.TNetPlayer[] GetPlayers()
         {
             // Returns players
-            u_NetTypes.TNetPlayer[] Players = _Game.GetPlayers();
-            return Players;
+            return _Game.GetPlayers();
         }
 
         public u_NetTypes.TNetScore[] GetScores()

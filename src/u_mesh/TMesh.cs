@@ -51,17 +51,16 @@ namespace u_mesh
         internal void _ComputeTangent()
         {
             Mesh mesh;
-			VertexElement[] eLEMENTS = new VertexElement[6];
-        	eLEMENTS[0] = new VertexElement(0, 0, DeclarationType.Float3, DeclarationMethod.Default, DeclarationUsage.Position, 0);
-        	eLEMENTS[1] = new VertexElement(0, 12, DeclarationType.Float3, DeclarationMethod.Default, DeclarationUsage.Normal, 0);
-        	eLEMENTS[2] = new VertexElement(0, 24, DeclarationType.Float2, DeclarationMethod.Default, DeclarationUsage.TextureCoordinate, 0);
-        	eLEMENTS[3] = new VertexElement(0, 32, DeclarationType.Float3, DeclarationMethod.Default, DeclarationUsage.Tangent, 0);
-        	eLEMENTS[4] = new VertexElement(0, 44, DeclarationType.Float3, DeclarationMethod.Default, DeclarationUsage.BiNormal, 0);
-        	eLEMENTS[5] = VertexElement.VertexDeclarationEnd;
-        	VertexElement[] verDECLARATION = eLEMENTS;
+			VertexElement[] elements = new VertexElement[6];
+        	elements[0] = new VertexElement(0, 0, DeclarationType.Float3, DeclarationMethod.Default, DeclarationUsage.Position, 0);
+        	elements[1] = new VertexElement(0, 12, DeclarationType.Float3, DeclarationMethod.Default, DeclarationUsage.Normal, 0);
+        	elements[2] = new VertexElement(0, 24, DeclarationType.Float2, DeclarationMethod.Default, DeclarationUsage.TextureCoordinate, 0);
+        	elements[3] = new VertexElement(0, 32, DeclarationType.Float3, DeclarationMethod.Default, DeclarationUsage.Tangent, 0);
+        	elements[4] = new VertexElement(0, 44, DeclarationType.Float3, DeclarationMethod.Default, DeclarationUsage.BiNormal, 0);
+        	elements[5] = VertexElement.VertexDeclarationEnd;
             // The clone gets a 56-byte layout: position 12, normal 12, texcoord 8, tangent 12 and
             // binormal 12. The normal-mapping shader needs tangent and binormal per vertex.
-            mesh = this._modele.Clone(MeshFlags.Managed, verDECLARATION, _Fdevice);
+            mesh = this._modele.Clone(MeshFlags.Managed, elements, _Fdevice);
             // The source mesh is released once cloned, and _modele is replaced by the clone.
             this._modele.Dispose();
             mesh.ComputeTangent(0, 0, 0, 0);
@@ -75,7 +74,6 @@ namespace u_mesh
         /// </summary>
         internal virtual void Destroy()
         {
-            Texture tmp;
             if (!this.Disposed_)
             {
                 this._Shadow.Dispose();
@@ -89,16 +87,11 @@ namespace u_mesh
                 }
                 this._Feffect.Dispose();
                 TObjectHelper.Free(this._Feffect);
-                int tmp_ret;
-                int tmp_start = 0;
-                int tmp_end = (this._MeshLength - 1);
                 // Releases one texture per subset, matching the count used when loading.
-                while (((tmp_ret = tmp_start) <= tmp_end))
+                for (int subset = 0; subset < this._MeshLength; subset++)
                 {
-                    tmp = this._t[tmp_ret];
-                    tmp.Dispose();
-                    TObjectHelper.Free(tmp);
-                    tmp_start = (tmp_ret + 1);
+                    this._t[subset].Dispose();
+                    TObjectHelper.Free(this._t[subset]);
                 }
                 TObjectHelper.Free(this._mesh_path);
                 TObjectHelper.Free(this._name);
@@ -314,29 +307,22 @@ namespace u_mesh
                 this._Feffect.SetValue(u_mesh.world, this.Matrice);
                 this._Feffect.SetValue(u_mesh.projection, this._Fdevice.Transform.Projection);
                 this._Feffect.SetValue(u_mesh.positionhandle, new Vector4(u_Cam.Campos.X, u_Cam.Campos.Y, u_Cam.Campos.Z, 1f));
-                int tmp_ret_2;
-                int tmp_start_2 = 0;
-                int tmp_end_2 = (this._MeshLength - 1);
-                while (((tmp_ret_2 = tmp_start_2) <= tmp_end_2))
+                for (int subset = 0; subset < this._MeshLength; subset++)
                 {
-                    this._Feffect.SetValue(u_mesh.@base, this._t[tmp_ret_2]);
+                    this._Feffect.SetValue(u_mesh.@base, this._t[subset]);
                     this._Feffect.SetValue(u_mesh.bump, this._Bump);
-                    this._Feffect.SetValue(u_mesh.ambient, this._mat[tmp_ret_2].AmbientColor);
-                    this._Feffect.SetValue(u_mesh.diffuse, this._mat[tmp_ret_2].DiffuseColor);
-                    int tmp_ret_1;
-                    int tmp_start_1 = 0;
+                    this._Feffect.SetValue(u_mesh.ambient, this._mat[subset].AmbientColor);
+                    this._Feffect.SetValue(u_mesh.diffuse, this._mat[subset].DiffuseColor);
                     // Begin returns the pass count; each subset is drawn once per pass with its
                     // own texture and material colours.
-                    int tmp_end_1 = (this._Feffect.Begin(FX.None) - 1);
-                    while (((tmp_ret_1 = tmp_start_1) <= tmp_end_1))
+                    int passes = this._Feffect.Begin(FX.None);
+                    for (int pass = 0; pass < passes; pass++)
                     {
-                        this._Feffect.BeginPass(tmp_ret_1);
-                        this._modele.DrawSubset(tmp_ret_2);
+                        this._Feffect.BeginPass(pass);
+                        this._modele.DrawSubset(subset);
 						this._Feffect.EndPass();
-                        tmp_start_1 = (tmp_ret_1 + 1);
                     }
                     this._Feffect.End();
-                    tmp_start_2 = (tmp_ret_2 + 1);
                 }
             }
         }
@@ -434,8 +420,8 @@ namespace u_mesh
             ///<summary>
             ///Construction du mesh et des textures associees
             ///</summary>	
-            ExtendedMaterial[] tmp;
-            this._modele = Mesh.FromFile(this._mesh_path, MeshFlags.Managed, this._Fdevice, out tmp);
+            ExtendedMaterial[] materials;
+            this._modele = Mesh.FromFile(this._mesh_path, MeshFlags.Managed, this._Fdevice, out materials);
             checked
             {
                 // Materials and textures load only once; when _t is already set, only the model is
@@ -445,54 +431,23 @@ namespace u_mesh
                     int _NumMat;
                     // A file with no materials gives zero subsets, and nothing is drawn by the
                     // loops that use _MeshLength.
-                    if (tmp == null)
+                    if (materials == null)
                         _NumMat = 0;
                     else
-                        _NumMat = tmp.Length;
+                        _NumMat = materials.Length;
                     this._MeshLength = _NumMat;
 
-                    Texture[] oldTextures = this._t;
-                    int textureCount = _NumMat;
-                    if (_NumMat < 0)
-                        textureCount = 0;
-                    Texture[] newTextures = new Texture[textureCount];
-                    this._t = newTextures;
-                    if ((_NumMat > 0) && (oldTextures != null))
-                    {
-                        int copiedTextures = oldTextures.Length;
-                        if (copiedTextures > _NumMat)
-                            copiedTextures = _NumMat;
-                        if (copiedTextures > 0)
-                            Array.Copy(oldTextures, newTextures, copiedTextures);
-                    }
+                    Array.Resize(ref this._t, _NumMat);
+                    Array.Resize(ref this._mat, _NumMat);
 
-                    Material[] oldMaterials = this._mat;
-                    int materialCount = _NumMat;
-                    if (_NumMat < 0)
-                        materialCount = 0;
-                    Material[] newMaterials = new Material[materialCount];
-                    this._mat = newMaterials;
-                    if ((_NumMat > 0) && (oldMaterials != null))
+                    for (int subset = 0; subset < _NumMat; subset++)
                     {
-                        int copiedMaterials;
-                        if ((copiedMaterials = oldMaterials.Length) > _NumMat)
-                            copiedMaterials = _NumMat;
-                        if (copiedMaterials > 0)
-                            Array.Copy(oldMaterials, newMaterials, copiedMaterials);
-                    }
-
-                    int tmp_ret;
-                    int tmp_start = 0;
-                    int tmp_end = (_NumMat - 1);
-                    while (((tmp_ret = tmp_start) <= tmp_end))
-                    {
-                        this._mat[tmp_ret] = tmp[tmp_ret].Material3D;
+                        this._mat[subset] = materials[subset].Material3D;
                         // Ambient is copied from diffuse so the unlit parts keep the material's
                         // colour under ambient light.
-                        this._mat[tmp_ret].Ambient = this._mat[tmp_ret].Diffuse;
+                        this._mat[subset].Ambient = this._mat[subset].Diffuse;
                         // Every subset gets the same single texture file, loaded once per subset.
-                        this._t[tmp_ret] = TextureLoader.FromFile(this._Fdevice, this._texture_path);
-                        tmp_start = (tmp_ret + 1);
+                        this._t[subset] = TextureLoader.FromFile(this._Fdevice, this._texture_path);
                     }
                 }
             }
@@ -514,27 +469,20 @@ namespace u_mesh
                 this._Feffect.SetValue(u_mesh.world, matrice);
                 this._Feffect.SetValue(u_mesh.projection, this._Fdevice.Transform.Projection);
                 this._Feffect.SetValue(u_mesh.positionhandle, new Vector4(u_Cam.Campos.X, u_Cam.Campos.Y, u_Cam.Campos.Z, 1f));
-                int tmp_ret_2;
-                int tmp_start_2 = 0;
-                int tmp_end_2 = (this._MeshLength - 1);
-                while (((tmp_ret_2 = tmp_start_2) <= tmp_end_2))
+                for (int subset = 0; subset < this._MeshLength; subset++)
                 {
-                    this._Feffect.SetValue(u_mesh.@base, this._t[tmp_ret_2]);
+                    this._Feffect.SetValue(u_mesh.@base, this._t[subset]);
                     this._Feffect.SetValue(u_mesh.bump, this._Bump);
-                    this._Feffect.SetValue(u_mesh.ambient, this._mat[tmp_ret_2].AmbientColor);
-                    this._Feffect.SetValue(u_mesh.diffuse, this._mat[tmp_ret_2].DiffuseColor);
-                    int tmp_ret_1;
-                    int tmp_start_1 = 0;
-                    int tmp_end_1 = (this._Feffect.Begin(FX.None) - 1);
-                    while (((tmp_ret_1 = tmp_start_1) <= tmp_end_1))
+                    this._Feffect.SetValue(u_mesh.ambient, this._mat[subset].AmbientColor);
+                    this._Feffect.SetValue(u_mesh.diffuse, this._mat[subset].DiffuseColor);
+                    int passes = this._Feffect.Begin(FX.None);
+                    for (int pass = 0; pass < passes; pass++)
                     {
-                        this._Feffect.BeginPass(tmp_ret_1);
-                        this._modele.DrawSubset(tmp_ret_2);
+                        this._Feffect.BeginPass(pass);
+                        this._modele.DrawSubset(subset);
                         this._Feffect.EndPass();
-                        tmp_start_1 = (tmp_ret_1 + 1);
                     }
                     this._Feffect.End();
-                    tmp_start_2 = (tmp_ret_2 + 1);
                 }
             }
         }
@@ -543,15 +491,11 @@ namespace u_mesh
         {
             checked
             {
-                int tmp_ret_0;
-                int tmp_start_0 = 0;
-                int tmp_end_0 = (this._MeshLength - 1);
-                while (((tmp_ret_0 = tmp_start_0) <= tmp_end_0))
+                for (int subset = 0; subset < this._MeshLength; subset++)
                 {
-                    this._Fdevice.Material = this._mat[tmp_ret_0];
-                    this._Fdevice.SetTexture(0, this._t[tmp_ret_0]);
-                    this._modele.DrawSubset(tmp_ret_0);
-                    tmp_start_0 = (tmp_ret_0 + 1);
+                    this._Fdevice.Material = this._mat[subset];
+                    this._Fdevice.SetTexture(0, this._t[subset]);
+                    this._modele.DrawSubset(subset);
                 }
             }
         }

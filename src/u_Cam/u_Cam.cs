@@ -182,7 +182,7 @@ namespace u_Cam
 		
 		public void Free()
 		{
-			TObjectHelper.Free((object)this);
+			TObjectHelper.Free(this);
 		}
 		#endregion
 	}
@@ -232,15 +232,9 @@ namespace u_Car
 			}
 			Rayon = _Modele.Rayon;
 			_Matrix = _Modele.Matrice;
-			Matrix matrix = _Modele.Matrice;
-			Matrix right = Matrix.Scaling(1f, 0.01f, 1f);
-			Vector3 direction = Fdevice.Lights[0].Direction;
-			float x = direction.X / 5f;
-			float num = 0.11f;
-			Vector3 direction2 = Fdevice.Lights[0].Direction;
 			// Initial shadow matrix is offset against the light direction, but the render path
 			// rebuilds it every frame.
-			_MatrixShadow = matrix * (right * Matrix.Translation(x, num, direction2.Z / 5f));
+			_MatrixShadow = _Modele.Matrice * (Matrix.Scaling(1f, 0.01f, 1f) * Matrix.Translation(Fdevice.Lights[0].Direction.X / 5f, 0.11f, Fdevice.Lights[0].Direction.Z / 5f));
 			if (name != "krisboul")
 			{
 				Render = _RenderSkateAndCo;
@@ -285,10 +279,9 @@ namespace u_Car
 			_Fdevice.RenderState.SourceBlend = Blend.SourceAlpha;
 			_Fdevice.RenderState.AlphaBlendEnable = true;
 			_Fdevice.Transform.World = _MatrixShadow;
-			int num = _Modele.MeshLength - 1;
-			for (int num2 = 0; num2 <= num; num2++)
+			for (int subset = 0; subset < _Modele.MeshLength; subset++)
 			{
-				((BaseMesh)_Modele.Modele).DrawSubset(num2);
+				_Modele.Modele.DrawSubset(subset);
 			}
 			// Blending is switched back off so later draws are opaque; the rest of the blend state
 			// is left as set here.
@@ -368,7 +361,7 @@ namespace u_Car
 		
 		public void Free()
 		{
-			TObjectHelper.Free((object)this);
+			TObjectHelper.Free(this);
 		}
 		#endregion
 	}

@@ -52,7 +52,7 @@ namespace u_Map
 			// Boost positions are held in shared static state. Resetting it here stops pads from a
 			// previously loaded map from carrying over.
 			u_Map.Units.u_Map.Accelerateurs = new Vector3[0];
-			this._Road = new TMesh(Fdevice, environement, "road", new Vector3(1f, 0f, 0f), 3.14159274f / (float)2, Vector3.Empty, TMesh.InitTag.Default);
+			this._Road = new TMesh(Fdevice, environement, "road", new Vector3(1f, 0f, 0f), 3.14159274f / 2, Vector3.Empty, TMesh.InitTag.Default);
 			float treeOffset;
 			// Trees are raised 9 units for every environment except metal, gold and bloody.
 			if (environement != "metal" && environement != "gold" && environement != "bloody")
@@ -64,11 +64,11 @@ namespace u_Map
 				treeOffset = 0f;
 			}
 			this._tree = new TMesh(Fdevice, environement, "tree", Vector3.Empty, 0f, new Vector3(0f, treeOffset, 0f), TMesh.InitTag.Default);
-			this._boudin = new TMesh(Fdevice, environement, "cylindre", new Vector3(0f, 1f, 0f), 3.14159274f / (float)2, Vector3.Empty, TMesh.InitTag.Default);
+			this._boudin = new TMesh(Fdevice, environement, "cylindre", new Vector3(0f, 1f, 0f), 3.14159274f / 2, Vector3.Empty, TMesh.InitTag.Default);
 			this._Sphere = new TMesh(Fdevice, environement, "sphere", Vector3.Empty, 0f, new Vector3(0f, 0f, 0f), TMesh.InitTag.Default);
-			this._depart = new TMesh(Fdevice, "", "départ", new Vector3(1f, 0f, 0f), 3.14159274f / (float)2, Vector3.Empty, TMesh.InitTag.Default);
-			this._CheckPoint = new TMesh(Fdevice, "./", "checkpoint", new Vector3(1f, 0f, 0f), 3.14159274f / (float)2, new Vector3(0f, -1f, 0f), TMesh.InitTag.Default);
-			this._Accelerateur = new TMesh(Fdevice, "./", "accelerateur", new Vector3(1f, 0f, 0f), 3.14159274f / (float)2, Vector3.Empty, TMesh.InitTag.Default);
+			this._depart = new TMesh(Fdevice, "", "départ", new Vector3(1f, 0f, 0f), 3.14159274f / 2, Vector3.Empty, TMesh.InitTag.Default);
+			this._CheckPoint = new TMesh(Fdevice, "./", "checkpoint", new Vector3(1f, 0f, 0f), 3.14159274f / 2, new Vector3(0f, -1f, 0f), TMesh.InitTag.Default);
+			this._Accelerateur = new TMesh(Fdevice, "./", "accelerateur", new Vector3(1f, 0f, 0f), 3.14159274f / 2, Vector3.Empty, TMesh.InitTag.Default);
 			this._Ground = new TMesh(Fdevice, environement, "Ground", new Vector3(0f, 0f, 1f), 3.14159274f, Vector3.Empty, TMesh.InitTag.Default);
 			this._LoadMap(MapName);
 		}
@@ -335,7 +335,7 @@ namespace u_Map
 									Array.Resize(ref u_Map.Units.u_Map.BoudinArray, boudinCount + 1);
 									u_Map.Units.u_Map.BoudinArray[boudinIndex].modele = this._boudin;
 									u_Map.Units.u_Map.BoudinArray[boudinIndex].name = "boudin";
-									u_Map.Units.u_Map.BoudinArray[boudinIndex].matrice = Matrix.Multiply(this._boudin.Matrice, Matrix.RotationY(3.14159274f / (float)2));
+									u_Map.Units.u_Map.BoudinArray[boudinIndex].matrice = Matrix.Multiply(this._boudin.Matrice, Matrix.RotationY(3.14159274f / 2));
 									u_Map.Units.u_Map.BoudinArray[boudinIndex].matrice = Matrix.Multiply(u_Map.Units.u_Map.BoudinArray[boudinIndex].matrice, Matrix.Translation((float)(20.0 * (colonne - this._MapLargeur / 2.0)), 0.1f, (float)(-10.0 - 20.0 * (ligne - this._MapHauteur / 2.0))));
 									u_Map.Units.u_Map.BoudinArray[boudinIndex].orientation = 1;
 									u_Map.Units.u_Map.BoudinArray[boudinIndex].position = Vector3.TransformCoordinate(u_Map.Units.u_Map.BoudinArray[boudinIndex].position, u_Map.Units.u_Map.BoudinArray[boudinIndex].matrice);

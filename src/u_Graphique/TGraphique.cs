@@ -61,9 +61,6 @@ namespace u_Graphique
                           [In] [DefaultParameterValue(TInitKind.ikDefault)]
                           TInitKind mode)
         {
-            // Compared with the saved Fullscreen flag below. A bool can only be false or true, so
-            // the two branches cover every case.
-            bool fullscreenOn = true;
             // These network and reset flags are static and shared. They are cleared here so every
             // new window starts in plain solo state.
             u_Graphique.Units.u_Graphique.resetdevice = false;
@@ -80,7 +77,6 @@ namespace u_Graphique
             CreateFlags createFlags;
             Caps caps = Manager.GetDeviceCaps(0, DeviceType.Hardware);
             this._FPresentParams = new PresentParameters();
-            DeviceCaps deviceCaps;
             bool fullscreen = u_gameoptions.Units.u_gameoptions.GameOptions.Fullscreen;
             // In windowed mode the client area is set to the back-buffer size, so the rendered
             // image is not stretched. The border is fixed, so the user cannot resize it.
@@ -93,7 +89,7 @@ namespace u_Graphique
                 base.MaximizeBox = false;
                 base.ControlBox = false;
             }
-            else if (fullscreen == fullscreenOn)
+            else
             {
                 this._FPresentParams.Windowed = false;
                 base.FormBorderStyle = FormBorderStyle.None;
@@ -102,10 +98,9 @@ namespace u_Graphique
                 Cursor.Hide();
             }
             this._FPresentParams.SwapEffect = SwapEffect.Discard;
-            int antialiasing = u_gameoptions.Units.u_gameoptions.GameOptions.Antialiasing;
             // Only 0, 1, 2, 4, 8 and 16 are mapped. Any other value in the ini leaves MultiSample
             // at its default, which means no multisampling.
-            switch (antialiasing)
+            switch (u_gameoptions.Units.u_gameoptions.GameOptions.Antialiasing)
             {
                 case 0:
                     this._FPresentParams.MultiSample = MultiSampleType.None;
@@ -137,10 +132,9 @@ namespace u_Graphique
             this._FPresentParams.BackBufferHeight = u_gameoptions.Units.u_gameoptions.GameOptions.Hauteur;
             this._FPresentParams.BackBufferCount = 1;
             this._FPresentParams.BackBufferFormat = Format.X8R8G8B8;
-            deviceCaps = caps.DeviceCaps;
             // Vertex processing is done in hardware when the card supports transform and lighting,
             // and in software otherwise.
-            if (deviceCaps.SupportsHardwareTransformAndLight)
+            if (caps.DeviceCaps.SupportsHardwareTransformAndLight)
             {
                 createFlags = CreateFlags.HardwareVertexProcessing;
             }
@@ -148,11 +142,7 @@ namespace u_Graphique
             {
                 createFlags = CreateFlags.SoftwareVertexProcessing;
             }
-            int adapter = 0;
-            DeviceType deviceType = DeviceType.Hardware;
-            PresentParameters[] presentParams = new PresentParameters[1];
-            presentParams[0] = this._FPresentParams;
-            this._FDevice = new Microsoft.DirectX.Direct3D.Device(adapter, deviceType, this, createFlags, presentParams);
+            this._FDevice = new Microsoft.DirectX.Direct3D.Device(0, DeviceType.Hardware, this, createFlags, this._FPresentParams);
             base.Show();
         }
 
@@ -216,49 +206,38 @@ namespace u_Graphique
         public void AddOpponent(int Vehicule, int position)
         {
             // A null array counts as length 0, so the first opponent always triggers the growth.
-            int num = this._Opponents == null ? 0 : this._Opponents.Length;
-            if (position >= num)
+            int count = this._Opponents == null ? 0 : this._Opponents.Length;
+            if (position >= count)
             {
-                u_Car.TCar[] oldOpponents = this._Opponents;
                 // Example: if the array has 2 slots and position is 4, it grows to 5. Slots 0 and
                 // 1 are copied, and slots 2 and 3 stay null.
-                int newLength = checked(position + 1);
-                u_Car.TCar[] array = new u_Car.TCar[newLength < 0 ? 0 : newLength];
-                if (newLength > 0 && oldOpponents != null)
-                {
-                    int copyCount = System.Math.Min(oldOpponents.Length, newLength);
-                    if (copyCount > 0)
-                    {
-                        Array.Copy(oldOpponents, array, copyCount);
-                    }
-                }
-                this._Opponents = array;
+                Array.Resize(ref this._Opponents, checked(position + 1));
             }
             // Vehicle codes 0 and 1 and any unknown code all load "skate". Codes 2 to 5 load the
             // other models.
-            string text = "skate";
+            string vehicleName = "skate";
             switch (Vehicule)
             {
                 case 0:
                     break;
                 case 1:
-                    text = "skate";
+                    vehicleName = "skate";
                     break;
                 case 2:
-                    text = "krisboul";
+                    vehicleName = "krisboul";
                     break;
                 case 3:
-                    text = "landeau";
+                    vehicleName = "landeau";
                     break;
                 case 4:
-                    text = "fauteuil";
+                    vehicleName = "fauteuil";
                     break;
                 case 5:
-                    text = "hummer";
+                    vehicleName = "hummer";
                     break;
             }
             // Replaces any car already in this slot.
-            this._Opponents[position] = new u_Car.TCar(this._FDevice, text, u_Car.TCar.InitTag.Default);
+            this._Opponents[position] = new u_Car.TCar(this._FDevice, vehicleName, u_Car.TCar.InitTag.Default);
         }
 
         /// <summary>
@@ -333,15 +312,14 @@ namespace u_Graphique
                 this._FDevice.RenderState.DepthBias = -2E-05f;
                 this.Car.Render.Invoke();
                 this._FDevice.RenderState.DepthBias = -1E-05f;
-                int num = Opponents == null ? 0 : Opponents.Length;
-                int num2 = this._Opponents == null ? 0 : this._Opponents.Length;
+                int playerCount = Opponents == null ? 0 : Opponents.Length;
+                int carCount = this._Opponents == null ? 0 : this._Opponents.Length;
                 // When the server reports more players than there are local cars, cars are created
-                // only for the new slots (from num2 up to num - 1). A slot whose Vehicle is 0 gets
-                // no car and stays null.
-                if (num != num2)
+                // only for the new slots (from carCount up to playerCount - 1). A slot whose Vehicle
+                // is 0 gets no car and stays null.
+                if (playerCount != carCount)
                 {
-                    int num3 = checked(num - 1);
-                    for (int i = num2; i <= num3; i++)
+                    for (int i = carCount; i < playerCount; i++)
                     {
                         if (Opponents[i].Vehicle != 0)
                         {
@@ -350,9 +328,8 @@ namespace u_Graphique
                     }
                 }
                 // The length is read again because AddOpponent may have grown the array.
-                num = this._Opponents == null ? 0 : this._Opponents.Length;
-                int num4 = checked(num - 1);
-                for (int j = 0; j <= num4; j++)
+                carCount = this._Opponents == null ? 0 : this._Opponents.Length;
+                for (int j = 0; j < carCount; j++)
                 {
                     // Null slots, meaning players with Vehicle 0 or not yet known, are skipped.
                     // Every other slot j reads Opponents[j], so Opponents must have at least as
@@ -625,13 +602,13 @@ namespace u_Graphique
                 // underscore sits at index 6. The three removals delete the first colon, then the
                 // second colon and then the separator before the fraction, each time using an
                 // index shifted left by the earlier removal (9, then 12-1, then 15-2).
-                string text = DateTime.Now.ToString("ddMMyy") + "_" + DateTime.Now.TimeOfDay.ToString();
-                text = text.Remove(9, 1);
-                text = text.Remove(11, 1);
-                text = text.Remove(13, 1);
+                string fileName = DateTime.Now.ToString("ddMMyy") + "_" + DateTime.Now.TimeOfDay.ToString();
+                fileName = fileName.Remove(9, 1);
+                fileName = fileName.Remove(11, 1);
+                fileName = fileName.Remove(13, 1);
                 // The back buffer is saved before Present below, so the file holds this frame with
                 // the menu, scores and any other overlays already drawn.
-                SurfaceLoader.Save("Media/Screenshot/" + text + ".png", ImageFileFormat.Png, this._FDevice.GetBackBuffer(0, 0, BackBufferType.Mono));
+                SurfaceLoader.Save("Media/Screenshot/" + fileName + ".png", ImageFileFormat.Png, this._FDevice.GetBackBuffer(0, 0, BackBufferType.Mono));
                 // Cleared so that one key press saves only one file.
                 u_Input.Units.u_Input.screenshot = false;
             }
@@ -741,10 +718,7 @@ namespace u_Graphique
             }
             // Pool.Default resources and render targets must be released before Reset.
             this._FreingResources();
-            Microsoft.DirectX.Direct3D.Device device = this._FDevice;
-            PresentParameters[] presentParams = new PresentParameters[1];
-            presentParams[0] = this._FPresentParams;
-            device.Reset(presentParams);
+            this._FDevice.Reset(this._FPresentParams);
             this.Loading();
             // The rebuilt car is placed back on the start position of the current track. Depart[1]
             // is used for X and Depart[0] for Z.
@@ -901,16 +875,8 @@ namespace u_Graphique
         {
             this._MenuStack.Push(new u_MenuIG.TMenuIG(this._FDevice, this, u_MenuIG.TMenuIG.InitMarker.Default));
             this._MenuStack.Top().AddButton(new u_TextEdit.TTextEdit(this._FDevice, this, 225, base.Width, "Résolution", u_gameoptions.Units.u_gameoptions.GameOptions.Largeur.ToString() + "x" + u_gameoptions.Units.u_gameoptions.GameOptions.Hauteur.ToString(), u_TextEdit.TTextEdit.InitMarker.Default), false, new u_MenuIG.TProc(this._DefaultProc));
-            u_MenuIG.TMenuIG menu = this._MenuStack.Top();
-            Microsoft.DirectX.Direct3D.Device device = this._FDevice;
-            int num = 300;
-            int width = base.Width;
-            string[] blurItems = new string[4];
-            blurItems[0] = "MotionBlur";
-            blurItems[1] = "RadialBlur";
-            blurItems[2] = "Kikoolol";
-            blurItems[3] = "None";
-            menu.AddButton(new u_listbox.TListBox(device, this, num, width, "Blur", blurItems, u_gameoptions.Units.u_gameoptions.GameOptions.Blur, u_listbox.TListBox.InitMarker.Default), false, new u_MenuIG.TProc(this._DefaultProc));
+            string[] blurItems = { "MotionBlur", "RadialBlur", "Kikoolol", "None" };
+            this._MenuStack.Top().AddButton(new u_listbox.TListBox(this._FDevice, this, 300, base.Width, "Blur", blurItems, u_gameoptions.Units.u_gameoptions.GameOptions.Blur, u_listbox.TListBox.InitMarker.Default), false, new u_MenuIG.TProc(this._DefaultProc));
             this._MenuStack.Top().AddButton(new u_checkedit.TCheckEdit(this._FDevice, this, 375, base.Width, "Fullscreen", u_gameoptions.Units.u_gameoptions.GameOptions.Fullscreen, u_checkedit.TCheckEdit.InitTag.Default), false, new u_MenuIG.TProc(this._DefaultProc));
             this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "retour", new Vector2(110f, (float)checked(base.Height - 55)), u_Button.TButton.InitMarker.Default), true, new u_MenuIG.TProc(this._DoRetour));
             this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "appliquer", checked(new Vector2((float)(base.Width - 120), (float)(base.Height - 55))), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DoAppliquerGraphique));
@@ -921,17 +887,8 @@ namespace u_Graphique
         {
             this._MenuStack.Push(new u_MenuIG.TMenuIG(this._FDevice, this, u_MenuIG.TMenuIG.InitMarker.Default));
             this._MenuStack.Top().AddButton(new u_TextEdit.TTextEdit(this._FDevice, this, 250, base.Width, "Pseudo", u_gameoptions.Units.u_gameoptions.GameOptions.PlayerName, u_TextEdit.TTextEdit.InitMarker.Default), false, new u_MenuIG.TProc(this._DefaultProc));
-            u_MenuIG.TMenuIG menu = this._MenuStack.Top();
-            Microsoft.DirectX.Direct3D.Device device = this._FDevice;
-            int num = 325;
-            int width = base.Width;
-            string[] vehicleItems = new string[5];
-            vehicleItems[0] = "skate";
-            vehicleItems[1] = "krisboul";
-            vehicleItems[2] = "hummer";
-            vehicleItems[3] = "landeau";
-            vehicleItems[4] = "fauteuil";
-            menu.AddButton(new u_listbox.TListBox(device, this, num, width, "Véhicule", vehicleItems, u_gameoptions.Units.u_gameoptions.GameOptions.Vehicule, u_listbox.TListBox.InitMarker.Default), false, new u_MenuIG.TProc(this._DefaultProc));
+            string[] vehicleItems = { "skate", "krisboul", "hummer", "landeau", "fauteuil" };
+            this._MenuStack.Top().AddButton(new u_listbox.TListBox(this._FDevice, this, 325, base.Width, "Véhicule", vehicleItems, u_gameoptions.Units.u_gameoptions.GameOptions.Vehicule, u_listbox.TListBox.InitMarker.Default), false, new u_MenuIG.TProc(this._DefaultProc));
             this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "retour", new Vector2(110f, (float)checked(base.Height - 55)), u_Button.TButton.InitMarker.Default), true, new u_MenuIG.TProc(this._DoRetour));
             this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "appliquer", checked(new Vector2((float)(base.Width - 120), (float)(base.Height - 55))), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DoRetourJoueur));
             SysUtils.Sleep(200u);
@@ -946,16 +903,12 @@ namespace u_Graphique
         {
             Borland.Vcl.TIniFile inif = new Borland.Vcl.TIniFile("./Option.ini");
             inif.WriteBool("Graphique", "Fullscreen", ((u_checkedit.TCheckEdit)this._MenuStack.Top().Buttons[this._MenuStack.Top().FindButton("Fullscreen")]).GetState());
-            string text = ((u_TextEdit.TTextEdit)this._MenuStack.Top().Buttons[this._MenuStack.Top().FindButton("Résolution")]).GetText();
+            string resolution = ((u_TextEdit.TTextEdit)this._MenuStack.Top().Buttons[this._MenuStack.Top().FindButton("Résolution")]).GetText();
             // The resolution text is expected in the form "WIDTHxHEIGHT". Example: "1024x768"
             // gives 1024 and 768. Text of another form keeps the current resolution.
-            string[] array = text.Split(
-                             new char[]
-                             {
-                                 'x'
-                             });
+            string[] size = resolution.Split('x');
             int largeur, hauteur;
-            if (array.Length == 2 && SysUtils.TryStrToInt(array[0], out largeur) && SysUtils.TryStrToInt(array[1], out hauteur))
+            if (size.Length == 2 && SysUtils.TryStrToInt(size[0], out largeur) && SysUtils.TryStrToInt(size[1], out hauteur))
             {
                 u_gameoptions.Units.u_gameoptions.GameOptions.Largeur = largeur;
                 u_gameoptions.Units.u_gameoptions.GameOptions.Hauteur = hauteur;
@@ -963,13 +916,13 @@ namespace u_Graphique
             inif.WriteInteger("Graphique", "Largeur", u_gameoptions.Units.u_gameoptions.GameOptions.Largeur);
             inif.WriteInteger("Graphique", "Hauteur", u_gameoptions.Units.u_gameoptions.GameOptions.Hauteur);
             u_gameoptions.Units.u_gameoptions.GameOptions.Fullscreen = ((u_checkedit.TCheckEdit)this._MenuStack.Top().Buttons[this._MenuStack.Top().FindButton("Fullscreen")]).GetState();
-            string text2 = ((u_listbox.TListBox)this._MenuStack.Top().Buttons[this._MenuStack.Top().FindButton("Blur")]).GetText();
+            string blur = ((u_listbox.TListBox)this._MenuStack.Top().Buttons[this._MenuStack.Top().FindButton("Blur")]).GetText();
             // The same four names that the Blur list offers are accepted, compared without regard
             // to case.
-            if (text2.ToUpper() == "RADIALBLUR" || text2.ToUpper() == "MOTIONBLUR" || text2.ToUpper() == "KIKOOLOL" || text2.ToUpper() == "NONE")
+            if (blur.ToUpper() == "RADIALBLUR" || blur.ToUpper() == "MOTIONBLUR" || blur.ToUpper() == "KIKOOLOL" || blur.ToUpper() == "NONE")
             {
-                inif.WriteString("Graphique", "Blur", text2);
-                u_gameoptions.Units.u_gameoptions.GameOptions.Blur = text2;
+                inif.WriteString("Graphique", "Blur", blur);
+                u_gameoptions.Units.u_gameoptions.GameOptions.Blur = blur;
                 u_Graphique.Units.u_Graphique.resetdevice = true;
                 SysUtils.Sleep(200u);
             }
@@ -1067,9 +1020,9 @@ namespace u_Graphique
         /// </summary>
         internal void _DoHistoireAction()
         {
-            int num = 0;
+            int course = 0;
             this._MenuStack.Push(new u_MenuIG.TMenuIG(this._FDevice, this, u_MenuIG.TMenuIG.InitMarker.Default));
-            if (num <= u_gameoptions.Units.u_gameoptions.GameOptions.Avancement)
+            if (course <= u_gameoptions.Units.u_gameoptions.GameOptions.Avancement)
             {
                 this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "course1", new Vector2((float)(base.Width / 2), 150f), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DoCourse1Action));
             }
@@ -1079,8 +1032,8 @@ namespace u_Graphique
             }
             checked
             {
-                num++;
-                if (num <= u_gameoptions.Units.u_gameoptions.GameOptions.Avancement)
+                course++;
+                if (course <= u_gameoptions.Units.u_gameoptions.GameOptions.Avancement)
                 {
                     this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "course2", new Vector2((float)(base.Width / 2), 225f), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DoCourse2Action));
                 }
@@ -1088,8 +1041,8 @@ namespace u_Graphique
                 {
                     this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "lock", new Vector2((float)(base.Width / 2), 225f), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DefaultProc));
                 }
-                num++;
-                if (num <= u_gameoptions.Units.u_gameoptions.GameOptions.Avancement)
+                course++;
+                if (course <= u_gameoptions.Units.u_gameoptions.GameOptions.Avancement)
                 {
                     this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "course3", new Vector2((float)(base.Width / 2), 300f), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DoCourse3Action));
                 }
@@ -1097,8 +1050,8 @@ namespace u_Graphique
                 {
                     this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "lock", new Vector2((float)(base.Width / 2), 300f), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DefaultProc));
                 }
-                num++;
-                if (num <= u_gameoptions.Units.u_gameoptions.GameOptions.Avancement)
+                course++;
+                if (course <= u_gameoptions.Units.u_gameoptions.GameOptions.Avancement)
                 {
                     this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "course4", new Vector2((float)(base.Width / 2), 375f), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DoCourse4Action));
                 }
@@ -1106,8 +1059,8 @@ namespace u_Graphique
                 {
                     this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "lock", new Vector2((float)(base.Width / 2), 375f), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DefaultProc));
                 }
-                num++;
-                if (num <= u_gameoptions.Units.u_gameoptions.GameOptions.Avancement)
+                course++;
+                if (course <= u_gameoptions.Units.u_gameoptions.GameOptions.Avancement)
                 {
                     this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "course5", new Vector2((float)(base.Width / 2), 450f), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DoCourse5Action));
                 }
@@ -1115,8 +1068,8 @@ namespace u_Graphique
                 {
                     this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "lock", new Vector2((float)(base.Width / 2), 450f), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DefaultProc));
                 }
-                num++;
-                if (num <= u_gameoptions.Units.u_gameoptions.GameOptions.Avancement)
+                course++;
+                if (course <= u_gameoptions.Units.u_gameoptions.GameOptions.Avancement)
                 {
                     this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "bonus", new Vector2((float)(base.Width / 2), 525f), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DoBonusAction));
                 }
@@ -1233,7 +1186,7 @@ namespace u_Graphique
             inif.Free();
             // The do/while reads the first search result before FindNext is called, so the loop
             // expects at least one map file to be found.
-            SysUtils.FindFirst("Media/Map/*.lcalgmap", 63, ref searchresult);
+            SysUtils.FindFirst("Media/Map/*.lcalgmap", SysUtils.faAnyFile, ref searchresult);
             string[] environments = null;
             do
             {
@@ -1293,20 +1246,20 @@ namespace u_Graphique
         internal void _DoCommencerServeur()
         {
             Borland.Vcl.TIniFile inif = new Borland.Vcl.TIniFile("./Option.ini");
-            string text = ((u_listbox.TListBox)this._MenuStack.Top().Buttons[this._MenuStack.Top().FindButton("Map")]).GetText();
-            if (SysUtils.FileExists("Media/Map/" + text + ".lcalgmap"))
+            string map = ((u_listbox.TListBox)this._MenuStack.Top().Buttons[this._MenuStack.Top().FindButton("Map")]).GetText();
+            if (SysUtils.FileExists("Media/Map/" + map + ".lcalgmap"))
             {
-                inif.WriteString("Map", "Map a jouer", text);
-                u_gameoptions.Units.u_gameoptions.GameOptions.Map = text;
+                inif.WriteString("Map", "Map a jouer", map);
+                u_gameoptions.Units.u_gameoptions.GameOptions.Map = map;
             }
-            string text2 = ((u_listbox.TListBox)this._MenuStack.Top().Buttons[this._MenuStack.Top().FindButton("Environnement")]).GetText();
-            if (SysUtils.DirectoryExists("Media/Meshs/" + text2))
+            string environment = ((u_listbox.TListBox)this._MenuStack.Top().Buttons[this._MenuStack.Top().FindButton("Environnement")]).GetText();
+            if (SysUtils.DirectoryExists("Media/Meshs/" + environment))
             {
-                inif.WriteString("Map", "Environnement", text2);
-                u_gameoptions.Units.u_gameoptions.GameOptions.Environement = text2;
+                inif.WriteString("Map", "Environnement", environment);
+                u_gameoptions.Units.u_gameoptions.GameOptions.Environement = environment;
             }
             inif.Free();
-            if (SysUtils.FileExists("Media/Map/" + text + ".lcalgmap") && SysUtils.DirectoryExists("Media/Meshs/" + text2))
+            if (SysUtils.FileExists("Media/Map/" + map + ".lcalgmap") && SysUtils.DirectoryExists("Media/Meshs/" + environment))
             {
                 u_Graphique.Units.u_Graphique.initnetworkServeur = true;
                 u_gameoptions.Units.u_gameoptions.GameOptions.PlayNet = true;
@@ -1315,8 +1268,8 @@ namespace u_Graphique
                 u_Graphique.Units.u_Graphique.inNetwork = true;
                 this.MultiHighScore = new u_Highscores.THighScoreMulti(this._FDevice, this, u_gameoptions.Units.u_gameoptions.GameOptions.PlayerName, u_Highscores.THighScoreMulti.InitMarker.Default);
             }
-            TObjectHelper.Free(text);
-            TObjectHelper.Free(text2);
+            TObjectHelper.Free(map);
+            TObjectHelper.Free(environment);
         }
 
         /// <summary>
@@ -1326,26 +1279,26 @@ namespace u_Graphique
         internal void _DoCommencerPartieRapideAction()
         {
             Borland.Vcl.TIniFile inif = new Borland.Vcl.TIniFile("./Option.ini");
-            string text = ((u_listbox.TListBox)this._MenuStack.Top().Buttons[this._MenuStack.Top().FindButton("Map")]).GetText();
-            if (SysUtils.FileExists("Media/Map/" + text + ".lcalgmap"))
+            string map = ((u_listbox.TListBox)this._MenuStack.Top().Buttons[this._MenuStack.Top().FindButton("Map")]).GetText();
+            if (SysUtils.FileExists("Media/Map/" + map + ".lcalgmap"))
             {
-                inif.WriteString("Map", "Map a jouer", text);
-                u_gameoptions.Units.u_gameoptions.GameOptions.Map = text;
+                inif.WriteString("Map", "Map a jouer", map);
+                u_gameoptions.Units.u_gameoptions.GameOptions.Map = map;
             }
-            string text2 = ((u_listbox.TListBox)this._MenuStack.Top().Buttons[this._MenuStack.Top().FindButton("Environnement")]).GetText();
-            if (SysUtils.DirectoryExists("Media/Meshs/" + text2))
+            string environment = ((u_listbox.TListBox)this._MenuStack.Top().Buttons[this._MenuStack.Top().FindButton("Environnement")]).GetText();
+            if (SysUtils.DirectoryExists("Media/Meshs/" + environment))
             {
-                inif.WriteString("Map", "Environnement", text2);
-                u_gameoptions.Units.u_gameoptions.GameOptions.Environement = text2;
+                inif.WriteString("Map", "Environnement", environment);
+                u_gameoptions.Units.u_gameoptions.GameOptions.Environement = environment;
             }
             inif.Free();
-            if (SysUtils.FileExists("Media/Map/" + text + ".lcalgmap") && SysUtils.DirectoryExists("Media/Meshs/" + text2))
+            if (SysUtils.FileExists("Media/Map/" + map + ".lcalgmap") && SysUtils.DirectoryExists("Media/Meshs/" + environment))
             {
                 this._DoCommencerAction();
                 u_Graphique.Units.u_Graphique.inHistory = false;
             }
-            TObjectHelper.Free(text);
-            TObjectHelper.Free(text2);
+            TObjectHelper.Free(map);
+            TObjectHelper.Free(environment);
         }
 
         /// <summary>
@@ -1359,7 +1312,7 @@ namespace u_Graphique
             u_gameoptions.Units.u_gameoptions.GameOptions.Map = inif.ReadString("Map", "Map a jouer", "lcalg");
             u_gameoptions.Units.u_gameoptions.GameOptions.Environement = inif.ReadString("Map", "Environnement", "sunny");
             inif.Free();
-            SysUtils.FindFirst("Media/Map/*.lcalgmap", 63, ref searchresult);
+            SysUtils.FindFirst("Media/Map/*.lcalgmap", SysUtils.faAnyFile, ref searchresult);
             string[] environments = null;
             do
             {
@@ -1398,44 +1351,10 @@ namespace u_Graphique
             this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "retour", new Vector2(110f, (float)checked(base.Height - 55)), u_Button.TButton.InitMarker.Default), true, new u_MenuIG.TProc(this._DoRetour));
             this._MenuStack.Top().AddButton(new u_Button.TButton(this._FDevice, this, "appliquer", checked(new Vector2((float)(base.Width - 120), (float)(base.Height - 55))), u_Button.TButton.InitMarker.Default), false, new u_MenuIG.TProc(this._DoRetourSon));
             this._MenuStack.Top().AddButton(new u_checkedit.TCheckEdit(this._FDevice, this, 225, base.Width, "Mute", u_gameoptions.Units.u_gameoptions.GameOptions.VolMute, u_checkedit.TCheckEdit.InitTag.Default), false, new u_MenuIG.TProc(this._DefaultProc));
-            u_MenuIG.TMenuIG musicMenu = this._MenuStack.Top();
-            Microsoft.DirectX.Direct3D.Device musicDevice = this._FDevice;
-            int num = 300;
-            int width = base.Width;
-            string text = "Musique";
-            string[] musicItems = new string[11];
-            musicItems[0] = "0";
-            musicItems[1] = "1";
-            musicItems[2] = "2";
-            musicItems[3] = "3";
-            musicItems[4] = "4";
-            musicItems[5] = "5";
-            musicItems[6] = "6";
-            musicItems[7] = "7";
-            musicItems[8] = "8";
-            musicItems[9] = "9";
-            musicItems[10] = "10";
-            string defaultItem = Convert.ToString(u_gameoptions.Units.u_gameoptions.GameOptions.VolMus);
-            musicMenu.AddButton(new u_listbox.TListBox(musicDevice, this, num, width, text, musicItems, defaultItem, u_listbox.TListBox.InitMarker.Default), false, new u_MenuIG.TProc(this._DefaultProc));
-            u_MenuIG.TMenuIG envMenu = this._MenuStack.Top();
-            Microsoft.DirectX.Direct3D.Device envDevice = this._FDevice;
-            int num2 = 375;
-            int width2 = base.Width;
-            string text2 = "Environnements";
-            string[] envItems = new string[11];
-            envItems[0] = "0";
-            envItems[1] = "1";
-            envItems[2] = "2";
-            envItems[3] = "3";
-            envItems[4] = "4";
-            envItems[5] = "5";
-            envItems[6] = "6";
-            envItems[7] = "7";
-            envItems[8] = "8";
-            envItems[9] = "9";
-            envItems[10] = "10";
-            string defaultItem2 = Convert.ToString(u_gameoptions.Units.u_gameoptions.GameOptions.VolEnv);
-            envMenu.AddButton(new u_listbox.TListBox(envDevice, this, num2, width2, text2, envItems, defaultItem2, u_listbox.TListBox.InitMarker.Default), false, new u_MenuIG.TProc(this._DefaultProc));
+            string[] musicItems = { "0", "1", "2", "3", "4", "5", "6", "7", "8", "9", "10" };
+            this._MenuStack.Top().AddButton(new u_listbox.TListBox(this._FDevice, this, 300, base.Width, "Musique", musicItems, Convert.ToString(u_gameoptions.Units.u_gameoptions.GameOptions.VolMus), u_listbox.TListBox.InitMarker.Default), false, new u_MenuIG.TProc(this._DefaultProc));
+            string[] envItems = { "0", "1", "2", "3", "4", "5", "6", "7", "8", "9", "10" };
+            this._MenuStack.Top().AddButton(new u_listbox.TListBox(this._FDevice, this, 375, base.Width, "Environnements", envItems, Convert.ToString(u_gameoptions.Units.u_gameoptions.GameOptions.VolEnv), u_listbox.TListBox.InitMarker.Default), false, new u_MenuIG.TProc(this._DefaultProc));
             SysUtils.Sleep(200u);
         }
 
@@ -1458,8 +1377,7 @@ namespace u_Graphique
         /// </summary>
         internal void _DoRetour()
         {
-            u_MenuIG.TMenuIG tMenuIG = this._MenuStack.Pop();
-            tMenuIG.Free();
+            this._MenuStack.Pop().Free();
             SysUtils.Sleep(200u);
         }
 
@@ -1472,22 +1390,21 @@ namespace u_Graphique
             Borland.Vcl.TIniFile inif = new Borland.Vcl.TIniFile("./Option.ini");
             inif.WriteString("Player", "PlayerName", ((u_TextEdit.TTextEdit)this._MenuStack.Top().Buttons[this._MenuStack.Top().FindButton("Pseudo")]).GetText());
             u_gameoptions.Units.u_gameoptions.GameOptions.PlayerName = ((u_TextEdit.TTextEdit)this._MenuStack.Top().Buttons[this._MenuStack.Top().FindButton("Pseudo")]).GetText();
-            string text = ((u_listbox.TListBox)this._MenuStack.Top().Buttons[this._MenuStack.Top().FindButton("Véhicule")]).GetText();
-            if (text == "skate" || text == "krisboul" || text == "hummer" || text == "fauteuil" || text == "landeau")
+            string vehicle = ((u_listbox.TListBox)this._MenuStack.Top().Buttons[this._MenuStack.Top().FindButton("Véhicule")]).GetText();
+            if (vehicle == "skate" || vehicle == "krisboul" || vehicle == "hummer" || vehicle == "fauteuil" || vehicle == "landeau")
             {
-                inif.WriteString("Player", "Vehicule", text);
-                u_gameoptions.Units.u_gameoptions.GameOptions.Vehicule = text;
+                inif.WriteString("Player", "Vehicule", vehicle);
+                u_gameoptions.Units.u_gameoptions.GameOptions.Vehicule = vehicle;
                 // The new car is placed at the start position of the current track.
                 this.Car.Free();
                 this.Car = new u_Car.TCar(this._FDevice, u_gameoptions.Units.u_gameoptions.GameOptions.Vehicule, u_Car.TCar.InitTag.Default);
                 this.Car.Coordonnees.X = u_Map.Units.u_Map.Depart[1];
                 this.Car.Coordonnees.Z = u_Map.Units.u_Map.Depart[0];
-                u_MenuIG.TMenuIG tMenuIG = this._MenuStack.Pop();
-                tMenuIG.Free();
+                this._MenuStack.Pop().Free();
                 SysUtils.Sleep(200u);
             }
             inif.Free();
-            TObjectHelper.Free(text);
+            TObjectHelper.Free(vehicle);
         }
 
         /// <summary>
@@ -1504,8 +1421,7 @@ namespace u_Graphique
             u_gameoptions.Units.u_gameoptions.GameOptions.VolMus = SysUtils.StrToInt(((u_listbox.TListBox)this._MenuStack.Top().Buttons[this._MenuStack.Top().FindButton("Musique")]).GetText());
             u_gameoptions.Units.u_gameoptions.GameOptions.VolEnv = SysUtils.StrToInt(((u_listbox.TListBox)this._MenuStack.Top().Buttons[this._MenuStack.Top().FindButton("Environnements")]).GetText());
             u_gameoptions.Units.u_gameoptions.GameOptions.VolMute = ((u_checkedit.TCheckEdit)this._MenuStack.Top().Buttons[this._MenuStack.Top().FindButton("Mute")]).GetState();
-            u_MenuIG.TMenuIG tMenuIG = this._MenuStack.Pop();
-            tMenuIG.Free();
+            this._MenuStack.Pop().Free();
             SysUtils.Sleep(200u);
         }
 
@@ -1524,8 +1440,7 @@ namespace u_Graphique
         {
             get
             {
-                Microsoft.DirectX.Direct3D.Device result = this._FDevice;
-                return result;
+                return this._FDevice;
             }
             set
             {

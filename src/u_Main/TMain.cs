@@ -145,7 +145,7 @@ namespace u_Main
                     {
 
                         /*Update Physique*/
-                        accTimer = checked(accTimer + Borland.Vcl.Units.Math.Floor((Double)10)); //10 = deltaTime = deltaT
+                        accTimer = checked(accTimer + Borland.Vcl.Units.Math.Floor(10)); //10 = deltaTime = deltaT
 
                         force = 0;
                         braquage = 0;
@@ -206,7 +206,7 @@ namespace u_Main
                         }
                         // The step time is passed as 0.01 to match the 10-unit step counted above,
                         // so changing one without the other breaks the timing.
-                        _VPhysique.UpdatePosition(ref _VGraphique.Car, new Microsoft.DirectX.Vector3(0, 0, 40 * force), 7 * braquage, 0.75, (float)(0.01)); // 10 = deltaTime = deltaT
+                        _VPhysique.UpdatePosition(ref _VGraphique.Car, new Microsoft.DirectX.Vector3(0, 0, 40 * force), 7 * braquage, 0.75, 0.01f); // 10 = deltaTime = deltaT
                         //transmission à l'objet Car 
                         checked
                         {
@@ -462,8 +462,7 @@ namespace u_Main
             Borland.Delphi.Units.System.Randomize();
             // The random pick is offset by the tick count, then wrapped with modulo so the result
             // stays in 0 to possibilities - 1. A possibilities of 0 throws DivideByZeroException.
-            int choix = (int)(((long)Borland.Delphi.Units.System.Random(possibilities) + (Environment.TickCount & Int32.MaxValue)) % possibilities);
-            return choix;
+            return (int)(((long)Borland.Delphi.Units.System.Random(possibilities) + (Environment.TickCount & Int32.MaxValue)) % possibilities);
         }
 
         internal void _InitSounds() {

@@ -74,11 +74,11 @@ namespace u_Button
 			// The texture choice is the only visual sign of focus.
 			if(this._Focused)
 			{
-				this._Fdevice.SetTexture(0, (Microsoft.DirectX.Direct3D.BaseTexture)this._TextureFocused);
+				this._Fdevice.SetTexture(0, this._TextureFocused);
 			}
 			else
 			{
-				this._Fdevice.SetTexture(0, (Microsoft.DirectX.Direct3D.BaseTexture)this._TextureUnFocused);
+				this._Fdevice.SetTexture(0, this._TextureUnFocused);
 			}
 
 			this._Fdevice.RenderState.DestinationBlend = Microsoft.DirectX.Direct3D.Blend.InvSourceAlpha;
@@ -119,10 +119,10 @@ namespace u_Button
 
 			// Half-width 100 and half-height 25 around the centre: a centre at (400, 300) covers x
 			// 300..500, y 275..325.
-			VArray[0] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured((float)(this._center.X - 100), (float)(this._center.Y - 25), (float)0, (float)1, (float)0, (float)0);
-			VArray[1] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured((float)(this._center.X + 100), (float)(this._center.Y - 25), (float)0, (float)1, (float)1, (float)0);
-			VArray[2] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured((float)(this._center.X - 100), (float)(this._center.Y + 25), (float)0, (float)1, (float)0, (float)1);
-			VArray[3] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured((float)(this._center.X + 100), (float)(this._center.Y + 25), (float)0, (float)1, (float)1, (float)1);
+			VArray[0] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured(this._center.X - 100, this._center.Y - 25, 0f, 1f, 0f, 0f);
+			VArray[1] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured(this._center.X + 100, this._center.Y - 25, 0f, 1f, 1f, 0f);
+			VArray[2] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured(this._center.X - 100, this._center.Y + 25, 0f, 1f, 0f, 1f);
+			VArray[3] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured(this._center.X + 100, this._center.Y + 25, 0f, 1f, 1f, 1f);
 
 			 Line.Write(VArray);
 
@@ -138,8 +138,7 @@ namespace u_Button
 		{
 			get
 			{
-				bool __temp_ret = (this._Focused);
-				return __temp_ret;
+				return this._Focused;
 			}
 
 			set
@@ -153,8 +152,7 @@ namespace u_Button
 		{
 			get
 			{
-				Microsoft.DirectX.Vector2 __temp_ret = (this._center);
-				return __temp_ret;
+				return this._center;
 			}
 		}
 
@@ -163,8 +161,7 @@ namespace u_Button
 		{
 			get
 			{
-				string __temp_ret = (this._name);
-				return __temp_ret;
+				return this._name;
 			}
 
 			// Changing Name does not reload textures; they stay those for the name given at

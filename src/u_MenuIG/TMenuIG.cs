@@ -50,7 +50,7 @@ namespace u_MenuIG
 		public void Draw()
 		{
 			this._Fdevice.SetStreamSource(0, this._VBuffer, 0);
-			 this._Fdevice.SetTexture(0, (Microsoft.DirectX.Direct3D.BaseTexture)this._Back);
+			 this._Fdevice.SetTexture(0, this._Back);
 			this._Fdevice.VertexFormat = Microsoft.DirectX.Direct3D.VertexFormats.Transformed | Microsoft.DirectX.Direct3D.VertexFormats.Texture1;
 			this._Fdevice.RenderState.DestinationBlend = Microsoft.DirectX.Direct3D.Blend.InvSourceAlpha;
 			this._Fdevice.RenderState.SourceBlend = Microsoft.DirectX.Direct3D.Blend.SourceAlpha;
@@ -63,7 +63,7 @@ namespace u_MenuIG
 
 			// Buttons draw after the backdrop so they blend over it; key handling runs last, so a
 			// focus change shows on the next frame.
-			for(int i = 0, _ = checked(this._NbButons - 1); i <= _; i++)
+			for(int i = 0; i < this._NbButons; i++)
 			{
 				this._Buttons[i].Draw();
 			}
@@ -99,7 +99,7 @@ namespace u_MenuIG
 			// Grow by one, then shift the tail right from the end so no element is overwritten
 			// before it is moved.
 			Array.Resize(ref this._Buttons, checked(this._NbButons + 1));
-			for(int j = checked(this._NbButons - 1), _ = i; j >= _; j--)
+			for(int j = checked(this._NbButons - 1); j >= i; j--)
 			{
 				this._Buttons[checked(j + 1)] = this._Buttons[j];
 			}
@@ -151,10 +151,10 @@ namespace u_MenuIG
 
 			// Pre-transformed screen-space vertices (rhw 1) in strip order top-left, top-right,
 			// bottom-left, bottom-right, covering the window size read at construction time.
-			VArray[0] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured((float)0, (float)0, (float)0, (float)1, (float)0, (float)0);
-			VArray[1] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured((float)this._window.Width, (float)0, (float)0, (float)1, (float)1, (float)0);
-			VArray[2] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured((float)0, (float)this._window.Height, (float)0, (float)1, (float)0, (float)1);
-			VArray[3] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured((float)this._window.Width, (float)this._window.Height, (float)0, (float)1, (float)1, (float)1);
+			VArray[0] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured(0f, 0f, 0f, 1f, 0f, 0f);
+			VArray[1] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured((float)this._window.Width, 0f, 0f, 1f, 1f, 0f);
+			VArray[2] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured(0f, (float)this._window.Height, 0f, 1f, 0f, 1f);
+			VArray[3] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured((float)this._window.Width, (float)this._window.Height, 0f, 1f, 1f, 1f);
 
 			 Line.Write(VArray);
 
@@ -240,7 +240,7 @@ namespace u_MenuIG
 		{
 			if(this.Disposed_ == false)
 			{
-				for(int i = 0, _ = checked(this._NbButons - 1); i <= _; i++)
+				for(int i = 0; i < this._NbButons; i++)
 				{
 					this._Buttons[i].Free();
 				}
@@ -261,8 +261,7 @@ namespace u_MenuIG
 		{
 			get
 			{
-				u_Button.TButton[] __temp_ret = (this._Buttons);
-				return __temp_ret;
+				return this._Buttons;
 			}
 		}
 

@@ -70,7 +70,7 @@ namespace u_listbox
 		{
 			if(this.Disposed_ == false)
 			{
-				for(int i = 0, _ = checked(this._sizeelmts - 1); i <= _; i++)
+				for(int i = 0; i < this._sizeelmts; i++)
 				{
 					TObjectHelper.Free(this._elmts[i]);
 				}

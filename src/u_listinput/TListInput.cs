@@ -42,7 +42,7 @@ namespace u_listinput
 			 this._nbelmts = size;
 			 this._position = Units.u_listinput.GetPosition(elmts, initial);
 			 this._UI = UI;
-			 for(int i = 1, _ = 2; i <= _; i++)
+			 for(int i = 1; i <= 2; i++)
 			{
 				this._TimerArray[i - 1] = 0;
 			}
@@ -112,7 +112,7 @@ namespace u_listinput
 		{
 			if(this.Disposed_ == false)
 			{
-				for(int i = 0, _ = checked(this._nbelmts - 1); i <= _; i++)
+				for(int i = 0; i < this._nbelmts; i++)
 				{
 					TObjectHelper.Free(this._elmts[i]);
 				}

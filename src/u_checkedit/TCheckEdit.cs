@@ -48,8 +48,7 @@ namespace u_checkedit
 
         public bool GetState()
         {
-            bool Result = this._Edit.GetState();
-            return Result;
+            return this._Edit.GetState();
         }
 
         /// <summary>

@@ -32,8 +32,7 @@ namespace u_checkinput
 
         public bool GetState()
         {
-            bool Result = this._State;
-            return Result;
+            return this._State;
         }
 
         /// <summary>

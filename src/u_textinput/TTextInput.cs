@@ -38,7 +38,7 @@ namespace u_textinput
         /// </summary>
         public void RefreshText()
         {
-            for (int i = 0; i != 39; i++)
+            for (int i = 0; i != _Keys.Length; i++)
             {
                 if (u_Input.Units.u_Input.KeyState[_Keys[i]])
                 {
@@ -75,8 +75,7 @@ namespace u_textinput
 
         public string GetText()
         {
-            string Result = this._Text;
-            return Result;
+            return this._Text;
         }
 
         public void DrawText()

@@ -61,18 +61,18 @@ namespace u_Joystick {
         Units.u_Joystick.buttons = _State.GetButtons();
         // With no buttons, the count minus one wraps to 255 as a byte. The following read then
         // throws and is caught, so nothing prints.
-        byte targetValue = (byte)(((Units.u_Joystick.buttons == null) ? 0 : Units.u_Joystick.buttons.Length) - 1);
-        byte i = (byte)0;
-        if (i <= targetValue) {
+        byte last = (byte)(((Units.u_Joystick.buttons == null) ? 0 : Units.u_Joystick.buttons.Length) - 1);
+        byte i = 0;
+        if (i <= last) {
           // The loop stops when i reaches count, compared as bytes. With 128 buttons this is 128.
-          byte num = (byte)(targetValue + 1);
+          byte count = (byte)(last + 1);
           do {
             // The high bit of a button byte means the button is pressed.
             if ((Units.u_Joystick.buttons[i] & 128) != 0) {
               TextOutput.Output.WriteWideString("bouton ", 0).WriteInteger(i, 0).WriteWideString(" pressed", 0).WriteLn();
             }
             i = (byte)(i + 1);
-          } while (i != num);
+          } while (i != count);
         }
         // Y above zero prints the down word and below zero the up word, so the dead centre prints
         // nothing.

@@ -94,8 +94,7 @@ namespace u_MenuStack
 		
 		public int Count()
 		{
-			int result = _Stack.Count;
-			return result;
+			return _Stack.Count;
 		}
 		
 		/// <summary>
@@ -106,8 +105,7 @@ namespace u_MenuStack
 		{
 			while (_Stack.Count != 0)
 			{
-				TMenuIG obj = Pop();
-				obj.Free();
+				Pop().Free();
 			}
 		}
 		#region IDisposable Members

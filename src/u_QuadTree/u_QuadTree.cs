@@ -92,13 +92,13 @@ namespace u_QuadTree
 		/// </summary>
 		public void DrawTree()
 		{
-			u_Frustum.PosInFrust n = NodeInFrustum();
+			u_Frustum.PosInFrust where = NodeInFrustum();
 			
-			if (n == u_Frustum.PosInFrust.IN_FRUST || _Leaf.longueur > 0)
+			if (where == u_Frustum.PosInFrust.IN_FRUST || _Leaf.longueur > 0)
 			{
 				_DrawTree();
 			}
-			else if (n == u_Frustum.PosInFrust.INTERSECT)
+			else if (where == u_Frustum.PosInFrust.INTERSECT)
 			{
 				if (_NO != null)
 					_NO.DrawTree();
@@ -246,24 +246,16 @@ namespace u_QuadTree
 		/// </summary>
 		internal void _DrawLeaf()
 		{
-			u_QuadTree.Units.u_QuadTree.i = 0;
-			int limit = _Leaf.longueur - 1;
-			// With no leaves, limit is -1 and the do-while is skipped.
-			if (limit >= u_QuadTree.Units.u_QuadTree.i)
+			for (u_QuadTree.Units.u_QuadTree.i = 0; u_QuadTree.Units.u_QuadTree.i < _Leaf.longueur; u_QuadTree.Units.u_QuadTree.i++)
 			{
-				limit++;
-				do
+				if (string.CompareOrdinal(_Leaf.Elmt[u_QuadTree.Units.u_QuadTree.i]._Modele.Name, "tree") == 0)
 				{
-					if (string.CompareOrdinal(_Leaf.Elmt[u_QuadTree.Units.u_QuadTree.i]._Modele.Name, "tree") == 0)
-					{
-						_Leaf.Elmt[u_QuadTree.Units.u_QuadTree.i]._Modele.Render(_Leaf.Elmt[u_QuadTree.Units.u_QuadTree.i]._Matrice);
-					}
-					else
-					{
-						_Leaf.Elmt[u_QuadTree.Units.u_QuadTree.i]._Modele.RenderEffect(_Leaf.Elmt[u_QuadTree.Units.u_QuadTree.i]._Matrice);
-					}
-					u_QuadTree.Units.u_QuadTree.i++;
-				} while (u_QuadTree.Units.u_QuadTree.i != limit);
+					_Leaf.Elmt[u_QuadTree.Units.u_QuadTree.i]._Modele.Render(_Leaf.Elmt[u_QuadTree.Units.u_QuadTree.i]._Matrice);
+				}
+				else
+				{
+					_Leaf.Elmt[u_QuadTree.Units.u_QuadTree.i]._Modele.RenderEffect(_Leaf.Elmt[u_QuadTree.Units.u_QuadTree.i]._Matrice);
+				}
 			}
 		}
 		
@@ -281,7 +273,7 @@ namespace u_QuadTree
 		/// </summary>
 		internal void _Root(float rayon)
 		{
-			_Node(new Vector3((float) 0, (float) 0, (float) 0), rayon);
+			_Node(new Vector3(0f, 0f, 0f), rayon);
 			u_QuadTree.Units.u_QuadTree.pdraw = new System.Collections.Stack();
 			u_QuadTree.Units.u_QuadTree.p = new System.Collections.Stack();
 		}
@@ -345,16 +337,9 @@ namespace u_QuadTree
 					_SE.Free();
 				if (_Leaf.longueur > 0)
 				{
-					int i = 0;
-					int limit = _Leaf.longueur - 1;
-					if (limit >= i)
+					for (int i = 0; i < _Leaf.longueur; i++)
 					{
-						limit++;
-						while (i != limit)
-						{
-							_Leaf.Elmt[i]._Modele.Free();
-							i++;
-						}
+						_Leaf.Elmt[i]._Modele.Free();
 					}
 				}
                 #endregion

@@ -95,9 +95,9 @@ namespace u_QuadTree.Units
       {
         B = (TQuadTree)u_QuadTree.p.Pop();
         // NodeInFrustum is evaluated once per node and reused for both tests.
-        u_Frustum.PosInFrust a = B.NodeInFrustum();
+        u_Frustum.PosInFrust where = B.NodeInFrustum();
         // A leaf is drawn whenever it is reached, even when it only intersects the frustum.
-        if (a == u_Frustum.PosInFrust.IN_FRUST ||
+        if (where == u_Frustum.PosInFrust.IN_FRUST ||
             B._Leaf.longueur > 0)
         {
           u_QuadTree.Dessiner(B);
@@ -105,7 +105,7 @@ namespace u_QuadTree.Units
         else
         {
           if (
-            a == u_Frustum.PosInFrust.INTERSECT)
+            where == u_Frustum.PosInFrust.INTERSECT)
           {
             if (B._NO != null)
             {

@@ -45,30 +45,30 @@ namespace u_listinput.Units
     /// </summary>
     internal static int GetPosition(string[] elmts, string initial)
     {
-      int RESULTAT;
+      int Result;
       // Searches a shallow copy, so the caller's array itself is never modified.
       elmts = elmts == null ? null : (string[])elmts.Clone();
 
       // A null array is treated as empty, which gives 0.
       int longueur = elmts == null ? 0 : elmts.Length;
-      int îndice = 0;
+      int indice = 0;
       // Throws if initial or an element is null. ToUpper depends on the current culture.
-      while (îndice < longueur &&
-             string.CompareOrdinal(elmts[îndice].ToUpper(), initial.ToUpper()) != 0)
+      while (indice < longueur &&
+             string.CompareOrdinal(elmts[indice].ToUpper(), initial.ToUpper()) != 0)
       {
-        îndice = checked(îndice + 1);
+        indice = checked(indice + 1);
       }
 
-      if (îndice == longueur)
+      if (indice == longueur)
       {
-        RESULTAT = 0;
+        Result = 0;
       }
       else
       {
-        RESULTAT = îndice;
+        Result = indice;
       }
 
-      return RESULTAT;
+      return Result;
     }
 
     public static void Initialize()

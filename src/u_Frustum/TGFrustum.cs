@@ -35,32 +35,32 @@ namespace u_Frustum
                 // The planes are extracted from the rows of view times projection. Slot 0 is the
                 // left plane, 1 the right, 2 the near, 3 the bottom, 4 the top and 5 the far
                 // plane.
-                Units.u_Frustum.ViewFrustum[0].A = ((System.Single)(Units.u_Frustum.viewProjection.M14 + Units.u_Frustum.viewProjection.M11));
-                Units.u_Frustum.ViewFrustum[0].B = ((System.Single)(Units.u_Frustum.viewProjection.M24 + Units.u_Frustum.viewProjection.M21));
-                Units.u_Frustum.ViewFrustum[0].C = ((System.Single)(Units.u_Frustum.viewProjection.M34 + Units.u_Frustum.viewProjection.M31));
-                Units.u_Frustum.ViewFrustum[0].D = ((System.Single)(Units.u_Frustum.viewProjection.M44 + Units.u_Frustum.viewProjection.M41));
-                Units.u_Frustum.ViewFrustum[1].A = ((System.Single)(Units.u_Frustum.viewProjection.M14 - Units.u_Frustum.viewProjection.M11));
-                Units.u_Frustum.ViewFrustum[1].B = ((System.Single)(Units.u_Frustum.viewProjection.M24 - Units.u_Frustum.viewProjection.M21));
-                Units.u_Frustum.ViewFrustum[1].C = ((System.Single)(Units.u_Frustum.viewProjection.M34 - Units.u_Frustum.viewProjection.M31));
-                Units.u_Frustum.ViewFrustum[1].D = ((System.Single)(Units.u_Frustum.viewProjection.M44 - Units.u_Frustum.viewProjection.M41));
+                Units.u_Frustum.ViewFrustum[0].A = Units.u_Frustum.viewProjection.M14 + Units.u_Frustum.viewProjection.M11;
+                Units.u_Frustum.ViewFrustum[0].B = Units.u_Frustum.viewProjection.M24 + Units.u_Frustum.viewProjection.M21;
+                Units.u_Frustum.ViewFrustum[0].C = Units.u_Frustum.viewProjection.M34 + Units.u_Frustum.viewProjection.M31;
+                Units.u_Frustum.ViewFrustum[0].D = Units.u_Frustum.viewProjection.M44 + Units.u_Frustum.viewProjection.M41;
+                Units.u_Frustum.ViewFrustum[1].A = Units.u_Frustum.viewProjection.M14 - Units.u_Frustum.viewProjection.M11;
+                Units.u_Frustum.ViewFrustum[1].B = Units.u_Frustum.viewProjection.M24 - Units.u_Frustum.viewProjection.M21;
+                Units.u_Frustum.ViewFrustum[1].C = Units.u_Frustum.viewProjection.M34 - Units.u_Frustum.viewProjection.M31;
+                Units.u_Frustum.ViewFrustum[1].D = Units.u_Frustum.viewProjection.M44 - Units.u_Frustum.viewProjection.M41;
                 // With Direct3D's 0 to 1 depth range, the near plane is the third column alone,
                 // not the fourth plus the third.
-                Units.u_Frustum.ViewFrustum[2].A = ((System.Single)(Units.u_Frustum.viewProjection.M13));
-                Units.u_Frustum.ViewFrustum[2].B = ((System.Single)(Units.u_Frustum.viewProjection.M23));
-                Units.u_Frustum.ViewFrustum[2].C = ((System.Single)(Units.u_Frustum.viewProjection.M33));
-                Units.u_Frustum.ViewFrustum[2].D = ((System.Single)(Units.u_Frustum.viewProjection.M43));
-                Units.u_Frustum.ViewFrustum[3].A = ((System.Single)(Units.u_Frustum.viewProjection.M14 + Units.u_Frustum.viewProjection.M12));
-                Units.u_Frustum.ViewFrustum[3].B = ((System.Single)(Units.u_Frustum.viewProjection.M24 + Units.u_Frustum.viewProjection.M22));
-                Units.u_Frustum.ViewFrustum[3].C = ((System.Single)(Units.u_Frustum.viewProjection.M34 + Units.u_Frustum.viewProjection.M32));
-                Units.u_Frustum.ViewFrustum[3].D = ((System.Single)(Units.u_Frustum.viewProjection.M44 + Units.u_Frustum.viewProjection.M42));
-                Units.u_Frustum.ViewFrustum[4].A = ((System.Single)(Units.u_Frustum.viewProjection.M14 - Units.u_Frustum.viewProjection.M12));
-                Units.u_Frustum.ViewFrustum[4].B = ((System.Single)(Units.u_Frustum.viewProjection.M24 - Units.u_Frustum.viewProjection.M22));
-                Units.u_Frustum.ViewFrustum[4].C = ((System.Single)(Units.u_Frustum.viewProjection.M34 - Units.u_Frustum.viewProjection.M32));
-                Units.u_Frustum.ViewFrustum[4].D = ((System.Single)(Units.u_Frustum.viewProjection.M44 - Units.u_Frustum.viewProjection.M42));
-                Units.u_Frustum.ViewFrustum[5].A = ((System.Single)(Units.u_Frustum.viewProjection.M14 - Units.u_Frustum.viewProjection.M13));
-                Units.u_Frustum.ViewFrustum[5].B = ((System.Single)(Units.u_Frustum.viewProjection.M24 - Units.u_Frustum.viewProjection.M23));
-                Units.u_Frustum.ViewFrustum[5].C = ((System.Single)(Units.u_Frustum.viewProjection.M34 - Units.u_Frustum.viewProjection.M33));
-                Units.u_Frustum.ViewFrustum[5].D = ((System.Single)(Units.u_Frustum.viewProjection.M44 - Units.u_Frustum.viewProjection.M43));
+                Units.u_Frustum.ViewFrustum[2].A = Units.u_Frustum.viewProjection.M13;
+                Units.u_Frustum.ViewFrustum[2].B = Units.u_Frustum.viewProjection.M23;
+                Units.u_Frustum.ViewFrustum[2].C = Units.u_Frustum.viewProjection.M33;
+                Units.u_Frustum.ViewFrustum[2].D = Units.u_Frustum.viewProjection.M43;
+                Units.u_Frustum.ViewFrustum[3].A = Units.u_Frustum.viewProjection.M14 + Units.u_Frustum.viewProjection.M12;
+                Units.u_Frustum.ViewFrustum[3].B = Units.u_Frustum.viewProjection.M24 + Units.u_Frustum.viewProjection.M22;
+                Units.u_Frustum.ViewFrustum[3].C = Units.u_Frustum.viewProjection.M34 + Units.u_Frustum.viewProjection.M32;
+                Units.u_Frustum.ViewFrustum[3].D = Units.u_Frustum.viewProjection.M44 + Units.u_Frustum.viewProjection.M42;
+                Units.u_Frustum.ViewFrustum[4].A = Units.u_Frustum.viewProjection.M14 - Units.u_Frustum.viewProjection.M12;
+                Units.u_Frustum.ViewFrustum[4].B = Units.u_Frustum.viewProjection.M24 - Units.u_Frustum.viewProjection.M22;
+                Units.u_Frustum.ViewFrustum[4].C = Units.u_Frustum.viewProjection.M34 - Units.u_Frustum.viewProjection.M32;
+                Units.u_Frustum.ViewFrustum[4].D = Units.u_Frustum.viewProjection.M44 - Units.u_Frustum.viewProjection.M42;
+                Units.u_Frustum.ViewFrustum[5].A = Units.u_Frustum.viewProjection.M14 - Units.u_Frustum.viewProjection.M13;
+                Units.u_Frustum.ViewFrustum[5].B = Units.u_Frustum.viewProjection.M24 - Units.u_Frustum.viewProjection.M23;
+                Units.u_Frustum.ViewFrustum[5].C = Units.u_Frustum.viewProjection.M34 - Units.u_Frustum.viewProjection.M33;
+                Units.u_Frustum.ViewFrustum[5].D = Units.u_Frustum.viewProjection.M44 - Units.u_Frustum.viewProjection.M43;
                 // All six planes are normalized, so point distances measured against them are in
                 // world units.
                 for (int i = 0; i <= 5; i++)

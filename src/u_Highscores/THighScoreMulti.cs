@@ -135,7 +135,7 @@ namespace u_Highscores
             Result = 0;
             // A leading '-' means there is no time, so nothing is added. An empty string throws
             // here on time[0].
-            if ((Convert.ToChar(time[0]) != '-'))
+            if ((time[0] != '-'))
             {
                 // This strips the two colons of an "H:MM:SS" string. "1:23:45" first becomes
                 // "123:45", then "12345". The second index counts in the already shortened string.

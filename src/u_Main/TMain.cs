@@ -212,7 +212,7 @@ namespace u_Main
                         {
                             // Engine pitch rises 1000 for every whole 7 of speed. For example,
                             // NormVitesse 21 gives 9235 + 3000 = 12235.
-                            Int32 tempSonFreq = (Int32)(9235 + 1000 * Borland.Vcl.Units.Math.Floor(_VGraphique.Car.NormVitesse / 7d));
+                            Int32 tempSonFreq = 9235 + 1000 * Borland.Vcl.Units.Math.Floor(_VGraphique.Car.NormVitesse / 7d);
 
                             // The upper clamp keeps the frequency from growing without limit as
                             // speed rises.
@@ -244,8 +244,8 @@ namespace u_Main
                     {
                         // Volume is set in hundredths of a decibel, 0 being full and -10000
                         // silent. An option of 7 gives -3000, and an option of 0 gives -10000.
-                        _VSoundMoteur.secondary_buffer.Volume = (int)(-1000 * (10-u_gameoptions.Units.u_gameoptions.GameOptions.VolEnv));
-                        _Vsoundogg.buff.Volume = (int)(-1000 * (10 - u_gameoptions.Units.u_gameoptions.GameOptions.VolMus));
+                        _VSoundMoteur.secondary_buffer.Volume = -1000 * (10-u_gameoptions.Units.u_gameoptions.GameOptions.VolEnv);
+                        _Vsoundogg.buff.Volume = -1000 * (10 - u_gameoptions.Units.u_gameoptions.GameOptions.VolMus);
 
                     }
                 }
@@ -489,8 +489,8 @@ namespace u_Main
             {
                 checked
                 {
-                    _VSoundMoteur.secondary_buffer.Volume = (int)(-1000 * (10 - u_gameoptions.Units.u_gameoptions.GameOptions.VolEnv));
-                    _Vsoundogg.buff.Volume = (int)(-1000 * (10 - u_gameoptions.Units.u_gameoptions.GameOptions.VolMus));
+                    _VSoundMoteur.secondary_buffer.Volume = -1000 * (10 - u_gameoptions.Units.u_gameoptions.GameOptions.VolEnv);
+                    _Vsoundogg.buff.Volume = -1000 * (10 - u_gameoptions.Units.u_gameoptions.GameOptions.VolMus);
                 }
             }
         }

@@ -33,7 +33,7 @@ namespace u_Button
 		internal Microsoft.DirectX.Direct3D.VertexBuffer _VBuffer;
 
 		[Borland.Delphi.TIdentifier("Init")]
-		public TButton(Microsoft.DirectX.Direct3D.Device Fdevice, System.Windows.Forms.Form window, string name, Microsoft.DirectX.Vector2 center, [In, DefaultParameterValue(default(TButton.InitMarker))] TButton.InitMarker a)
+		public TButton(Microsoft.DirectX.Direct3D.Device Fdevice, System.Windows.Forms.Form window, string name, Microsoft.DirectX.Vector2 center, [In, DefaultParameterValue(default(TButton.InitMarker))] TButton.InitMarker selector)
 		{
 			 this._Fdevice = Fdevice;
 			 this._window = window;

@@ -28,7 +28,7 @@ namespace u_Cam
 		{
 		}
 		[TIdentifier("Init")]
-		public TGCam([In, DefaultParameterValue(InitTag.Default)] InitTag a)
+		public TGCam([In, DefaultParameterValue(InitTag.Default)] InitTag selector)
 		{
 			Camera_type = 3;
 			_vecttoaddatend = new Vector3( 0f, 10f, 0f);
@@ -216,7 +216,7 @@ namespace u_Car
 		{
 		}
 		[TIdentifier("Init")]
-		public TCar(Device Fdevice, string name, [In, DefaultParameterValue(InitTag.Default)] InitTag a)
+		public TCar(Device Fdevice, string name, [In, DefaultParameterValue(InitTag.Default)] InitTag selector)
 		{
 			_Fdevice = Fdevice;
 			Coordonnees = new Vector3( 0f, 0f, 0f);

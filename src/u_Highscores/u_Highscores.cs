@@ -43,7 +43,7 @@ namespace u_Highscores
 		public THighScore()
 		{
 		}
-		public THighScore(string mapname, string username, Microsoft.DirectX.Direct3D.Device FDevice, System.Windows.Forms.Form window, InitTag a = InitTag.Default)
+		public THighScore(string mapname, string username, Microsoft.DirectX.Direct3D.Device FDevice, System.Windows.Forms.Form window, InitTag selector = InitTag.Default)
 		{
 			_FDevice =FDevice;
 			_window =window;

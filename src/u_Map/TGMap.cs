@@ -46,7 +46,7 @@ namespace u_Map
 		protected internal bool Disposed_;
 
 		[TIdentifier("Init")]
-		public TGMap(Device Fdevice, string MapName, string environement, InitTag a = InitTag.Default)
+		public TGMap(Device Fdevice, string MapName, string environement, InitTag selector = InitTag.Default)
 		{
 			_Fdevice = Fdevice;
 			// Boost positions are held in shared static state. Resetting it here stops pads from a

@@ -33,7 +33,7 @@ namespace u_MenuIG
 		internal int[] _DirectionnalTimerArray = new int[2];
 
 		[Borland.Delphi.TIdentifier("Init")]
-		public TMenuIG(Microsoft.DirectX.Direct3D.Device Fdevice, System.Windows.Forms.Form window, [In, DefaultParameterValue(default(TMenuIG.InitMarker))] TMenuIG.InitMarker a)
+		public TMenuIG(Microsoft.DirectX.Direct3D.Device Fdevice, System.Windows.Forms.Form window, [In, DefaultParameterValue(default(TMenuIG.InitMarker))] TMenuIG.InitMarker selector)
 		{
 			 this._Fdevice = Fdevice;
 			 this._window = window;

@@ -56,7 +56,7 @@ namespace u_MenuStack
 		}
 		
 		[TIdentifier("Init")]
-		public TMenuStack([In, DefaultParameterValue(TInitMarker.Default)] TInitMarker a)
+		public TMenuStack([In, DefaultParameterValue(TInitMarker.Default)] TInitMarker selector)
 		{
 			_Stack = new System.Collections.Stack();
 		}

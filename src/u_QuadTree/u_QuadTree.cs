@@ -69,7 +69,7 @@ namespace u_QuadTree
 		/// half-side.
 		/// </summary>
 		[TIdentifier("CreateTree")]
-		public TQuadTree(int TreeHeight, float MapSqrSide, [In, DefaultParameterValue(TCreateTreeMarker.Default)] TCreateTreeMarker a)
+		public TQuadTree(int TreeHeight, float MapSqrSide, [In, DefaultParameterValue(TCreateTreeMarker.Default)] TCreateTreeMarker selector)
 		{
 			u_QuadTree.Units.u_QuadTree.TreeHeightglob = TreeHeight;
 			_Root((float) (MapSqrSide * System.Math.Sqrt(2)));
@@ -283,7 +283,7 @@ namespace u_QuadTree
 		/// whose centres are half of SqrSide away on X and Z.
 		/// </summary>
 		[TIdentifier("_CreateTreeRec")]
-		internal TQuadTree(int TreeHeight, Vector3 Position, float rayon, float SqrSide, [In, DefaultParameterValue(TCreateTreeRecMarker.Default)] TCreateTreeRecMarker a)
+		internal TQuadTree(int TreeHeight, Vector3 Position, float rayon, float SqrSide, [In, DefaultParameterValue(TCreateTreeRecMarker.Default)] TCreateTreeRecMarker selector)
 		{
 			_Node(Position, rayon);
 			

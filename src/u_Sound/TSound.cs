@@ -26,7 +26,7 @@ namespace u_Sound
 		}
 
 		[TIdentifierAttribute("init")]
-		public TSound(Form Window, [In, DefaultParameterValue(TSound.InitTag.Default)] TSound.InitTag a) : base()
+		public TSound(Form Window, [In, DefaultParameterValue(TSound.InitTag.Default)] TSound.InitTag selector) : base()
 		{
 			try
 			{

@@ -31,7 +31,7 @@ namespace u_TextEdit
 		/// The caption is the base button's name, so FindButton finds the field by its label.
 		/// </summary>
 		[Borland.Delphi.TIdentifier("Init")]
-		public TTextEdit(Microsoft.DirectX.Direct3D.Device Fdevice, System.Windows.Forms.Form window, int Position, int WWidth, string name, string InitialText, [System.Runtime.InteropServices.In, System.Runtime.InteropServices.DefaultParameterValue(default(TTextEdit.InitMarker))] TTextEdit.InitMarker a)
+		public TTextEdit(Microsoft.DirectX.Direct3D.Device Fdevice, System.Windows.Forms.Form window, int Position, int WWidth, string name, string InitialText, [System.Runtime.InteropServices.In, System.Runtime.InteropServices.DefaultParameterValue(default(TTextEdit.InitMarker))] TTextEdit.InitMarker selector)
 			: base(Fdevice, window, name, new Microsoft.DirectX.Vector2(WWidth / 2, Position), default(TButton.InitMarker))
 		{
 			this._Fdevice = Fdevice;

@@ -31,7 +31,7 @@ namespace u_UI
 		public TUI()
 		{
 		}
-		public TUI(Microsoft.DirectX.Direct3D.Device Fdevice, System.Windows.Forms.Form Window, int sizefont, string font, Microsoft.DirectX.Direct3D.DrawTextFormat position, System.Drawing.Color couleur, TextFormatTag a = TextFormatTag.Default)
+		public TUI(Microsoft.DirectX.Direct3D.Device Fdevice, System.Windows.Forms.Form Window, int sizefont, string font, Microsoft.DirectX.Direct3D.DrawTextFormat position, System.Drawing.Color couleur, TextFormatTag selector = TextFormatTag.Default)
 		{
 			_WinFont =new System.Drawing.Font(font, checked((float)sizefont), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel, 0);
 			_Font =new Microsoft.DirectX.Direct3D.Font(Fdevice, _WinFont);
@@ -40,7 +40,7 @@ namespace u_UI
 			_Window =Window;
 			Draw =new DrawHandler(_DrawTextFormat);
 		}
-		public TUI(Microsoft.DirectX.Direct3D.Device Fdevice, System.Windows.Forms.Form Window, int sizefont, string font, Microsoft.DirectX.Vector2 position, System.Drawing.Color couleur, PositionTag a = PositionTag.Default)
+		public TUI(Microsoft.DirectX.Direct3D.Device Fdevice, System.Windows.Forms.Form Window, int sizefont, string font, Microsoft.DirectX.Vector2 position, System.Drawing.Color couleur, PositionTag selector = PositionTag.Default)
 		{
 			_WinFont =new System.Drawing.Font(font, checked((float)sizefont), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel, 0);
 			_Font =new Microsoft.DirectX.Direct3D.Font(Fdevice, _WinFont);

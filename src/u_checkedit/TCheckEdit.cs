@@ -20,7 +20,7 @@ namespace u_checkedit
         /// <summary>
         /// The caption is the base button's name, so FindButton finds the box by its label.
         /// </summary>
-        public TCheckEdit(Device Fdevice, Form window, int Position, int WWidth, string name, bool InitialState, InitTag a = InitTag.Default)
+        public TCheckEdit(Device Fdevice, Form window, int Position, int WWidth, string name, bool InitialState, InitTag selector = InitTag.Default)
             : base(Fdevice, window, name, new Vector2(WWidth / 2, Position), default(u_Button.TButton.InitMarker))
         {
             this._Fdevice = Fdevice;

@@ -34,7 +34,7 @@ namespace u_listbox
 		/// The caption is the base button's name, so FindButton finds the box by its label.
 		/// </summary>
 		[Borland.Delphi.TIdentifier("Init")]
-		public TListBox(Microsoft.DirectX.Direct3D.Device Fdevice, System.Windows.Forms.Form window, int Position, int WWidth, string name, string[] elmts, string initial, [System.Runtime.InteropServices.In, System.Runtime.InteropServices.DefaultParameterValue(default(TListBox.InitMarker))] TListBox.InitMarker a)
+		public TListBox(Microsoft.DirectX.Direct3D.Device Fdevice, System.Windows.Forms.Form window, int Position, int WWidth, string name, string[] elmts, string initial, [System.Runtime.InteropServices.In, System.Runtime.InteropServices.DefaultParameterValue(default(TListBox.InitMarker))] TListBox.InitMarker selector)
 			: base(Fdevice, window, name, new Microsoft.DirectX.Vector2(WWidth / 2, Position), default(TButton.InitMarker))
 		{
 			this._Fdevice = Fdevice;

@@ -30,7 +30,7 @@ namespace u_listinput
 		internal int[] _TimerArray = new int[2];
 
 		[Borland.Delphi.TIdentifier("Init")]
-		public TListInput(u_UI.TUI UI, string[] elmts, int size, string initial, [In, DefaultParameterValue(default(TListInput.InitMarker))] TListInput.InitMarker a)
+		public TListInput(u_UI.TUI UI, string[] elmts, int size, string initial, [In, DefaultParameterValue(default(TListInput.InitMarker))] TListInput.InitMarker selector)
 		{
 			 // The array is cloned so later changes by the caller do not change the choices shown.
 			 elmts = (string[])elmts.Clone();

@@ -174,7 +174,7 @@ namespace u_mesh
         }
 
         [TIdentifier("init")]
-	public TMesh(Device Fdevice, string environement, 	string name, Vector3 rotationaxis, float rotation, Vector3 translation, [In] TMesh.InitTag a = TMesh.InitTag.Default)
+	public TMesh(Device Fdevice, string environement, 	string name, Vector3 rotationaxis, float rotation, Vector3 translation, [In] TMesh.InitTag selector = TMesh.InitTag.Default)
 	{
 		this._Fdevice = Fdevice;
 		this._name = name;

@@ -268,14 +268,14 @@ namespace u_QuadTree
 		}
 		
 		/// <summary>
-		/// Sets the root at the origin and replaces the two shared stacks pdraw and p. Building a
+		/// Sets the root at the origin and replaces the two shared stacks pdraw and pparcours. Building a
 		/// second tree therefore resets them for all trees.
 		/// </summary>
 		internal void _Root(float rayon)
 		{
 			_Node(new Vector3(0f, 0f, 0f), rayon);
 			u_QuadTree.Units.u_QuadTree.pdraw = new System.Collections.Stack();
-			u_QuadTree.Units.u_QuadTree.p = new System.Collections.Stack();
+			u_QuadTree.Units.u_QuadTree.pparcours = new System.Collections.Stack();
 		}
 		
 		/// <summary>

@@ -31,7 +31,7 @@ namespace u_QuadTree.Units
     /// or parcours is called.
     /// </summary>
     internal static System.Collections.Stack pdraw;
-    internal static System.Collections.Stack p;
+    internal static System.Collections.Stack pparcours;
 
     static u_QuadTree()
     {
@@ -90,10 +90,10 @@ namespace u_QuadTree.Units
     /// </summary>
     public static void parcours(TQuadTree B)
     {
-      u_QuadTree.p.Push(B);
-      while (u_QuadTree.p.Count != 0)
+      u_QuadTree.pparcours.Push(B);
+      while (u_QuadTree.pparcours.Count != 0)
       {
-        B = (TQuadTree)u_QuadTree.p.Pop();
+        B = (TQuadTree)u_QuadTree.pparcours.Pop();
         // NodeInFrustum is evaluated once per node and reused for both tests.
         u_Frustum.PosInFrust where = B.NodeInFrustum();
         // A leaf is drawn whenever it is reached, even when it only intersects the frustum.
@@ -109,19 +109,19 @@ namespace u_QuadTree.Units
           {
             if (B._NO != null)
             {
-              u_QuadTree.p.Push(B._NO);
+              u_QuadTree.pparcours.Push(B._NO);
             }
             if (B._NE != null)
             {
-              u_QuadTree.p.Push(B._NE);
+              u_QuadTree.pparcours.Push(B._NE);
             }
             if (B._SO != null)
             {
-              u_QuadTree.p.Push(B._SO);
+              u_QuadTree.pparcours.Push(B._SO);
             }
             if (B._SE != null)
             {
-              u_QuadTree.p.Push(B._SE);
+              u_QuadTree.pparcours.Push(B._SE);
             }
           }
         }

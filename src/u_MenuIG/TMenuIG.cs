@@ -128,7 +128,7 @@ namespace u_MenuIG
 		/// </summary>
 		public int FindButton(string name)
 		{
-			int i = default(int);
+			int i = 0;
 			while(i < this._NbButons && Borland.Delphi.Units.System.WStrCmp(name, this._Buttons[i].Name) != 0)
 			{
 				i = checked(i + 1);

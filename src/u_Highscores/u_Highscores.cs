@@ -51,18 +51,18 @@ namespace u_Highscores
 			_username =username;
 			_EndMessage ="HighScore : ";
 			int i;
-			string tmp ="Media/HighScore/" + mapname;
-			_path =tmp;
-			if( !System.IO.File.Exists(tmp) )
+			string path ="Media/HighScore/" + mapname;
+			_path =path;
+			if( !System.IO.File.Exists(path) )
 			{
 				_InitHighScore();
-				_F =new System.IO.FileStream(tmp, System.IO.FileMode.CreateNew);
+				_F =new System.IO.FileStream(path, System.IO.FileMode.CreateNew);
 				_BinaryReader =new System.IO.BinaryReader(_F, System.Text.Encoding.UTF8);
 				_BinaryWriter =new System.IO.BinaryWriter(_F, System.Text.Encoding.UTF8);
 			}
 			else
 			{
-				_F =new System.IO.FileStream(tmp, System.IO.FileMode.OpenOrCreate);
+				_F =new System.IO.FileStream(path, System.IO.FileMode.OpenOrCreate);
 				_BinaryReader =new System.IO.BinaryReader(_F, System.Text.Encoding.UTF8);
 				_BinaryWriter =new System.IO.BinaryWriter(_F, System.Text.Encoding.UTF8);
 				try
@@ -93,16 +93,16 @@ namespace u_Highscores
 				time =time.Remove(1, 1);
 				time =time.Remove(3, 1);
 				int j;
-				int t =Borland.Vcl.Units.SysUtils.StrToInt(time);
+				int value =Borland.Vcl.Units.SysUtils.StrToInt(time);
 				j=4;
-				if( _AllHigh[j].time <= t )
+				if( _AllHigh[j].time <= value )
 					return 0;
-				while( j > 0 && _AllHigh[j - 1].time > t )
+				while( j > 0 && _AllHigh[j - 1].time > value )
 				{
 					this._AllHigh[j]=this._AllHigh[j - 1];
 					j=checked(j - 1);
 				}
-				this._AllHigh[j].time=t;
+				this._AllHigh[j].time=value;
 				this._AllHigh[j].name =_username;
 				added =true;
 				return j;
@@ -114,16 +114,16 @@ namespace u_Highscores
 		{
 			int i;
 			int result;
-			int t =time;
+			int value =time;
 			i=4;
-			if( _AllHigh[i].time > t )
+			if( _AllHigh[i].time > value )
 			{
-				while( i > 0 && _AllHigh[i - 1].time > t )
+				while( i > 0 && _AllHigh[i - 1].time > value )
 				{
 					this._AllHigh[i]=this._AllHigh[i - 1];
 					i=checked(i - 1);
 				}
-				this._AllHigh[i].time=t;
+				this._AllHigh[i].time=value;
 				this._AllHigh[i].name =_username;
 				result=i;
 				added =true;
@@ -137,34 +137,34 @@ namespace u_Highscores
 		public void ShowUI()
 		{
 			int i;
-			string m=_EndMessage + "\n";
+			string text=_EndMessage + "\n";
 			for( i=0; i<=4; i++ )
 			{
-				m =m + _AllHigh[i].name +" : ";
-				string tmp =Borland.Vcl.Units.SysUtils.IntToStr(_AllHigh[i].time);
-				int t =_AllHigh[i].time;
-				if( t >= 100 && t <= 999 )
+				text =text + _AllHigh[i].name +" : ";
+				string timeText =Borland.Vcl.Units.SysUtils.IntToStr(_AllHigh[i].time);
+				int time =_AllHigh[i].time;
+				if( time >= 100 && time <= 999 )
 				{
-					tmp =tmp.Insert(1, ":");
+					timeText =timeText.Insert(1, ":");
 				}
-				else if( t >= 1000 && t <= 9999 )
+				else if( time >= 1000 && time <= 9999 )
 				{
-					tmp =tmp.Insert(2, ":");
+					timeText =timeText.Insert(2, ":");
 				}
-				else if( t >= 10000 && t <= 99999 )
+				else if( time >= 10000 && time <= 99999 )
 				{
-					tmp =tmp.Insert(1, ":");
-					tmp =tmp.Insert(4, ":");
+					timeText =timeText.Insert(1, ":");
+					timeText =timeText.Insert(4, ":");
 				}
-				else if( t >= 100000 && t <= 999999 )
+				else if( time >= 100000 && time <= 999999 )
 				{
-					tmp =tmp.Insert(2, ":");
-					tmp =tmp.Insert(5, ":");
+					timeText =timeText.Insert(2, ":");
+					timeText =timeText.Insert(5, ":");
 				}
-				m =m + tmp +"\n";
+				text =text + timeText +"\n";
 			}
 			_DrawRectangle();
-			_UIHigh.Draw(m);
+			_UIHigh.Draw(text);
 		}
 		internal void _InitHighScore()
 		{
@@ -177,8 +177,8 @@ namespace u_Highscores
 		}
 		internal void _SetRectangle()
 		{
-			Microsoft.DirectX.GraphicsStream L;
-			Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured[] T
+			Microsoft.DirectX.GraphicsStream stream;
+			Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured[] vertices
 				=new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured[]{
 				new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured(),
 				new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured(),
@@ -187,12 +187,12 @@ namespace u_Highscores
 			};
 			_Alpha =Microsoft.DirectX.Direct3D.TextureLoader.FromFile(_FDevice, "Media/Textures/Alpha.png");
 			_Rectangle =new Microsoft.DirectX.Direct3D.VertexBuffer(typeof(Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured), 4, _FDevice, 0, Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured.Format, Microsoft.DirectX.Direct3D.Pool.Default);
-			L =_Rectangle.Lock(0, 0, Microsoft.DirectX.Direct3D.LockFlags.None);
-			T[0]=new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured((float)(_window.Width / 2d - 250d), (float)(_window.Height / 2d - 170d), 0f, 0f, 0f, 0f);
-			T[1]=new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured((float)(_window.Width / 2d + 250d), (float)(_window.Height / 2d - 170d), 0f, 0f, 1f, 0f);
-			T[2]=new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured((float)(_window.Width / 2d - 250d), (float)(_window.Height / 2d + 150d), 0f, 0f, 0f, 1f);
-			T[3]=new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured((float)(_window.Width / 2d + 250d), (float)(_window.Height / 2d + 150d), 0f, 0f, 1f, 1f);
-			L.Write(T);
+			stream =_Rectangle.Lock(0, 0, Microsoft.DirectX.Direct3D.LockFlags.None);
+			vertices[0]=new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured((float)(_window.Width / 2d - 250d), (float)(_window.Height / 2d - 170d), 0f, 0f, 0f, 0f);
+			vertices[1]=new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured((float)(_window.Width / 2d + 250d), (float)(_window.Height / 2d - 170d), 0f, 0f, 1f, 0f);
+			vertices[2]=new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured((float)(_window.Width / 2d - 250d), (float)(_window.Height / 2d + 150d), 0f, 0f, 0f, 1f);
+			vertices[3]=new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured((float)(_window.Width / 2d + 250d), (float)(_window.Height / 2d + 150d), 0f, 0f, 1f, 1f);
+			stream.Write(vertices);
 			_Rectangle.Unlock();
 		}
 		internal void _DrawRectangle()

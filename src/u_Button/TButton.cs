@@ -110,21 +110,21 @@ namespace u_Button
 
 		internal void _SetVBuffer()
 		{
-			Microsoft.DirectX.GraphicsStream Line = default(Microsoft.DirectX.GraphicsStream);
-			Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured[] VArray = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured[4];
+			Microsoft.DirectX.GraphicsStream stream = default(Microsoft.DirectX.GraphicsStream);
+			Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured[] vertices = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured[4];
 
 			this._VBuffer = new Microsoft.DirectX.Direct3D.VertexBuffer(typeof(Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured), 4, this._Fdevice, Microsoft.DirectX.Direct3D.Usage.None, Microsoft.DirectX.Direct3D.VertexFormats.Transformed | Microsoft.DirectX.Direct3D.VertexFormats.Texture1, Microsoft.DirectX.Direct3D.Pool.Default);
 
-			 Line = this._VBuffer.Lock(0, 0, Microsoft.DirectX.Direct3D.LockFlags.None);
+			 stream = this._VBuffer.Lock(0, 0, Microsoft.DirectX.Direct3D.LockFlags.None);
 
 			// Half-width 100 and half-height 25 around the centre: a centre at (400, 300) covers x
 			// 300..500, y 275..325.
-			VArray[0] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured(this._center.X - 100, this._center.Y - 25, 0f, 1f, 0f, 0f);
-			VArray[1] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured(this._center.X + 100, this._center.Y - 25, 0f, 1f, 1f, 0f);
-			VArray[2] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured(this._center.X - 100, this._center.Y + 25, 0f, 1f, 0f, 1f);
-			VArray[3] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured(this._center.X + 100, this._center.Y + 25, 0f, 1f, 1f, 1f);
+			vertices[0] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured(this._center.X - 100, this._center.Y - 25, 0f, 1f, 0f, 0f);
+			vertices[1] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured(this._center.X + 100, this._center.Y - 25, 0f, 1f, 1f, 0f);
+			vertices[2] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured(this._center.X - 100, this._center.Y + 25, 0f, 1f, 0f, 1f);
+			vertices[3] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured(this._center.X + 100, this._center.Y + 25, 0f, 1f, 1f, 1f);
 
-			 Line.Write(VArray);
+			 stream.Write(vertices);
 
 			 this._VBuffer.Unlock();
 		}

@@ -138,8 +138,8 @@ namespace u_MenuIG
 
 		internal void _SetBackground()
 		{
-			Microsoft.DirectX.GraphicsStream Line = default(Microsoft.DirectX.GraphicsStream);
-			Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured[] VArray = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured[4];
+			Microsoft.DirectX.GraphicsStream stream = default(Microsoft.DirectX.GraphicsStream);
+			Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured[] vertices = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured[4];
 			// The backdrop texture must carry alpha; Draw blends it with
 			// SourceAlpha/InvSourceAlpha, so its transparency is what shows the game behind.
 			this._Back = Microsoft.DirectX.Direct3D.TextureLoader.FromFile(this._Fdevice, "Media/Textures/Alpha.png");
@@ -147,16 +147,16 @@ namespace u_MenuIG
 			 // Pool.Default buffers are lost on device reset and are not rebuilt here.
 			 this._VBuffer = new Microsoft.DirectX.Direct3D.VertexBuffer(typeof(Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured), 4, this._Fdevice, Microsoft.DirectX.Direct3D.Usage.None, Microsoft.DirectX.Direct3D.VertexFormats.Transformed | Microsoft.DirectX.Direct3D.VertexFormats.Texture1, Microsoft.DirectX.Direct3D.Pool.Default);
 
-			 Line = this._VBuffer.Lock(0, 0, Microsoft.DirectX.Direct3D.LockFlags.None);
+			 stream = this._VBuffer.Lock(0, 0, Microsoft.DirectX.Direct3D.LockFlags.None);
 
 			// Pre-transformed screen-space vertices (rhw 1) in strip order top-left, top-right,
 			// bottom-left, bottom-right, covering the window size read at construction time.
-			VArray[0] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured(0f, 0f, 0f, 1f, 0f, 0f);
-			VArray[1] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured((float)this._window.Width, 0f, 0f, 1f, 1f, 0f);
-			VArray[2] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured(0f, (float)this._window.Height, 0f, 1f, 0f, 1f);
-			VArray[3] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured((float)this._window.Width, (float)this._window.Height, 0f, 1f, 1f, 1f);
+			vertices[0] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured(0f, 0f, 0f, 1f, 0f, 0f);
+			vertices[1] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured((float)this._window.Width, 0f, 0f, 1f, 1f, 0f);
+			vertices[2] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured(0f, (float)this._window.Height, 0f, 1f, 0f, 1f);
+			vertices[3] = new Microsoft.DirectX.Direct3D.CustomVertex.TransformedTextured((float)this._window.Width, (float)this._window.Height, 0f, 1f, 1f, 1f);
 
-			 Line.Write(VArray);
+			 stream.Write(vertices);
 
 			 this._VBuffer.Unlock();
 		}
